@@ -1,0 +1,13 @@
+namespace ZaltaLin.Service.Helper.Model
+{
+    /// <summary>
+    /// Job model for customer reset; it adds nothing to JobModelBase.
+    /// </summary>
+    public class CustomerResetModel : JobModelBase
+    {
+        public CustomerResetModel() : base()
+        {
+        }
+    }
+    
+}

@@ -1,0 +1,12 @@
+namespace ZaltaLin.Service.Helper.Model
+{
+    /// <summary>
+    /// Job model for data sync; it adds nothing to JobModelBase.
+    /// </summary>
+    public class DataSyncModel : JobModelBase
+    {
+        public DataSyncModel() : base()
+        {
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace ZaltaLin.Service.Helper.Model
+{
+    /// <summary>
+    /// SQL Server connection parts, including the password.
+    /// </summary>
+    public class DatabaseModel
+    {
+        public string Server { get; set; }
+        public string Database { get; set; }
+        public string Username { get; set; }
+        public string Password { get; set; }
+    }
+}
