@@ -29,7 +29,7 @@ namespace ZaltaLin.ChargeWinService
 
             // The global config file holds encrypted JSON; it is decrypted before being parsed
             // into the database model.
-            var dbModel = JsonConvert.DeserializeObject<DatabaseModel>(EncryptionHelper.Decrypt(encryptedData));
+            var dbModel = JsonConvert.DeserializeObject<DatabaseModel>(JsonEncryption.Decrypt(encryptedData));
             LocalConnectionString =
                 $"Data Source={dbModel.Server};" +
                 $"Initial Catalog={dbModel.Database};" +

@@ -22,6 +22,24 @@ namespace ZaltaLin.Service.Helper.Enums
         SiccSetting = 15,
         DailyReport = 16,
         DBSchema = 17,
+        // Other names the screens and services use for the same stored configs.
+        GeneralConfiguration = 1,
+        GeneralPOSVendor = 1,
+        GeneralConfig = 1,
+        GeneralSiteInfo = 1,
+        GeneralSettings = 1,
+        GENERAL_Settings = 1,
+        Charge = 2,
+        ChargeReports = 2,
+        Reset = 3,
+        ImportConfig = 4,
+        DataSyncSettings = 5,
+        OnlineOrder = 7,
+        DataSyncConfiguration = 8,
+        DownstreamDataSyncConfig = 8,
+        ExecutableConfigs = 9,
+        SaleUpstreamSyncJob = 14,
+        SCHEMA_Settings = 17,
     }
     /// <summary>
     /// SynchronizationLog.Direction defaults to 0, which is not a member of this enum.

@@ -132,7 +132,7 @@ namespace ZaltaLin.Service.Helper.Jobs
                 });
             }
         }
-        public virtual async Task<int> DbExecuteNonQueryAsync<T>(string sql, string dbName = "")
+        public override async Task<int> DbExecuteNonQueryAsync<T>(string sql, string dbName = "")
         {
             using (IDbConnection dbCon = SqlDbConnection(dbName))
             {

@@ -2,7 +2,6 @@ using Dapper;
 using Microsoft.CSharp.RuntimeBinder;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using ZaltaLin.Service.Helper.Master;
 using ZaltaLin.Service.Helper.Model;
 using System;
 using System.Collections.Generic;

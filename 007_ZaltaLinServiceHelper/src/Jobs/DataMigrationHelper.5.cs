@@ -1,5 +1,6 @@
 using Exceptionless;
 using log4net;
+using Microsoft.AspNet.SignalR.Client;
 using Newtonsoft.Json;
 using ZaltaLin.Service.Helper.Dtos;
 using ZaltaLin.Service.Helper.Model;

@@ -4,7 +4,6 @@ using log4net;
 using Microsoft.CSharp.RuntimeBinder;
 using Microsoft.Extensions.DependencyInjection;
 using ZaltaLin.Service.Helper.Enums;
-using ZaltaLin.Service.Helper.ExceptionHandling;
 using ZaltaLin.Service.Helper.Model;
 using ZaltaLin.Service.Helper.Utilities;
 using System;
@@ -78,7 +77,7 @@ namespace ZaltaLin.Service.Helper.Jobs
                     var tableName = job.Filename.Replace(".sql", "");
                     try
                     {
-                        var migratedRecord = await SyncDataGeneric(job, syncDateRange);
+                        var migratedRecord = await ProcessMigration(job, syncDateRange);
                         // Two jobs that map to the same table name make Add throw. That is caught
                         // below and stops the run like any other failure.
                         result.Add(tableName, migratedRecord);

@@ -19,7 +19,7 @@ namespace ZaltaLin.Service.Helper.Jobs
 		/// only when data was found and handed to the sync calls. Returns false on missing config,
 		/// on nothing to send, or after a failure.
 		/// </summary>
-		private async Task<bool> SyncTable(DataSyncModel job, string syncDateRange, GeneralConfigModel generalConfig)
+		private async Task<bool> SyncTable(DataSyncModel job, string syncDateRange, GeneralCustomConfigurationModel generalConfig)
 		{
 			var syncType = _manualRun ? "MANUAL" : "AUTOSYNC";
 			var tableName = job.Filename.Replace(".sql", "");
@@ -114,12 +114,12 @@ namespace ZaltaLin.Service.Helper.Jobs
 							//Step 1.1 Sync for individual enterprise
 							if (!string.IsNullOrEmpty(generalConfig.DataPortlApiAccount.Url))
 							{
-								await SyncDataGeneric(this, payLoad, tableName, syncDateRange, job);
+								await SyncDataGeneric(payLoad, tableName, syncDateRange, job);
 							}
 							//Step 1.2 Sync for downstream data Enterprise
 							if (!string.IsNullOrEmpty(generalConfig.DataPortlApiAccount.Url2))
 							{
-								await HandleSyncDataGeneric(this, countUpload, payLoad, tableName, syncDateRange, job);
+								await HandleSyncDataGeneric(countUpload, payLoad, tableName, syncDateRange, job);
 							}
 						}
 					}
@@ -140,11 +140,11 @@ namespace ZaltaLin.Service.Helper.Jobs
 					SubmitLog(string.Format("Table: {0} || Insert: {1} ||| Update: {2} |||| Delete : {3} => DateTime:: {4}", tableName, countInsert, countUpdate, countDeletedData, syncDateRange));
 					if (!string.IsNullOrEmpty(generalConfig.DataPortlApiAccount.Url))
 					{
-						await SyncDataGeneric(this, payLoad, tableName, syncDateRange, job);
+						await SyncDataGeneric(payLoad, tableName, syncDateRange, job);
 					}
 					if (!string.IsNullOrEmpty(generalConfig.DataPortlApiAccount.Url2))
 					{
-						await HandleSyncDataGeneric(this, countUpload, payLoad, tableName, syncDateRange, job);
+						await HandleSyncDataGeneric(countUpload, payLoad, tableName, syncDateRange, job);
 					}
 				}
 				return true;

@@ -1,8 +1,6 @@
 using Newtonsoft.Json;
 using ZaltaLin.Service.Helper.Constants;
-using ZaltaLin.Service.Helper.DataAccess;
 using ZaltaLin.Service.Helper.Enums;
-using ZaltaLin.Service.Helper.Helpers;
 using ZaltaLin.Service.Helper.Infrastructure;
 using ZaltaLin.Service.Helper.Model;
 using ZaltaLin.Service.Helper.Utilities;

@@ -1,5 +1,4 @@
 using Newtonsoft.Json;
-using ZaltaLin.Service.Helper.ApiCaller;
 using ZaltaLin.Service.Helper.Constants;
 using ZaltaLin.Service.Helper.Enums;
 using ZaltaLin.Service.Helper.Extensions;

@@ -29,13 +29,13 @@ namespace ZaltaLin.Service.Helper.Jobs
             int count = 0;
             int countDeletedData = 0;
 
-            if (generalConfig == null)
+            if (GeneralConfig == null)
             {
                 this.SubmitLog("Error occured: General config is null");
                 return false;
             }
 
-            if (generalConfig.SiteInformation == null)
+            if (GeneralConfig.SiteInformation == null)
             {
                 this.SubmitLog("Error occured: General Site Information config is null");
                 return false;
@@ -53,14 +53,14 @@ namespace ZaltaLin.Service.Helper.Jobs
                 dynamic data = CommonDataAccessHelper.GetDataForSyncingDynamic(storeupStream);
 
                 var primaryKeyColumnName = CommonDataAccessHelper.GetPrimaryKeyColumnName(tableName);
-                var deletedDatas = CommonDataAccessHelper.GetDeletedDatas(tableName, syncDateRange, generalConfig.DatabaseInfo.Database, primaryKeyColumnName);
+                var deletedDatas = CommonDataAccessHelper.GetDeletedDatas(tableName, syncDateRange, GeneralConfig.DatabaseInfo.Database, primaryKeyColumnName);
 
                 if (data.Count > 0)
                 {
                     // Marks the collected records with flag 1 before anything is posted. Any
                     // exception after this point reaches the catch block, which sets the flag back
                     // to 0.
-                    await CommonDataAccessHelper.FlagSyncDataAsync(tableName, syncDateRange.ToString(), generalConfig.DatabaseInfo.Database, 1);
+                    await CommonDataAccessHelper.FlagSyncDataAsync(tableName, syncDateRange.ToString(), GeneralConfig.DatabaseInfo.Database, 1);
                 }
 
                 payLoad.Data = data;
@@ -77,8 +77,8 @@ namespace ZaltaLin.Service.Helper.Jobs
                 if (count <= 0 && (countDeletedData <= 0))
                     return false;
 
-                var origin = CommonDataAccessHelper.GetEnterpriseLevel<EnterpriseSitesLevel>(generalConfig.DatabaseInfo.Database, Convert.ToInt32(generalConfig.DataPortlApiAccount.StoreNumber), "SIA_EnterpriseSites");
-                var level = CommonDataAccessHelper.GetEnterpriseLevel<EnterpriseTableLevel>(generalConfig.DatabaseInfo.Database, Convert.ToInt32(generalConfig.SiteInformation.SiteId), "SIA_EnterpriseTable", tableName);
+                var origin = CommonDataAccessHelper.GetEnterpriseLevel<EnterpriseSitesLevel>(GeneralConfig.DatabaseInfo.Database, Convert.ToInt32(GeneralConfig.DataPortlApiAccount.StoreNumber), "SIA_EnterpriseSites");
+                var level = CommonDataAccessHelper.GetEnterpriseLevel<EnterpriseTableLevel>(GeneralConfig.DatabaseInfo.Database, Convert.ToInt32(GeneralConfig.SiteInformation.SiteId), "SIA_EnterpriseTable", tableName);
 
                 // Sends one payload per enterprise site, but only when both the store has site
                 // rows and this table is listed for the site. Otherwise a single payload is built
@@ -99,11 +99,11 @@ namespace ZaltaLin.Service.Helper.Jobs
                         payLoad.DeletedDatas = deletedDatas;
                         payLoad.TableName = tableName;
                         payLoad.SyncID = syncID;
-                        payLoad.StoreNumber = generalConfig.DataPortlApiAccount.StoreNumber;
+                        payLoad.StoreNumber = GeneralConfig.DataPortlApiAccount.StoreNumber;
                         payLoad.Schema = description;
                         // Sites other than the local one are tagged "ForDownsTream". The local
                         // site is tagged "UpstreamOnly".
-                        payLoad.ForDownsTream = l.SiteId.ToString() != this.generalConfig.SiteInformation.SiteId ? "ForDownsTream" : "UpstreamOnly";
+                        payLoad.ForDownsTream = l.SiteId.ToString() != this.GeneralConfig.SiteInformation.SiteId ? "ForDownsTream" : "UpstreamOnly";
                         payLoad.SiteId = l.SiteId.ToString();
 
                         count = payLoad.Data.Count;
@@ -120,7 +120,7 @@ namespace ZaltaLin.Service.Helper.Jobs
                             // Each endpoint is called only when its URL is configured, and both
                             // may be called for the same payload. The returned flags are not
                             // checked here.
-                            if (!string.IsNullOrEmpty(this.generalConfig.DataPortlApiAccount.Url))
+                            if (!string.IsNullOrEmpty(this.GeneralConfig.DataPortlApiAccount.Url))
                             {
                                 bool isSynced = await HandleSyncDataGenericUrl1(count, payLoad, tableName, syncDateRange, job);
                             }
@@ -142,12 +142,12 @@ namespace ZaltaLin.Service.Helper.Jobs
 
                 payLoad.TableName = tableName;
                 payLoad.SyncID = syncID;
-                payLoad.StoreNumber = generalConfig.DataPortlApiAccount.StoreNumber;
+                payLoad.StoreNumber = GeneralConfig.DataPortlApiAccount.StoreNumber;
                 payLoad.Schema = CommonDataAccessHelper.GetSchemaInfoDynamicReturn(tableName);
                 // Note the casing "UpStreamOnly" here, which differs from "UpstreamOnly" used in
                 // the per-site loop.
                 payLoad.ForDownsTream = "UpStreamOnly";
-                payLoad.SiteId = generalConfig.SiteInformation.SiteId;
+                payLoad.SiteId = GeneralConfig.SiteInformation.SiteId;
                 payLoad.Data = data;
                 payLoad.DeletedDatas = deletedDatas;
 
@@ -159,7 +159,7 @@ namespace ZaltaLin.Service.Helper.Jobs
                     int countInsert = ((IEnumerable)data).Cast<dynamic>().Where(p => p.User_Activity == "INSERT").Count();
                     int countUpdate = ((IEnumerable)data).Cast<dynamic>().Where(p => p.User_Activity == "UPDATE").Count();
 
-                    if (!string.IsNullOrEmpty(this.generalConfig.DataPortlApiAccount.Url))
+                    if (!string.IsNullOrEmpty(this.GeneralConfig.DataPortlApiAccount.Url))
                     {
                         bool isSynced = await HandleSyncDataGenericUrl1(count, payLoad, tableName, syncDateRange, job);
                     }
@@ -192,7 +192,7 @@ namespace ZaltaLin.Service.Helper.Jobs
                 // Resets the sync flag to 0 for the same table and date, so the records marked at
                 // the start are picked up again on a later run. The failed-job row above holds the
                 // run date for that retry.
-                await CommonDataAccessHelper.FlagSyncDataAsync(job.Filename.Replace(".sql", ""), syncDateRange.ToString(), generalConfig.DatabaseInfo.Database, 0);
+                await CommonDataAccessHelper.FlagSyncDataAsync(job.Filename.Replace(".sql", ""), syncDateRange.ToString(), GeneralConfig.DatabaseInfo.Database, 0);
                 this._logger.Error(ex.Message);
                 return false;
             }

@@ -1,4 +1,3 @@
-using DataAccess.DataCore;
 using DocumentFormat.OpenXml.Drawing;
 using DocumentFormat.OpenXml.Office2013.Word;
 using log4net.Filter;

@@ -16,7 +16,7 @@ using System.Configuration;
 
 namespace ZaltaLin.Service.Helper.Jobs
 {
-    public class SaleUpstreamSyncJobHelper
+    public partial class SaleUpstreamSyncJobHelper
     {
         private readonly ILog _logger;
         private readonly bool _manualRun;

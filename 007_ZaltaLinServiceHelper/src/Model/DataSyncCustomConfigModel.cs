@@ -3,7 +3,7 @@ namespace ZaltaLin.Service.Helper.Model
     /// <summary>
     /// Path of the queries file that the data sync job runs.
     /// </summary>
-    public class DataSyncCustomConfigModel
+    public partial class DataSyncCustomConfigModel
     {
         public DataSyncCustomConfigModel() : base()
         {

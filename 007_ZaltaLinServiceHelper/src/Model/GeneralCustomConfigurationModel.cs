@@ -1,6 +1,6 @@
 namespace ZaltaLin.Service.Helper.Model
 {
-    public class GeneralCustomConfigurationModel
+    public partial class GeneralCustomConfigurationModel
     {
         /// <summary>
         /// Nested settings are created up front so a fresh instance never holds null for them;
@@ -31,6 +31,10 @@ namespace ZaltaLin.Service.Helper.Model
 		/// Connection string kept as its own setting, apart from DatabaseInfo.
 		/// </summary>
 		public string sicConnectionDb { get; set; }
+		/// <summary>
+		/// Folder of the files the data sync writes (TableBeenSubmitted.csv).
+		/// </summary>
+		public string GenFilesFolder { get; set; }
 
 	}
 }

@@ -2,7 +2,6 @@ namespace ZaltaLin.Service.Helper.Utilities
 {
     using Dapper;
     using log4net;
-    using ZaltaLin.Service.Helper.EntityModel;
     using System;
     using System.Data;
     using System.Threading.Tasks;

@@ -128,7 +128,7 @@ namespace ZaltaLin.Service.Helper.Utilities
                     client.Connect();
 
                     byte[] array = File.ReadAllBytes(sourcePath);
-                    client.Upload(array, uploadToServerPath + @"/" + filename, FtpRemoteExists.Overwrite);
+                    client.UploadBytes(array, uploadToServerPath + @"/" + filename, FtpRemoteExists.Overwrite);
                     client.Disconnect();
                     return true;
                 }
@@ -174,11 +174,11 @@ namespace ZaltaLin.Service.Helper.Utilities
                 {
                     FtpClient client = new FtpClient(URL);
                     client.Credentials = new NetworkCredential(Username, Password);
-                    await client.ConnectAsync();
+                    client.Connect();
 
                     byte[] array = File.ReadAllBytes(sourcePath);
 
-                    await client.UploadAsync(array, uploadToServerPath + @"/" + filename, FtpRemoteExists.Overwrite);
+                    client.UploadBytes(array, uploadToServerPath + @"/" + filename, FtpRemoteExists.Overwrite);
                     client.Disconnect();
                     return true;
                 }
@@ -226,7 +226,7 @@ namespace ZaltaLin.Service.Helper.Utilities
                     FtpClient client = new FtpClient(URL);
                     client.Credentials = new NetworkCredential(Username, Password);
                     client.Connect();
-                    await client.DownloadFileAsync(saveToLocalpath, serverPath + @"/" + fileName, FtpLocalExists.Overwrite);
+                    client.DownloadFile(saveToLocalpath, serverPath + @"/" + fileName, FtpLocalExists.Overwrite);
                     client.Disconnect();
                     return true;
                 }
@@ -332,7 +332,7 @@ namespace ZaltaLin.Service.Helper.Utilities
                         client.Connect();
 
                         latestFileName = client.GetListing(serverPath)
-                                         .Where(a => a.Type == FtpFileSystemObjectType.File)
+                                         .Where(a => a.Type == FtpObjectType.File)
                                          .OrderByDescending(a => a.Modified)
                                          .Select(a => a.Name)
                                          .FirstOrDefault();
@@ -394,7 +394,7 @@ namespace ZaltaLin.Service.Helper.Utilities
                         client.Connect();
 
                         latestFileName = client.GetListing(serverPath)
-                                         .Where(a => a.Type == FtpFileSystemObjectType.File && a.Name.EndsWith(".xml", StringComparison.OrdinalIgnoreCase))
+                                         .Where(a => a.Type == FtpObjectType.File && a.Name.EndsWith(".xml", StringComparison.OrdinalIgnoreCase))
                                          .OrderByDescending(a => a.Modified)
                                          .Select(a => a.Name)
                                          .FirstOrDefault();

@@ -9,11 +9,8 @@ namespace ZaltaLin.Service.Helper.Jobs.ExecuteQuery
     using System.IO;
     using System.Linq;
     using System.Threading.Tasks;
-    using ZaltaLin.Service.Helper.Jobs.DataLoader;
-    using ZaltaLin.Service.Helper.Jobs.DataLoader.Model;
     using ZaltaLin.Service.Helper.Jobs.DownstreamDirectConnection.DTO;
     using ZaltaLin.Service.Helper.Jobs.LocalMigrationService;
-    using ZaltaLin.Service.Helper.Logger;
     using ZaltaLin.Service.Helper.Model;
     using ZaltaLin.Service.Helper.Utilities;
 
@@ -124,7 +121,7 @@ namespace ZaltaLin.Service.Helper.Jobs.ExecuteQuery
             return await DbQuerySingleAsync<int>(dataCount);
         }
 
-        public virtual async Task<int> DbExecuteNonQueryAsync<T>(string sql, string dbName = "")
+        public override async Task<int> DbExecuteNonQueryAsync<T>(string sql, string dbName = "")
         {
             using (var dbCon = SqlDbConnection(dbName))
             {

@@ -4,7 +4,6 @@ using ZaltaLin.Service.Helper.Constants;
 using ZaltaLin.Service.Helper.Enums;
 using ZaltaLin.Service.Helper.Infrastructure;
 using ZaltaLin.Service.Helper.Jobs.GenericReporting.Model;
-using ZaltaLin.Service.Helper.Logger;
 using ZaltaLin.Service.Helper.Model;
 using System;
 using System.Collections.Generic;

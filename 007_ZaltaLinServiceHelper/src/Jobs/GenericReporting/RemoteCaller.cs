@@ -4,14 +4,13 @@ using System.Net;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using ZaltaLin.Service.Helper.Configuration;
+using DorroLor.Service.Helper.Configuration;
 using System.Threading.Tasks;
 using ZaltaLin.Service.Helper.Model;
 using ZaltaLin.Service.Helper.Jobs.GenericReporting.Dto;
 using System.Net.Http.Headers;
 using log4net;
 using ZaltaLin.Service.Helper.Jobs.GenericReporting.Model;
-using ZaltaLin.Service.Helper.Jobs.FranchisePayments;
-using ZaltaLin.Service.Helper.Jobs.FacilityChargeConsolidation;
 
 namespace ZaltaLin.Service.Helper.Jobs.GenericReporting
 {

@@ -171,8 +171,6 @@ namespace ZaltaLin.Service.Helper.Jobs.DailyReportService.Handler
         private bool DailyReportXls(string filePath, DailySyncingReportDTO localDB, string DataMI, string startDate, string endDate)
         {
             bool isSucess = false;
-            // EPPlus 5 and later throw on first use unless a license context is set.
-            ExcelPackage.LicenseContext = OfficeOpenXml.LicenseContext.Commercial;
 
 
             try

@@ -1,0 +1,15 @@
+namespace ZaltaLin.Service.Helper.Common
+{
+    public static class CommonEnum
+    {
+        /// <summary>
+        /// Sync flag on the scale of Enums.SyncFlag.
+        /// </summary>
+        public enum SyncStatus
+        {
+            Sync = 1,
+            Synced = 2,
+            Failed = 3,
+        }
+    }
+}

@@ -1,0 +1,14 @@
+namespace ZaltaLin.Service.Helper.Model
+{
+    /// <summary>
+    /// Settings used only by the worker-service sync (DataSyncUpstreamJobHelper.2) and the JPOS
+    /// sync (SaleUpstreamSyncJobHelper.5).
+    /// </summary>
+    public partial class GeneralCustomConfigurationModel
+    {
+        public string JwtToken { get; set; }
+        public bool LapTopMode { get; set; }
+        public string PrimaryConfigServiceUrl { get; set; }
+        public JPOSServicesModel JPOSServices { get; set; }
+    }
+}

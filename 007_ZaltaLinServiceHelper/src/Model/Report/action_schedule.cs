@@ -1,0 +1,9 @@
+namespace ZaltaLin.Service.Helper.Model.Report
+{
+    /// <summary>
+    /// Row of the action_schedule table copied by the entity migration.
+    /// </summary>
+    public class action_schedule
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace ZaltaLin.Service.Helper.Model.Report
+{
+    /// <summary>
+    /// Row of the receipt_printer_model_actions table copied by the entity migration.
+    /// </summary>
+    public class receipt_printer_model_actions
+    {
+    }
+}
