@@ -29,6 +29,10 @@ namespace CalbeTec
             this.DownStreamStatusLabel = new System.Windows.Forms.Label();
             this.ManualRunDownstreamButton = new System.Windows.Forms.Button();
             this.folderBrowserDialog1 = new System.Windows.Forms.FolderBrowserDialog();
+            this.DownstreamQueryPathPictureBox = new System.Windows.Forms.PictureBox();
+            this.DownstreamDeleteButton = new System.Windows.Forms.Button();
+            this.DownstreamResetButton = new System.Windows.Forms.Button();
+            this.DownstreamViewFailedJobs = new System.Windows.Forms.Button();
             this.groupBox1.SuspendLayout();
             this.groupBox2.SuspendLayout();
             this.SuspendLayout();
@@ -40,6 +44,10 @@ namespace CalbeTec
             this.groupBox1.Controls.Add(this.DownstreamSaveChangesButton);
             this.groupBox1.Controls.Add(this.DownStreamStatusLabel);
             this.groupBox1.Controls.Add(this.ManualRunDownstreamButton);
+            this.groupBox1.Controls.Add(this.DownstreamQueryPathPictureBox);
+            this.groupBox1.Controls.Add(this.DownstreamDeleteButton);
+            this.groupBox1.Controls.Add(this.DownstreamResetButton);
+            this.groupBox1.Controls.Add(this.DownstreamViewFailedJobs);
             this.groupBox1.Location = new System.Drawing.Point(4, 0);
             this.groupBox1.Name = "groupBox1";
             this.groupBox1.Size = new System.Drawing.Size(779, 588);
@@ -153,6 +161,42 @@ namespace CalbeTec
             this.ManualRunDownstreamButton.UseVisualStyleBackColor = true;
             this.ManualRunDownstreamButton.Click += new System.EventHandler(this.ManualRunDownstreamButton_Click);
             // 
+            // DownstreamQueryPathPictureBox
+            // 
+            this.DownstreamQueryPathPictureBox.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
+            this.DownstreamQueryPathPictureBox.Cursor = System.Windows.Forms.Cursors.Hand;
+            this.DownstreamQueryPathPictureBox.Location = new System.Drawing.Point(5, 170);
+            this.DownstreamQueryPathPictureBox.Name = "DownstreamQueryPathPictureBox";
+            this.DownstreamQueryPathPictureBox.Size = new System.Drawing.Size(32, 32);
+            this.DownstreamQueryPathPictureBox.Click += new System.EventHandler(this.DownstreamQueryPathPictureBox_Click);
+            // 
+            // DownstreamDeleteButton
+            // 
+            this.DownstreamDeleteButton.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
+            this.DownstreamDeleteButton.Location = new System.Drawing.Point(422, 426);
+            this.DownstreamDeleteButton.Name = "DownstreamDeleteButton";
+            this.DownstreamDeleteButton.Size = new System.Drawing.Size(113, 41);
+            this.DownstreamDeleteButton.Text = "Delete";
+            this.DownstreamDeleteButton.Click += new System.EventHandler(this.DownstreamDeleteButton_Click);
+            // 
+            // DownstreamResetButton
+            // 
+            this.DownstreamResetButton.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
+            this.DownstreamResetButton.Location = new System.Drawing.Point(539, 426);
+            this.DownstreamResetButton.Name = "DownstreamResetButton";
+            this.DownstreamResetButton.Size = new System.Drawing.Size(113, 41);
+            this.DownstreamResetButton.Text = "Reset Jobs";
+            this.DownstreamResetButton.Click += new System.EventHandler(this.DownstreamResetButton_Click);
+            // 
+            // DownstreamViewFailedJobs
+            // 
+            this.DownstreamViewFailedJobs.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
+            this.DownstreamViewFailedJobs.Location = new System.Drawing.Point(659, 426);
+            this.DownstreamViewFailedJobs.Name = "DownstreamViewFailedJobs";
+            this.DownstreamViewFailedJobs.Size = new System.Drawing.Size(113, 41);
+            this.DownstreamViewFailedJobs.Text = "View Failed Jobs";
+            this.DownstreamViewFailedJobs.Click += new System.EventHandler(this.DownstreamViewFailedJobs_Click);
+            // 
             // Downstream
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
@@ -184,5 +228,9 @@ namespace CalbeTec
         private System.Windows.Forms.TextBox ApiKeyTextbox;
         private System.Windows.Forms.Label label2;
         private System.Windows.Forms.Button ExecuteManualRunButton;
+        private System.Windows.Forms.PictureBox DownstreamQueryPathPictureBox;
+        private System.Windows.Forms.Button DownstreamDeleteButton;
+        private System.Windows.Forms.Button DownstreamResetButton;
+        private System.Windows.Forms.Button DownstreamViewFailedJobs;
     }
 }

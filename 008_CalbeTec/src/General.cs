@@ -65,7 +65,7 @@ namespace CalbeTec
         }
 
         /// <summary>
-        /// Writes the four database fields as JSON, encrypted with EncryptionHelper, over the file
+        /// Writes the four database fields as JSON, encrypted with JsonEncryption, over the file
         /// at ConfigFolder\GlobalConfigFilename. InitDatabase reads the same path back, so both
         /// must build the path the same way.
         /// </summary>
@@ -81,7 +81,7 @@ namespace CalbeTec
 
             var saveLog = JsonConvert.SerializeObject(dbConfig);
 
-            var encryptedResult = ZaltaLin.Service.Helper.Utilities.EncryptionHelper.Encrypt(saveLog);
+            var encryptedResult = ZaltaLin.Service.Helper.Utilities.JsonEncryption.Encrypt(saveLog);
 
             File.WriteAllText(ZaltaLinDefaultDirectory.ConfigFolder + "\\" + ZaltaLinDefaultDirectory.GlobalConfigFilename, encryptedResult);
         }
@@ -102,7 +102,7 @@ namespace CalbeTec
                     return databaseInfo;
 
 
-                var jsonStr = ZaltaLin.Service.Helper.Utilities.EncryptionHelper.Decrypt(File.ReadAllText(path));
+                var jsonStr = ZaltaLin.Service.Helper.Utilities.JsonEncryption.Decrypt(File.ReadAllText(path));
 
                 if (!string.IsNullOrEmpty(jsonStr))
                 {

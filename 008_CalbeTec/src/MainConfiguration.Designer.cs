@@ -317,6 +317,7 @@ namespace CalbeTec
             this.installExecutableToolStripMenuItem.Size = new System.Drawing.Size(271, 22);
             this.installExecutableToolStripMenuItem.Tag = "Executable";
             this.installExecutableToolStripMenuItem.Text = "Install Executable";
+            this.installExecutableToolStripMenuItem.Click += new System.EventHandler(this.installToolStripMenuItem_Click);
             // 
             // uninstallExecutableToolStripMenuItem
             // 
@@ -324,6 +325,7 @@ namespace CalbeTec
             this.uninstallExecutableToolStripMenuItem.Size = new System.Drawing.Size(271, 22);
             this.uninstallExecutableToolStripMenuItem.Tag = "Executable";
             this.uninstallExecutableToolStripMenuItem.Text = "Uninstall Executable";
+            this.uninstallExecutableToolStripMenuItem.Click += new System.EventHandler(this.uninstallToolStripMenuItem_Click);
             // 
             // toolStripSeparator3
             // 
@@ -427,6 +429,8 @@ namespace CalbeTec
             // 
             this.initializeSQLiteDBToolStripMenuItem.Name = "initializeSQLiteDBToolStripMenuItem";
             this.initializeSQLiteDBToolStripMenuItem.Size = new System.Drawing.Size(237, 22);
+            this.initializeSQLiteDBToolStripMenuItem.Text = "Initialize SQLite DB";
+            this.initializeSQLiteDBToolStripMenuItem.Click += new System.EventHandler(this.initializeSQLiteDBToolStripMenuItem_Click);
             // 
             // settingsToolStripMenuItem
             // 

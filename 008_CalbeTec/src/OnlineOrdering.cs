@@ -14,7 +14,6 @@ using ZaltaLin.Service.Helper.Jobs;
 using ZaltaLin.Service.Helper.Model;
 using ZaltaLin.Service.Helper.Utilities;
 using static ZaltaLin.Service.Helper.Utilities.CommonDataAccessHelper;
-using static ZaltaLin.Service.Helper.Utilities.CommonHelper;
 using CalbeTec.Utilities;
 using System.ServiceProcess;
 
@@ -24,7 +23,7 @@ namespace CalbeTec
     {
         #region Initialization
 
-        private ILog _logger;
+        private ILog _logger = LogManager.GetLogger(typeof(OnlineOrdering));
 
         public OnlineOrdering()
         {

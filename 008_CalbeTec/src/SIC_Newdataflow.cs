@@ -127,19 +127,19 @@ namespace CalbeTec
 
         private int SaveDataSyncCustomConfig()
         {
-            var DataSyncConfig = CommonDataAccessHelper.GetConfig<DataSyncCustomConfigModel>(CustomConfigurationType.DataSyncConfiguration);
+            var DataSyncConfig = CommonDataAccessHelper.GetConfig<DataSyncCustomConfigModel>(CustomConfigurationType.SicNewdataflow);
             var jsonConfig = JsonConvert.SerializeObject(GetDataSyncConfigFromUI());
 
             // No stored config means insert, otherwise overwrite. Only QueriesFilePath is
             // serialized.
             if (DataSyncConfig == null)
             {
-                return CommonDataAccessHelper.AddConfig(CustomConfigurationType.DataSyncConfiguration
+                return CommonDataAccessHelper.AddConfig(CustomConfigurationType.SicNewdataflow
                     , jsonConfig);
             }
             else
             {
-                return CommonDataAccessHelper.UpdateConfig(CustomConfigurationType.DataSyncConfiguration
+                return CommonDataAccessHelper.UpdateConfig(CustomConfigurationType.SicNewdataflow
                    , jsonConfig);
             }
         }
@@ -219,7 +219,7 @@ namespace CalbeTec
 
         private void LoadDataSyncCustomConfigOnUI()
         {
-            var customDataSync = CommonDataAccessHelper.GetConfig<DataSyncCustomConfigModel>(CustomConfigurationType.DataSyncConfiguration);
+            var customDataSync = CommonDataAccessHelper.GetConfig<DataSyncCustomConfigModel>(CustomConfigurationType.SicNewdataflow);
 
             if (customDataSync != null)
             {

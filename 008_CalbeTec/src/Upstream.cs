@@ -5,7 +5,6 @@ using ZaltaLin.Service.Helper.Enums;
 using ZaltaLin.Service.Helper.Extensions;
 using ZaltaLin.Service.Helper.Jobs;
 using ZaltaLin.Service.Helper.Model;
-using ZaltaLin.Service.Helper.Services.BaseThread;
 using ZaltaLin.Service.Helper.Utilities;
 using System;
 using System.Collections.Generic;
@@ -126,16 +125,16 @@ namespace CalbeTec
             try
             {
                 bool isMigrate = false;
-                // isMigrate becomes true only if the user confirmed and TriggerMigrationSyncing
-                // returned. Answering No therefore shows the failure message.
+                // isMigrate becomes true only if the user confirmed and the migration by files
+                // was started. Answering No therefore shows the failure message.
                 if (confirmMigration == DialogResult.Yes)
                 {
                     GeneralCustomConfigurationModel generalSettings = GetGeneralSettings();
                     DataSyncCustomConfigModel dataSyncSettings = CommonDataAccessHelper.GetConfig<DataSyncCustomConfigModel>(CustomConfigurationType.DataSyncSettings);
 
-                    MigrationHelper migrationHelper = new MigrationHelper(generalSettings,dataSyncSettings, _logger, true);
+                    DataMigrationHelper migrationHelper = new DataMigrationHelper(null, generalSettings,dataSyncSettings, _logger, true, (DataSyncModel)DataPortalGridView.CurrentRow?.Tag);
 
-                    migrationHelper.TriggerMigrationSyncing();
+                    migrationHelper.FilePerformDataMigrationUsingDapperAsync();
 
                     isMigrate = true;
 
@@ -394,9 +393,7 @@ namespace CalbeTec
                 return;
             }
 
-            // Column 1 is the Sequence column in this grid; its text is what appears as the end
-            // date in the confirmation.
-            string nextRun = gridView.CurrentRow.Cells[1].Value.ToString();
+            string nextRun = ((DataSyncModel)gridView.CurrentRow.Tag).NextRunDate.ToString();
 
             if (jobType.Equals(JobType.Charge.ToString()) || jobType.Equals(JobType.Reset.ToString()) || jobType.Equals(JobType.Import.ToString()))
             {
