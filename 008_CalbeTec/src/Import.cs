@@ -42,6 +42,7 @@ namespace CalbeTec
         {
             _chargeReportForm = chargeReportForm;
             Text = "Import";
+            DeleteSourceFileCheckbox.Checked = new CustomerImportConfigModel().DeleteSourceFileAfterImport;
             ClientSize = new Size(900, 620);
             AutoScroll = true;
 
