@@ -1,0 +1,24 @@
+using System.Reflection;
+using CalbeTec;
+using ZaltaLin.Service.Helper.Utilities;
+
+namespace ZaltaLin.Tests
+{
+    /// <summary>Points the helpers at a database of the SQL Server stand-in and creates the SIA_* tables there
+    /// with the General screen's own InitRequiredDbTables, as "Test DB" does.</summary>
+    public static class AgentDatabase
+    {
+        public static string Prepare(SqlServerFixture sql, string database = "Agent")
+        {
+            var connectionString = sql.ConnectionString(database);
+            CommonDataAccessHelper.DatabaseConnectionString = connectionString;
+            CommonDataAccessHelper.fposDbName = database;
+            CommonDataAccessHelper.InitDbConnectionForSI();
+            using (var general = new General())
+            {
+                typeof(General).GetMethod("InitRequiredDbTables", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(general, null);
+            }
+            return connectionString;
+        }
+    }
+}
