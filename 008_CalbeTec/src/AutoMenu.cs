@@ -162,7 +162,7 @@ namespace CalbeTec
                     OpenFailedJobsForm(JobType.DownstreamJob);
                     break;
                 case "ExecutableViewFailedJobButton":
-                    OpenFailedJobsForm(JobType.ExecutableJob);
+                    OpenFailedJobsForm(JobType.AutomenuJob);
                     break;
             }
         }
@@ -188,6 +188,10 @@ namespace CalbeTec
                 case JobType.DataPortalDataSync:
                     name = "Data Sync";
                     exist = CommonDataAccessHelper.HasFailedJobs(JobType.DataPortalDataSync.ToString());
+                    break;
+                case JobType.AutomenuJob:
+                    name = "AutoMenu";
+                    exist = CommonDataAccessHelper.HasFailedJobs(JobType.AutomenuJob.ToString());
                     break;
             }
 
@@ -254,7 +258,7 @@ namespace CalbeTec
                     ResetJobs(JobType.DownstreamJob);
                     break;
                 case "ExecutableResetJobsButton":
-                    ResetJobs(JobType.ExecutableJob);
+                    ResetJobs(JobType.AutomenuJob);
                     break;
             }
         }
@@ -280,7 +284,7 @@ namespace CalbeTec
                     MessageBox.Show("Jobs is successfully deleted.\nReloading jobs script defined on query source.", "SI Agent",
                    MessageBoxButtons.OK, MessageBoxIcon.Information);
 
-                    if (jobType == JobType.ExecutableJob)
+                    if (jobType == JobType.AutomenuJob)
                         LoadExecutableJobsFromDb();
 
                     return;

@@ -329,6 +329,11 @@ namespace CalbeTec
                 CommonDataAccessHelper.ExecuteCommandQuery(query);
             }
 
+            if (!CommonDataAccessHelper.TableExist("SIA_DailyReportJob"))
+            {
+                CommonDataAccessHelper.ExecuteCommandQuery(ZaltaLin.Service.Helper.Jobs.DailyReportService.DailyReportJobDataAccess.TableScript);
+            }
+
             // Must follow the SIA_ChargeJob create above; UploadToFtpFolder exists only through
             // this ALTER.
             string uploadToFtpFolder = @"IF COL_Length('SIA_ChargeJob','UploadToFtpFolder') IS NULL

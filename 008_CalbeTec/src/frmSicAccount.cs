@@ -48,7 +48,23 @@ namespace CalbeTec
             CreateAccountButton.SetBounds(160, _nextY + 34, 150, 30);
             CreateAccountButton.Click += CreateAccountButton_Click;
             Controls.AddRange(new Control[] { IsNewCompanyCheckbox, CreateAccountButton });
-            Load += (s, e) => TargetLabel.Text = $"Create to: {siteLocation} ({baseAddress})";
+            Load += frmSicAccount_Load;
+        }
+
+        /// <summary>
+        /// The store number defaults to this site's own Store row.
+        /// </summary>
+        private async void frmSicAccount_Load(object sender, EventArgs e)
+        {
+            TargetLabel.Text = $"Create to: {siteLocation} ({baseAddress})";
+            try
+            {
+                StoreNumberTextbox.Text = (await new SicAccountGeneration(new GeneralCustomConfigurationModel(), _logger).GetStoreNumber()).ToString();
+            }
+            catch (Exception ex)
+            {
+                _logger.Error("Error reading the store number", ex);
+            }
         }
 
         private TextBox Field(string caption)
@@ -97,11 +113,14 @@ namespace CalbeTec
 
             CreateAccountButton.Enabled = false;
             // CreateAccount answers the response text on success and a bare object otherwise.
-            var result = await new SicAccountGeneration(new GeneralCustomConfigurationModel(), _logger).CreateAccount(baseAddress, request);
+            var generation = new SicAccountGeneration(new GeneralCustomConfigurationModel(), _logger);
+            var result = await generation.CreateAccount(baseAddress, request);
             CreateAccountButton.Enabled = true;
             if (result is string)
             {
-                MessageBox.Show("SIC account has successfully created.", "SI Agent", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                // The new site's access on SIConnect (GetToken answers null when the store has none).
+                var token = await generation.GetToken(request.SiteRequest.StoreNumber.ToString());
+                MessageBox.Show("SIC account has successfully created." + (token == null ? " SIConnect gives no access to the store yet." : ""), "SI Agent", MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
             else
             {

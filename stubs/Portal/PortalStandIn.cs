@@ -8,7 +8,7 @@
 // <dataFolder>/responses/<METHOD>_<path without query, every '/' replaced by '_'>
 // (e.g. GET /api/site/info?id=3 -> responses/GET__api_site_info) with status 200, or the status
 // written in a sidecar file of the same name plus ".status". Without such a file: POST/PUT -> 200 "{}",
-// anything else -> 404. Runs until ended (Ctrl+C or kill).
+// anything else -> 404. Paths under /signalr/ are the portal's data hub (see HubAnswer). Runs until ended (Ctrl+C or kill).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -90,7 +90,13 @@ namespace PortalStandIn
             string responseFile = Path.Combine(dataFolder, "responses", request.HttpMethod + "_" + request.Url.AbsolutePath.Replace('/', '_'));
             int status;
             byte[] content;
-            if (File.Exists(responseFile))
+            string hubAnswer = request.Url.AbsolutePath.StartsWith("/signalr/") ? HubAnswer(request, body) : null;
+            if (hubAnswer != null)
+            {
+                content = Encoding.UTF8.GetBytes(hubAnswer);
+                status = hubAnswer == "" ? 404 : 200;
+            }
+            else if (File.Exists(responseFile))
             {
                 content = File.ReadAllBytes(responseFile);
                 status = File.Exists(responseFile + ".status") ? int.Parse(File.ReadAllText(responseFile + ".status").Trim()) : 200;
@@ -112,5 +118,37 @@ namespace PortalStandIn
             response.OutputStream.Write(content, 0, content.Length);
             response.Close();
         }
-    }
+    
+        /// <summary>
+        /// The portal's data hub (SignalR 2, hub "EpiDataHub") as far as the agent's client uses it: negotiate, a
+        /// long-polling connection (server-sent events are refused, so the client falls back), start, poll, and
+        /// send, whose hub calls (TransferTableData, RemoveHubConnection) are kept in requests.jsonl and answered
+        /// with an empty result; abort ends it. "" means refused (404).
+        /// </summary>
+        private static string HubAnswer(HttpListenerRequest request, string body)
+        {
+            switch (request.Url.AbsolutePath.Substring("/signalr/".Length))
+            {
+                case "negotiate":
+                    return JsonConvert.SerializeObject(new
+                    {
+                        Url = "/signalr", ConnectionToken = "hub-token", ConnectionId = Guid.NewGuid().ToString(), KeepAliveTimeout = (double?)null,
+                        DisconnectTimeout = 30.0, ConnectionTimeout = 110.0, TryWebSockets = false, ProtocolVersion = request.QueryString["clientProtocol"],
+                        TransportConnectTimeout = 5.0, LongPollDelay = 0.0
+                    });
+                case "connect":
+                    return request.QueryString["transport"] == "longPolling" ? "{\"C\":\"s-0,0\",\"S\":1,\"M\":[]}" : "";
+                case "start":
+                    return "{\"Response\":\"started\"}";
+                case "poll":
+                    Thread.Sleep(2000);
+                    return "{\"C\":\"s-0,0\",\"M\":[]}";
+                case "send":
+                    var call = JsonConvert.DeserializeObject<Dictionary<string, object>>(WebUtility.UrlDecode(body.Substring(body.IndexOf('=') + 1)));
+                    return JsonConvert.SerializeObject(new { I = call["I"], R = (object)null });
+                default:
+                    return "{}";
+            }
+        }
+}
 }

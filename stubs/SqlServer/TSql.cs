@@ -612,6 +612,12 @@ namespace SqlServerStandIn
                 if (x.Is("PRIMARY") && it.Any(y => y.Is("IDENTITY"))) { j++; continue; } // IDENTITY already makes it the key
                 if (x.Is("CONSTRAINT") && j + 2 < it.Count && it[j + 2].Is("DEFAULT")) { j++; continue; }
                 if (x.Is("COLLATE")) collate = true;
+                if (x.Is("DEFAULT") && j + 2 < it.Count && it[j + 1].K == K.Id && it[j + 2].IsOp("(")) // DEFAULT getdate(): SQLite takes a call only in parentheses
+                {
+                    int e = Match(it, j + 2);
+                    rest.Add(x); rest.Add(new Tok { K = K.Op, V = "(" }); rest.AddRange(it.GetRange(j + 1, e - j)); rest.Add(new Tok { K = K.Op, V = ")" });
+                    j = e; continue;
+                }
                 rest.Add(x);
             }
             var sb = new StringBuilder("\"" + col + "\" ");
@@ -736,6 +742,13 @@ namespace SqlServerStandIn
                 case "information_schema_tables":
                     return "(SELECT '" + (dbName ?? mainDb).Replace("'", "''") + "' AS TABLE_CATALOG, 'dbo' AS TABLE_SCHEMA, name COLLATE NOCASE AS TABLE_NAME, CASE type WHEN 'view' THEN 'VIEW' ELSE 'BASE TABLE' END AS TABLE_TYPE FROM "
                         + s + ".sqlite_master WHERE type IN ('table','view') AND " + UserTables + ")";
+                case "key_column_usage": case "table_constraints": // primary keys (PK_<table>) and foreign keys (FK_<table>_<column>)
+                    string kFrom = " FROM " + s + ".sqlite_master m JOIN pragma_", kWhere = "(m.name, '" + s.Trim('"') + "') k WHERE m.type = 'table' AND " + User("m.name");
+                    return obj.ToLowerInvariant() == "table_constraints"
+                        ? "(SELECT DISTINCT 'PK_' || m.name AS CONSTRAINT_NAME, m.name COLLATE NOCASE AS TABLE_NAME, 'PRIMARY KEY' AS CONSTRAINT_TYPE" + kFrom + "table_info" + kWhere + " AND k.pk > 0"
+                            + " UNION SELECT 'FK_' || m.name || '_' || k.\"from\", m.name, 'FOREIGN KEY'" + kFrom + "foreign_key_list" + kWhere + ")"
+                        : "(SELECT 'PK_' || m.name AS CONSTRAINT_NAME, m.name COLLATE NOCASE AS TABLE_NAME, k.name COLLATE NOCASE AS COLUMN_NAME, k.pk AS ORDINAL_POSITION" + kFrom + "table_info" + kWhere + " AND k.pk > 0"
+                            + " UNION ALL SELECT 'FK_' || m.name || '_' || k.\"from\", m.name, k.\"from\", k.seq + 1" + kFrom + "foreign_key_list" + kWhere + ")";
             }
             throw new SqlError(208, "Invalid object name '" + obj + "'.");
         }
@@ -824,6 +837,9 @@ namespace SqlServerStandIn
                     else limit = "-1 OFFSET " + off;
                     continue;
                 }
+                // WHERE bitcol = 'True' / 'False': SQL Server converts the string to the bit; matches the bit or the same text.
+                if (k.K == K.Str && i > a + 2 && t[i - 1].IsOp("=") && t[i - 2].IsName && (t[i - 3].Is("WHERE") || t[i - 3].Is("AND") || t[i - 3].Is("OR")) && bool.TryParse(k.V, out bool bit))
+                { sb.Length -= 2; sb.Append("IN (").Append(bit ? 1 : 0).Append(", ").Append(Lit(k.V)).Append(')'); continue; }
                 if (k.K == K.Str) { sb.Append(Lit(UsDate.IsMatch(k.V) && Db.ParseDate(k.V) is DateTime dt ? Db.Iso(dt) : k.V)); continue; }
                 if (k.K == K.Var) { sb.Append(VarRef(k.V)); continue; }
                 if (k.IsOp("+")) { sb.Append(IsText(t, i - 1) || IsText(t, i + 1) ? "||" : "+"); continue; } // string + string

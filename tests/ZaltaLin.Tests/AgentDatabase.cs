@@ -14,10 +14,12 @@ namespace ZaltaLin.Tests
             CommonDataAccessHelper.DatabaseConnectionString = connectionString;
             CommonDataAccessHelper.fposDbName = database;
             CommonDataAccessHelper.InitDbConnectionForSI();
+            var context = System.Threading.SynchronizationContext.Current; // a new control installs the WinForms context, whose unpumped queue would hold every later await
             using (var general = new General())
             {
                 typeof(General).GetMethod("InitRequiredDbTables", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(general, null);
             }
+            System.Threading.SynchronizationContext.SetSynchronizationContext(context);
             return connectionString;
         }
     }

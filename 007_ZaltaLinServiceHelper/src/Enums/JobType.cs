@@ -31,7 +31,6 @@ namespace ZaltaLin.Service.Helper.Enums
         [Description("Upstream Data Syning")]
         DataSyncing = 4,
         DataSync = DataSyncing,
-        DataPortal = DataSyncing,
         DataPortalDataSync = DataSyncing,
         MeterDataSync = DataSyncing,
         [Description("Online Ordering")]
@@ -56,6 +55,7 @@ namespace ZaltaLin.Service.Helper.Enums
         Deletelogs = 11,
         [Description("SIC New Data Flow")]
         SicNewdataflow = 12,
+        DataPortal = SicNewdataflow,
         [Description("AutoMenu")]
         AutoMenu = 13,
         AutomenuJob = AutoMenu,

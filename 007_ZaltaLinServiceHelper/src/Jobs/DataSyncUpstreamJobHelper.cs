@@ -170,6 +170,8 @@ namespace ZaltaLin.Service.Helper.Jobs
 
                 client.DefaultRequestHeaders.Accept.Clear();
                 client.DefaultRequestHeaders.Add("X-Api-Key", this.GeneralConfig.DataPortlApiAccount.Token.Trim());
+                // The statement is the job's query file unless one was given.
+                job.SelectStatement = job.SelectStatement ?? FileHelper.Read(job.Path);
                 // countData is also passed to GetData along with the select statement.
                 DataTable dt = CommonDataAccessHelper.GetData(countData, job.SelectStatement);
                 var countTimes = dt.Rows.Count;

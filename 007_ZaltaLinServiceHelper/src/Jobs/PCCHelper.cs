@@ -101,7 +101,7 @@ namespace ZaltaLin.Service.Helper.Jobs
                         // The "auto" process makes customerbuild skip residents whose ompId
                         // already exists as a CustomerNumber.
                         await GetPatients(_sictoken, jsonPayload, item, "auto");
-                        _manualresult.Add("Success", true);
+                        _manualresult["Success"] = true;
                     }
                 }
                 catch (Exception ex)

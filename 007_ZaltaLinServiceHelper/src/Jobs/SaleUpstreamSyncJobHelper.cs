@@ -56,7 +56,7 @@ namespace ZaltaLin.Service.Helper.Jobs
             string syncDateRange = tempDate.ToString("yyyy-MM-dd HH:mm:ss.fff");
             // The job list is read before the procedures run, so jobs added by those procedures
             // are not seen until the next run.
-            dataSyncJobs = Utilities.CommonDataAccessHelper.GetSaleUpstreamJobs(true);//for UPSTREAM ONLY - with Linked server execution
+            dataSyncJobs = _manualRun ? new List<DataSyncModel> { _manualJob } : Utilities.CommonDataAccessHelper.GetSaleUpstreamJobs(true);//for UPSTREAM ONLY - with Linked server execution
             // All procedures in the fixed list run and finish before any job is read or sent, so
             // every run waits about twenty minutes before syncing starts.
             await  ExecuteStoredProceduresWithInterval();

@@ -123,7 +123,7 @@ namespace ZaltaLin.Service.Helper.Utilities
             {
                 try
                 {
-                    FtpClient client = new FtpClient(URL);
+                    FtpClient client = new FtpClient(URL, Convert.ToInt32(Port));
                     client.Credentials = new NetworkCredential(Username, Password);
                     client.Connect();
 

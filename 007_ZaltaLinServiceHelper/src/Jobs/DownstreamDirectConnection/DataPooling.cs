@@ -1,7 +1,10 @@
 using Dapper;
 using log4net;
+using Newtonsoft.Json;
 using ZaltaLin.Service.Helper.Constants;
+using ZaltaLin.Service.Helper.Enums;
 using ZaltaLin.Service.Helper.Model;
+using ZaltaLin.Service.Helper.Utilities;
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
@@ -12,8 +15,8 @@ namespace ZaltaLin.Service.Helper.Jobs.DownstreamDirectConnection
 {
     /// <summary>
     /// Reads the pending SynchronizationRequest rows of this site from the source database (the
-    /// SIC connection of the general config, else Globals.DownstreamDBConnectionString, as
-    /// BaseDataProcessor reads the rows) and hands them to the subscribed DataReceiver.
+    /// SIC database, see SourceConnection; BaseDataProcessor reads the rows there too) and hands
+    /// them to the subscribed DataReceiver.
     /// </summary>
     public class DataPooling
     {
@@ -67,8 +70,18 @@ namespace ZaltaLin.Service.Helper.Jobs.DownstreamDirectConnection
             }
         }
 
+        /// <summary>
+        /// The SIC database: the general config's sicConnectionDb, else built from the SIC Connection screen's
+        /// encrypted SiccSetting as ImportJobHelper and ResetJobHelper build it, else Globals.DownstreamDBConnectionString.
+        /// </summary>
         internal static string SourceConnection(GeneralCustomConfigurationModel generalConfig)
         {
+            var config = generalConfig != null && string.IsNullOrEmpty(generalConfig.sicConnectionDb) ? CommonDataAccessHelper.GetConfig(CustomConfigurationType.SiccSetting) : null;
+            if (!string.IsNullOrEmpty(config))
+            {
+                var settings = JsonConvert.DeserializeObject<DataMigrationSettings>(JsonEncryption.Decrypt(config)).DatabaseSettings;
+                generalConfig.sicConnectionDb = $"Data Source={settings.Server};Initial Catalog={settings.Database};User ID={settings.Username};Password={settings.Password};Persist Security Info=False;MultipleActiveResultSets=True";
+            }
             return !string.IsNullOrEmpty(generalConfig?.sicConnectionDb) ? generalConfig.sicConnectionDb : Globals.DownstreamDBConnectionString;
         }
     }

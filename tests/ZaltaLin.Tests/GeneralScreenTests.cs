@@ -1,0 +1,276 @@
+// The General screen and the main menu's database actions of the configuration tool (008 CalbeTec), driven
+// through the screens' own handlers on real forms under Xvfb; message boxes are answered "Yes" / "OK" as in
+// ToolScreensTests, and each result is read back from the SQL Server stand-in or the file system.
+using CalbeTec;
+using Dapper;
+using Newtonsoft.Json;
+using System;
+using System.Collections.Generic;
+using System.Data.SqlClient;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+using ZaltaLin.Service.Helper.Enums;
+using ZaltaLin.Service.Helper.Jobs;
+using ZaltaLin.Service.Helper.Model;
+using ZaltaLin.Service.Helper.Utilities;
+
+namespace ZaltaLin.Tests
+{
+    public class GeneralScreenTests : IClassFixture<SqlServerFixture>, IClassFixture<PortalFixture>, IDisposable
+    {
+        private readonly string _cwd = Environment.CurrentDirectory;
+        private readonly SqlServerFixture _sql;
+        private readonly PortalFixture _portal;
+        private readonly List<string> _boxes = new List<string>();
+
+        public GeneralScreenTests(SqlServerFixture sql, PortalFixture portal)
+        {
+            _sql = sql;
+            _portal = portal;
+        }
+
+        public void Dispose() => Environment.CurrentDirectory = _cwd;
+
+        [Fact]
+        public void GeneralTestDbSaveLoadAndApiTest()
+        {
+            var run = RunFolder();
+            CommonDataAccessHelper.DatabaseConnectionString = null;
+            Ui(() =>
+            {
+                var general = Open(new General());
+                Assert.False(general.IsDisposed);
+                Text(general, "DatabaseServerTextbox", "");
+                Click(general, "ConfigureTestDbButton_Click");
+                Assert.Contains("Cannot able to connect to database!", _boxes);
+
+                Text(general, "DatabaseServerTextbox", "127.0.0.1," + _sql.Port);
+                Text(general, "DatabaseNameTextbox", "Gen1");
+                Text(general, "DatabaseUsernameTextbox", "sa");
+                Text(general, "DatabasePasswordTextbox", "x");
+                Click(general, "ConfigureTestDbButton_Click");
+                Assert.Contains("Database is successfully connected!", _boxes);
+                Assert.True(CommonDataAccessHelper.TableExist("SIA_ImportJob"));
+
+                Text(general, "SiteIDTextbox", "12");
+                Text(general, "EmailListTextbox", "ops@site.example");
+                Text(general, "DataPortalUrlTextbox", _portal.BaseUrl);
+                Text(general, "txtSIProdUrl", _portal.BaseUrl);
+                Text(general, "DataPortalStoreNumberTextbox", "12");
+                Text(general, "DataPortalTokenTextbox", "tok");
+                Click(general, "GeneralSaveChangesButton_Click");
+                Assert.Contains("General settings is succesfully saved.", _boxes);
+
+                _portal.Answer("GET", "/health-check", "true");
+                Click(general, "btnDPPAPITestFTP_Click");
+                WaitFor("(Sidev and SiProd) Api connection successfully established.");
+                Assert.Contains(_portal.Requests(), r => r.Contains("health-check?storeId=12") && r.Contains("tok"));
+                Text(general, "DataPortalUrlTextbox", "http://127.0.0.1:1/");
+                Click(general, "btnDPPAPITestFTP_Click");
+                WaitFor("SIDEV Cannot able to establish connection to the Api endpoint.\nPlease check your settings.");
+                general.Dispose();
+
+                // The next start loads the login from config.json and the settings from the database.
+                CommonDataAccessHelper.DatabaseConnectionString = null;
+                var again = Open(new General());
+                Assert.Equal("127.0.0.1," + _sql.Port, again.DatabaseServerTextbox.Text);
+                Assert.Equal("ops@site.example", Field<TextBox>(again, "EmailListTextbox").Text);
+                again.Dispose();
+            });
+
+            var saved = JsonConvert.DeserializeObject<DatabaseModel>(JsonEncryption.Decrypt(File.ReadAllText(Path.Combine(run, "C:/PrisaTro/ZaltaLinWinService/Config/config.json"))));
+            Assert.Equal("Gen1", saved.Database);
+            Assert.Contains("Gen1", CommonDataAccessHelper.DatabaseConnectionString);
+            // The services read the same settings under their own names.
+            Assert.Equal("12", CommonDataAccessHelper.GetConfig<GeneralCustomConfigurationModel>(CustomConfigurationType.GeneralConfig).SiteInformation.ID);
+        }
+
+        [Fact]
+        public void InitializeDataSyncRecordsChangesAndRemoveStopsIt()
+        {
+            // The triggers write into SIA_IntegrationDb, so the agent database carries that name.
+            var cs = AgentDatabase.Prepare(_sql, "SIA_IntegrationDb");
+            Exec(cs, "CREATE TABLE Customer(Id int IDENTITY(1,1) NOT NULL PRIMARY KEY, Name nvarchar(50) NULL)");
+            var queries = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "sync-" + Guid.NewGuid().ToString("N"))).FullName;
+            File.WriteAllText(Path.Combine(queries, "Customer.Upstream.sql"), "SELECT * FROM Customer");
+
+            Ui(() =>
+            {
+                using (var main = new MainConfiguration())
+                {
+                    Field<Upstream>(main, "UD").DataSyncQueriesPathLabel.Text = queries;
+                    Click(main, "initializeDataSyncToolStripMenuItem_Click");
+                    Assert.Contains("Initialization completed.", _boxes);
+                    Exec(cs, "INSERT INTO Customer(Name) VALUES ('a'); UPDATE Customer SET Name = 'b'; DELETE FROM Customer");
+                    Assert.Equal(new[] { "INSERT", "UPDATE", "DELETE" }, Query(cs, "SELECT Activity FROM SynchronizationRequest WHERE TableName = 'CUSTOMER' ORDER BY ID"));
+
+                    Click(main, "removeTableAndTriggerOnlyToolStripMenuItem_Click");
+                    Assert.Contains("Removing completed.", _boxes);
+                }
+            });
+            Assert.False(CommonDataAccessHelper.TableExist("SynchronizationRequest"));
+            // With the table back, a change still leaves no row: the trigger is gone.
+            CommonDataAccessHelper.ExecuteCommandQuery(ZaltaLin.Service.Helper.Constants.DataAccessConfig.SynchronizationRequests);
+            Exec(cs, "INSERT INTO Customer(Name) VALUES ('c')");
+            Assert.Empty(Query(cs, "SELECT Activity FROM SynchronizationRequest"));
+        }
+
+        [Fact]
+        public void InitializeSQLiteDbRunsTheScriptOfTheWorkingFolder()
+        {
+            var cs = AgentDatabase.Prepare(_sql, "Gen3");
+            var run = RunFolder();
+            Ui(() =>
+            {
+                using (var main = new MainConfiguration())
+                {
+                    Click(main, "initializeSQLiteDBToolStripMenuItem_Click");
+                    Assert.Contains(_boxes, b => b.StartsWith("An error occured") && b.Contains("SQLiteDB_script.txt"));
+
+                    File.WriteAllText(Path.Combine(run, "SQLiteDB_script.txt"), "CREATE TABLE LocalCache(Id int NULL, Name nvarchar(50) NULL)");
+                    Click(main, "initializeSQLiteDBToolStripMenuItem_Click");
+                    Assert.Contains("DB initialization succeeded.", _boxes);
+                }
+            });
+            Assert.True(CommonDataAccessHelper.TableExist("LocalCache"));
+        }
+
+        [Fact]
+        public void DestinationSicConnectionAndManualInitializeSaveWhatTheirReadersRead()
+        {
+            var cs = AgentDatabase.Prepare(_sql, "Gen4");
+            Exec(cs, "CREATE TABLE Customer(Id int NOT NULL PRIMARY KEY, Name nvarchar(50) NULL); CREATE TABLE Orders(Id int NOT NULL PRIMARY KEY)");
+            var queries = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "sync-" + Guid.NewGuid().ToString("N"))).FullName;
+            File.WriteAllText(Path.Combine(queries, "Customer.sql"), "SELECT 1");
+            File.WriteAllText(Path.Combine(queries, "Orders.sql"), "SELECT 1");
+            CommonDataAccessHelper.AddConfig(CustomConfigurationType.DataSyncSettings, JsonConvert.SerializeObject(new DataSyncCustomConfigModel { QueriesFilePath = queries }));
+
+            Ui(() =>
+            {
+                foreach (var form in new DatabaseSettingsForm[] { new DatabaseSettingsForm(), new CalbeTec.Others.SICConnection() })
+                {
+                    Open(form);
+                    Text(form, "ServerTextbox", form is CalbeTec.Others.SICConnection ? "sic-host" : "dest-host");
+                    Text(form, "DatabaseTextbox", "SIC");
+                    form.Controls.OfType<Button>().Single(b => b.Text == "Save Changes").PerformClick();
+                    form.Dispose();
+                }
+                Assert.Equal(2, _boxes.Count(b => b == "Database settings has successfully saved."));
+                using (var reopened = Open(new CalbeTec.Others.SICConnection()))
+                    Assert.Equal("sic-host", Field<TextBox>(reopened, "ServerTextbox").Text);
+
+                using (var manual = Open(new ManualInitializeTable()))
+                {
+                    var list = Field<CheckedListBox>(manual, "TablesCheckedListBox");
+                    Assert.Equal(new[] { "Customer", "Orders" }, list.Items.Cast<string>().OrderBy(t => t));
+                    list.SetItemChecked(list.Items.IndexOf("Customer"), true);
+                    Click(manual, "InitializeButton_Click");
+                    Assert.Contains("Initialization completed.", _boxes);
+                }
+            });
+
+            Assert.Equal("dest-host", CommonDataAccessHelper.GetConfig<DataMigrationSettings>(CustomConfigurationType.DataMigration).DatabaseSettings.Server);
+            Assert.DoesNotContain("sic-host", CommonDataAccessHelper.GetConfig(CustomConfigurationType.SiccSetting));
+            var general = new GeneralCustomConfigurationModel();
+            new ResetJobHelper(general, null, null);
+            Assert.StartsWith("Data Source=sic-host;Initial Catalog=SIC;", general.sicConnectionDb);
+            Assert.Equal(new[] { "TRG_Customer" }, Query(cs, "SELECT name FROM sys.objects WHERE type = 'TR'"));
+        }
+
+        // A run folder as the tool's: an empty config.json under C:/PrisaTro/... (as before the first "Test DB") and
+        // the literal-named link to it that File.Exists on the code's backslash path sees (Mono maps '\' only for
+        // open/read/write, and takes a dangling link for an existing file).
+        private static string RunFolder()
+        {
+            var run = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "gen-" + Guid.NewGuid().ToString("N"))).FullName;
+            Directory.CreateDirectory(Path.Combine(run, "C:/PrisaTro/ZaltaLinWinService/Config"));
+            File.WriteAllText(Path.Combine(run, "C:/PrisaTro/ZaltaLinWinService/Config/config.json"), "");
+            Process.Start(new ProcessStartInfo("ln", "-sfn C:/PrisaTro/ZaltaLinWinService/Config/config.json \"C:\\PrisaTro\\ZaltaLinWinService\\Config\\config.json\"")
+            { WorkingDirectory = run, UseShellExecute = false }).WaitForExit();
+            Environment.CurrentDirectory = run;
+            return run;
+        }
+
+        private static void Exec(string cs, string sql)
+        {
+            using (var conn = new SqlConnection(cs)) conn.Execute(sql);
+        }
+
+        private static string[] Query(string cs, string sql)
+        {
+            using (var conn = new SqlConnection(cs)) return conn.Query<string>(sql).ToArray();
+        }
+
+        // Runs the body on an STA thread; every modal box is recorded by its text and answered Yes, else OK.
+        private void Ui(Action body)
+        {
+            Exception failure = null;
+            var ui = new Thread(() =>
+            {
+                // Mono posts every await's continuation through one control made on the first UI thread of the
+                // process; this thread takes it over, so the async handlers come back here as in the tool.
+                var marshal = new Control();
+                marshal.CreateControl();
+                typeof(WindowsFormsSynchronizationContext).GetField("invoke_control", BindingFlags.NonPublic | BindingFlags.Static)?.SetValue(null, marshal);
+                SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+                var answer = new System.Windows.Forms.Timer { Interval = 100 };
+                answer.Tick += (s, e) =>
+                {
+                    foreach (var dialog in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+                    {
+                        lock (_boxes) _boxes.Add(dialog.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(dialog) as string ?? dialog.Text);
+                        var button = dialog.Controls.OfType<Button>().OrderBy(b => b.Text.Replace("&", "") == "Yes" ? 0 : 1)
+                            .FirstOrDefault(b => b.Text.Replace("&", "") == "Yes" || b.Text == "OK");
+                        if (button != null) button.PerformClick(); else dialog.Close();
+                    }
+                };
+                answer.Start();
+                try { body(); }
+                catch (Exception ex) { failure = ex; }
+                answer.Stop();
+            });
+            ui.SetApartmentState(ApartmentState.STA);
+            ui.Start();
+            Assert.True(ui.Join(TimeSpan.FromMinutes(3)), "the tool hung");
+            if (failure != null) throw new Exception("the screen failed; boxes: " + string.Join(" | ", _boxes), failure);
+        }
+
+        private void WaitFor(string box)
+        {
+            for (var until = DateTime.Now.AddSeconds(30); !_boxes.Contains(box) && DateTime.Now < until; Thread.Sleep(10))
+                Application.DoEvents();
+            Assert.Contains(box, _boxes);
+        }
+
+        private static T Open<T>(T form) where T : Form
+        {
+            form.Show();
+            Application.DoEvents();
+            return form;
+        }
+
+        private static T Field<T>(object owner, string name)
+        {
+            for (var type = owner.GetType(); ; type = type.BaseType)
+            {
+                var field = type.GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
+                if (field != null) return (T)field.GetValue(owner);
+            }
+        }
+
+        private static void Text(object form, string box, string text) => Field<TextBox>(form, box).Text = text;
+
+        private static void Click(object target, string handler)
+        {
+            var method = target.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance);
+            try { method.Invoke(target, method.GetParameters().Length == 1 ? new object[] { EventArgs.Empty } : new object[] { target, EventArgs.Empty }); }
+            catch (TargetInvocationException ex) { throw ex.InnerException; }
+            Application.DoEvents();
+        }
+    }
+}

@@ -1,0 +1,368 @@
+// The tool's job screens ChageReport, Reset, Executables, AutoMenu and DBSchema under Xvfb, driven through their own
+// handlers on the SQL Server stand-in (and a pyftpdlib FTP server for the charge report): each saves its jobs, a fresh
+// screen loads them back, run now runs one, a failure its job records shows in View failed, delete / reset remove jobs.
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using CalbeTec;
+using Newtonsoft.Json;
+using ZaltaLin.Service.Helper.Enums;
+using ZaltaLin.Service.Helper.Extensions;
+using ZaltaLin.Service.Helper.Jobs;
+using ZaltaLin.Service.Helper.Jobs.ChargeService;
+using ZaltaLin.Service.Helper.Model;
+using ZaltaLin.Service.Helper.Utilities;
+using Xunit;
+
+namespace ZaltaLin.Tests
+{
+    public class JobScreensTests : IClassFixture<SqlServerFixture>
+    {
+        private readonly SqlServerFixture _sql;
+        private readonly string _dir;
+        private readonly List<string> _said = new List<string>();
+
+        public JobScreensTests(SqlServerFixture sql)
+        {
+            _sql = sql;
+            _dir = Path.Combine(sql.DataFolder, Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(_dir);
+            AgentDatabase.Prepare(sql, "A" + Guid.NewGuid().ToString("N"));
+            CommonDataAccessHelper.AddConfig(CustomConfigurationType.General, JsonConvert.SerializeObject(new GeneralCustomConfigurationModel { SendEmailNotification = false }));
+        }
+
+        [Fact]
+        public void ChargeReportSavesTestsFtpRunsUploadsDeletesAndListsFailures()
+        {
+            var scripts = Scripts("charge", ("Charges.sql", "SELECT Name, Amount FROM Charges"), ("Broken.sql", "SELECT Name FROM NoSuchTable"));
+            Query("CREATE TABLE Charges(Name nvarchar(50), Amount int) INSERT INTO Charges VALUES('Ann', 5)");
+            string reports = Dir("reports"), ftpRoot = Dir("ftp");
+            var ftp = Ftp(ftpRoot, out var port);
+            try
+            {
+                Ui(() =>
+                {
+                    var form = Open(new ChageReport());
+                    Click(form, "ChargeReportSaveChangesButton");
+                    Expect("Please select the output directory path.");
+                    Set(form, "ChargeReportOutputPathLabel", reports);
+                    Set(form, "ChargeReportSourceLabel", scripts);
+                    Set(form, "FtpHostTextbox", "127.0.0.1");
+                    Set(form, "FtpPortTextbox", port.ToString());
+                    Set(form, "FtpUsernameTextbox", "u");
+                    Set(form, "FtpPasswordTextbox", "p");
+                    Set(form, "FtpPathTextbox", "/");
+                    Click(form, "TestFtpButton");
+                    Expect("Ftp account is successfully connected.");
+                    Click(form, "ResetChargeReportButton");
+                    Row(form, "dataGridView1", "Charges.sql", 2).Cells[5].Value = true;
+                    Click(form, "ChargeReportSaveChangesButton");
+                    Expect("Charge report configuration is successfully saved!");
+                    form.Dispose();
+
+                    form = Open(new ChageReport());
+                    Assert.Equal(port.ToString(), Get<Control>(form, "FtpPortTextbox").Text);
+                    Select(Row(form, "dataGridView1", "Charges.sql", 2));
+                    Click(form, "ChargeReportManualRunButton");
+                    Expect("Are you sure", "Charge Report is successfully executed.");
+                    var report = Directory.GetFiles(reports).Single();
+                    Assert.Contains("Ann,5", File.ReadAllText(report));
+                    Assert.True(File.Exists(Path.Combine(ftpRoot, Path.GetFileName(report))));
+
+                    // The service's run records the broken job's failure under the name View failed reads.
+                    var config = CommonDataAccessHelper.GetConfig<ChargeReportCustomConfigModel>(CustomConfigurationType.Charge);
+                    Task.Run(() => new ChargeJobHelper(General(), config).TriggerChargeReportAsync(false)).Wait();
+                    Click(form, "ViewFailedChargeJobsButton");
+                    Expect("Charge Failed Jobs: 1");
+
+                    Select(Row(form, "dataGridView1", "Broken.sql", 2));
+                    Click(form, "DeleteJobButton");
+                    Expect("Are you sure do you want to delete this job Broken.sql?");
+                    Until(() => Get<DataGridView>(form, "dataGridView1").Rows.Count == 1);
+                    Assert.Equal("Charges.sql", Task.Run(() => ChargeServiceDataAccess.GetJobsAsync()).Result.Single().Filename);
+                    Click(form, "ResetExistingChargeReportJobsButton");
+                    Expect("Are you sure do you want to delete existing jobs?", "Jobs is successfully deleted.");
+                    Assert.False(Task.Run(ChargeServiceDataAccess.JobExistAsync).Result);
+                    form.Dispose();
+                });
+            }
+            finally { ftp.Kill(); }
+        }
+
+        [Fact]
+        public void ResetSavesRunsTheScriptListsFailuresAndResetsJobs()
+        {
+            var scripts = Scripts("reset", ("Balances.sql", "UPDATE Customer SET Balance = 0 SELECT '2030-01-01'"), ("Broken.sql", "SELECT * FROM NoSuchTable"));
+            Query("CREATE TABLE Customer(Name nvarchar(50), Balance int) INSERT INTO Customer VALUES('Ann', 9)");
+            Ui(() =>
+            {
+                var form = Open(new Reset());
+                Click(form, "CustomerResetSaveChangesButton");
+                Expect("Please select the source path of the query files.");
+                Set(form, "CustomerResetSourceLabel", scripts);
+                Click(form, "CustomerResetReloadListButton");
+                Click(form, "CustomerResetSaveChangesButton");
+                Expect("Job configuration is successfully saved!");
+                form.Dispose();
+
+                form = Open(new Reset());
+                Assert.Equal(scripts, Get<Control>(form, "CustomerResetSourceLabel").Text);
+                Select(Row(form, "CustomerResetDatagridview", "Balances.sql", 2));
+                Click(form, "CustomerResetManualRunButton");
+                Expect("Are you sure", "Reset is successfully executed.");
+                Assert.Equal(0L, Convert.ToInt64(Query("SELECT Balance FROM Customer").Rows[0][0]));
+
+                var config = CommonDataAccessHelper.GetConfig<CustomerResetCustomConfigModel>(CustomConfigurationType.CustomerReset);
+                new ResetJobHelper(General(), config).TriggerCustomerResetJob();
+                Click(form, "ViewResetFailedJobsButton");
+                Expect("Reset Failed Jobs: 1");
+                Click(form, "CustomerResetJobsButton");
+                Expect("Are you sure do you want to delete existing jobs?", "Jobs is successfully deleted.");
+                Assert.Empty(CommonDataAccessHelper.GetCustomerResetJobs(false));
+                form.Dispose();
+            });
+        }
+
+        [Fact]
+        public void ExecutablesPicksSavesRunsDeletesResetsAndListsFailures()
+        {
+            var exes = Scripts("exe", ("a.exe", "#!/bin/sh\nsleep 1\ntouch \"$0.ran\"\n"), ("b.exe", "#!/bin/sh\n"));
+            Process.Start("chmod", "+x " + Path.Combine(exes, "a.exe") + " " + Path.Combine(exes, "b.exe")).WaitForExit();
+            Ui(() =>
+            {
+                var form = Open(new Executables());
+                Pick(form, "ExecutablePictureBox", exes);
+                Click(form, "ExecutableSaveChangesButton");
+                Expect("Data has successfully save.");
+                form.Dispose();
+
+                form = Open(new Executables());
+                var a = Path.Combine(exes, "a.exe");
+                Select(Row(form, "ExecutableDatagridview", a, 2));
+                Click(form, "ExecutableManualRunButton");
+                Expect("Are you sure", "Job is successfully run.");
+                Assert.True(File.Exists(a + ".ran"));
+
+                // The service's run records a due job whose file is gone (a manual run's job has no run date to record).
+                CommonDataAccessHelper.InsertJob(JobType.Executable, new ExecutableJobModel { Filename = a + ".gone", Path = "", NextRunDate = DateTime.Now });
+                Task.Run(() => new ExecutableJobHelper(General(), null).ExecuteJobAsync()).Wait();
+                Click(form, "ExecutableViewFailedJobButton");
+                Expect("Executable Failed Jobs: 1");
+
+                Click(form, "ExecutableDeleteJobButton");
+                Expect("Are you sure do you want to delete this job?");
+                Assert.Equal(2, CommonDataAccessHelper.GetExecutablesJobs(false).Count);
+                Click(form, "ExecutableResetJobsButton");
+                Expect("Are you sure do you want to delete existing jobs?", "Jobs is successfully deleted.");
+                Assert.Empty(CommonDataAccessHelper.GetExecutablesJobs(false));
+                form.Dispose();
+            });
+        }
+
+        [Fact]
+        public void AutoMenuSavesRunsOnEachSiteListsItsFailuresAndResetsOnlyItsJobs()
+        {
+            var scripts = Scripts("menu", ("Menu.sql", "INSERT INTO Menu VALUES('<<SiteID>>', '<<StartDate>>', '<<EndDate>>')"));
+            Query("CREATE TABLE Menu(Site nvarchar(50), StartDate nvarchar(20), EndDate nvarchar(20))", "Site1");
+            CommonDataAccessHelper.InsertJob(JobType.Executable, new ExecutableJobModel { Filename = "other.exe", Path = "", NextRunDate = DateTime.Now });
+            Ui(() =>
+            {
+                var form = Open(new AutoMenu());
+                Pick(form, "ExecutablePictureBox", scripts);
+                Click(form, "ExecutableSaveChangesButton");
+                Expect("Data has successfully save.");
+                form.Dispose();
+
+                form = Open(new AutoMenu());
+                var menu = Path.Combine(scripts, "Menu.sql");
+                var row = Row(form, "dgItemScheduled", menu, 1);
+                Select(row);
+                row.Cells[1].Value = DateTime.Now.AddDays(-1).CustomStringToDate();
+                Get<DateTimePicker>(form, "dateTimePicker1").Value = new DateTime(2030, 1, 2);
+                Get<DateTimePicker>(form, "dateTimePicker2").Value = new DateTime(2030, 1, 9);
+                Click(form, "ExecutableManualRunButton");
+                Expect("Are you sure", "Job is successfully run.");
+                var added = Query("SELECT Site, StartDate, EndDate FROM Menu", "Site1").Rows[0];
+                Assert.Matches("^Site1[|]2030-01-02.*[|]2030-01-09", string.Join("|", added.ItemArray));
+
+                row.Cells[0].Value = Path.Combine(scripts, "missing.sql");
+                Click(form, "ExecutableManualRunButton");
+                Expect("Are you sure", "Job is successfully run.");
+                Click(form, "ExecutableViewFailedJobButton");
+                Expect("AutoMenu Failed Jobs: 1");
+                Click(form, "ExecutableResetJobsButton");
+                Expect("Are you sure do you want to delete existing jobs?", "Jobs is successfully deleted.");
+                Assert.Empty(CommonDataAccessHelper.GetScheduledJobs(JobType.AutoMenu.ToString(), false));
+                Assert.Single(CommonDataAccessHelper.GetExecutablesJobs(false));
+                form.Dispose();
+            });
+        }
+
+        [Fact]
+        public void DBSchemaSavesAndRunsTheScriptWithTheDatabaseNames()
+        {
+            var scripts = Scripts("schema", ("Schema.sql", "INSERT INTO SchemaRun VALUES('<<SITELOCALDBNAME>>', '<<TerminalDBName>>')"));
+            Query("CREATE TABLE SchemaRun(Site nvarchar(50), Terminal nvarchar(50))");
+            Ui(() =>
+            {
+                var form = Open(new CalbeTec.Others.DBSchema());
+                Pick(form, "SchemaPictureBox", scripts);
+                Click(form, "SchemaSaveChangesButton");
+                Expect("Please enter Site-Local DB Name.");
+                Set(form, "SiteDbName", "SiteDb");
+                Set(form, "TerminalDbName", "TermDb");
+                Click(form, "SchemaSaveChangesButton");
+                Expect("Job configuration is successfully saved!");
+                form.Dispose();
+
+                form = Open(new CalbeTec.Others.DBSchema());
+                Assert.Equal("TermDb", Get<Control>(form, "TerminalDbName").Text);
+                Select(Row(form, "SchemaDatagridview", "Schema.sql", 1));
+                Click(form, "SchemaManualRunButton");
+                Expect("Are you sure do you want to run?\nFilename: Schema.sql");
+                Assert.Equal("SiteDb|TermDb", string.Join("|", Query("SELECT Site, Terminal FROM SchemaRun").Rows.Cast<System.Data.DataRow>().Single().ItemArray));
+                form.Dispose();
+            });
+        }
+
+        private static GeneralCustomConfigurationModel General() =>
+            CommonDataAccessHelper.GetConfig<GeneralCustomConfigurationModel>(CustomConfigurationType.General);
+
+        private System.Data.DataTable Query(string sql, string db = null) =>
+            CommonDataAccessHelper.DataSetQuery(sql, db == null ? null : _sql.ConnectionString(db)).Tables.Cast<System.Data.DataTable>().FirstOrDefault();
+
+        private string Dir(string name) => Directory.CreateDirectory(Path.Combine(_dir, name)).FullName;
+
+        private string Scripts(string folder, params (string name, string text)[] files)
+        {
+            var dir = Dir(folder);
+            foreach (var (name, text) in files) File.WriteAllText(Path.Combine(dir, name), text);
+            return dir;
+        }
+
+        private static Process Ftp(string root, out int port)
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            var ftp = Process.Start(new ProcessStartInfo("/usr/bin/python3", $"-m pyftpdlib -i 127.0.0.1 -p {port} -w -d \"{root}\" -u u -P p")
+            { UseShellExecute = false });
+            for (var until = DateTime.Now.AddSeconds(20); ; Thread.Sleep(100))
+                try { using (var c = new TcpClient()) { c.Connect(IPAddress.Loopback, port); return ftp; } }
+                catch (SocketException) when (DateTime.Now < until) { }
+        }
+
+        // The screen runs on an STA thread; each message box is recorded and answered Yes / OK, a failed-jobs list is
+        // recorded as "<title>: <rows>" and closed, any other dialog (folder browser) is closed.
+        private void Ui(Action body)
+        {
+            Exception failure = null;
+            var ui = new Thread(() =>
+            {
+                // Mono's WinForms context posts to the thread of the first control ever made (here the test thread that
+                // built General for the tables), so awaits on this thread would never resume: post to this thread instead.
+                WindowsFormsSynchronizationContext.AutoInstall = false;
+                var marshal = new Control();
+                marshal.CreateControl();
+                SynchronizationContext.SetSynchronizationContext(new ThisThread(marshal));
+                var answer = new System.Windows.Forms.Timer { Interval = 100 };
+                answer.Tick += (s, e) =>
+                {
+                    foreach (var box in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+                    {
+                        var text = box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(box);
+                        if (box is FailedChargeJobsForm) text = box.Text + ": " + box.Controls.OfType<DataGridView>().Single().Rows.Count;
+                        if (text != null) lock (_said) _said.Add((string)text);
+                        var yes = box.Controls.OfType<Button>().FirstOrDefault(b => text != null && (b.Text.Replace("&", "") == "Yes" || b.Text == "OK"));
+                        if (yes != null) yes.PerformClick(); else box.Close();
+                    }
+                };
+                Application.ThreadException += (s, e) => { lock (_said) _said.Add(e.Exception.ToString()); };
+                answer.Start();
+                try { body(); }
+                catch (Exception ex) { failure = ex; }
+                answer.Stop();
+                WindowsFormsSynchronizationContext.AutoInstall = true;
+            });
+            ui.SetApartmentState(ApartmentState.STA);
+            ui.Start();
+            Assert.True(ui.Join(TimeSpan.FromMinutes(2)), "the screen hung");
+            if (failure != null) throw new Exception("the screen failed", failure);
+        }
+
+        private sealed class ThisThread : SynchronizationContext
+        {
+            private readonly Control _marshal;
+            public ThisThread(Control marshal) { _marshal = marshal; }
+            public override void Post(SendOrPostCallback d, object state) => _marshal.BeginInvoke(d, state);
+        }
+
+        /// <summary>Waits (pumping) for the next message boxes and checks that each starts with the text given.</summary>
+        private void Expect(params string[] starts)
+        {
+            foreach (var start in starts)
+            {
+                string text = null;
+                Until(() => { lock (_said) { if (_said.Count == 0) return false; text = _said[0]; _said.RemoveAt(0); return true; } });
+                Assert.StartsWith(start, text);
+            }
+        }
+
+        private static void Until(Func<bool> done, int seconds = 60)
+        {
+            for (var until = DateTime.Now.AddSeconds(seconds); !done(); Pump(50))
+                Assert.True(DateTime.Now < until, "timed out waiting for the screen");
+        }
+
+        private static void Pump(int milliseconds = 300)
+        {
+            var until = DateTime.Now.AddMilliseconds(milliseconds);
+            while (DateTime.Now < until) { Application.DoEvents(); Thread.Sleep(10); }
+        }
+
+        private static T Open<T>(T form) where T : Form
+        {
+            form.Show();
+            Pump();
+            return form;
+        }
+
+        private static T Get<T>(object owner, string name) =>
+            (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+
+        private static void Set(object owner, string control, string text) => Get<Control>(owner, control).Text = text;
+
+        /// <summary>The row whose first cell is text, once the grid holds count rows.</summary>
+        private static DataGridViewRow Row(Form form, string grid, string text, int count)
+        {
+            var view = Get<DataGridView>(form, grid);
+            Until(() => view.Rows.Count == count);
+            return view.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells[0].Value == text);
+        }
+
+        private static void Select(DataGridViewRow row) => row.DataGridView.CurrentCell = row.Cells[0];
+
+        /// <summary>The folder picker with its dialog closed on the folder given.</summary>
+        private static void Pick(Form form, string pictureBox, string folder)
+        {
+            Get<FolderBrowserDialog>(form, "folderBrowserDialog1").SelectedPath = folder;
+            Click(form, pictureBox);
+        }
+
+        /// <summary>Calls the handler wired to the control's Click, with the control as sender (handlers switch on its Name).</summary>
+        private static void Click(Form form, string control)
+        {
+            form.GetType().GetMethod(control + "_Click", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(form, new object[] { Get<Control>(form, control), EventArgs.Empty });
+        }
+    }
+}
