@@ -1,0 +1,85 @@
+// Service 004 (Import) through ImportJob.Execute, local-folder source: the due job's CSV goes into the SIC database
+// (SiccSetting, as the SIC Connection screen stores it) by its .sql, the output CSV is written, the next run date
+// moves; a job whose .sql file is missing is recorded as failed; CurrentlyProcessing is false after the run.
+using System;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using Newtonsoft.Json;
+using ZaltaLin.Service.Helper.Enums;
+using ZaltaLin.Service.Helper.Jobs;
+using ZaltaLin.Service.Helper.Jobs.ImportService.DataAccess;
+using ZaltaLin.Service.Helper.Model;
+using ZaltaLin.Service.Helper.Utilities;
+using Xunit;
+using ImportJobModel = ZaltaLin.Service.Helper.Jobs.ImportService.Model.ImportJob;
+
+namespace ZaltaLin.Tests
+{
+    public class ImportServiceTests : IClassFixture<SqlServerFixture>
+    {
+        private readonly SqlServerFixture _sql;
+
+        public ImportServiceTests(SqlServerFixture sql)
+        {
+            _sql = sql;
+        }
+
+        /// <summary>A job's .sql as a site would write it: splits the CSV text (one name a line, a header) into Customer rows,
+        /// then answers the rows (output CSV) and a row whose third column is the next run date.</summary>
+        public const string ImportSql = @"DECLARE @csv nvarchar(max)
+SET @csv = '<<CSVFile>>'
+;WITH lines(line, rest) AS (
+    SELECT CAST('' AS nvarchar(200)), @csv
+    UNION ALL
+    SELECT SUBSTRING(rest, 1, CHARINDEX(CHAR(10), rest) - 1), SUBSTRING(rest, CHARINDEX(CHAR(10), rest) + 1, LEN(rest)) FROM lines WHERE CHARINDEX(CHAR(10), rest) > 0
+)
+INSERT INTO Customer(Name) SELECT line FROM lines WHERE line <> '' AND line <> 'Name'
+SELECT Name FROM Customer ORDER BY Id
+SELECT 'Imported', COUNT(*), DATEADD(day, 1, GETDATE()) FROM Customer";
+
+        [Fact]
+        public async Task ImportJobImportsTheLocalFileAndRecordsAJobWithoutItsSql()
+        {
+            AgentDatabase.Prepare(_sql);
+            var sic = _sql.ConnectionString("Sic");
+            await CommonDataAccessHelper.ExecuteCommandQueryAsync("CREATE TABLE Customer(Id int IDENTITY(1,1) NOT NULL PRIMARY KEY, Name nvarchar(100) NOT NULL)", sic);
+            var sicServer = new System.Data.SqlClient.SqlConnectionStringBuilder(sic);
+            CommonDataAccessHelper.AddConfig(CustomConfigurationType.SiccSetting, JsonEncryption.Encrypt(JsonConvert.SerializeObject(new DataMigrationSettings
+            {
+                DatabaseSettings = new DatabaseModel { Server = sicServer.DataSource, Database = "Sic", Username = sicServer.UserID, Password = sicServer.Password }
+            })));
+
+            var root = Path.Combine(_sql.DataFolder, "import");
+            Directory.CreateDirectory(Path.Combine(root, "in"));
+            Directory.CreateDirectory(Path.Combine(root, "out", "Output"));
+            File.WriteAllText(Path.Combine(root, "Customers.sql"), ImportSql);
+            File.WriteAllText(Path.Combine(root, "in", "Customers.csv"), "Name\nAnn\nBob\n");
+            File.WriteAllText(Path.Combine(root, "in", "Orphan.csv"), "Name\nEve\n");
+            var due = DateTime.Now.AddMinutes(-1).ToString("yyyy-MM-dd HH:mm:ss");
+            foreach (var name in new[] { "Customers.sql", "Orphan.sql" })
+                await ImportJobDataAccess.AddJobAsync(new ImportJobModel { Filename = name, Path = Path.Combine(root, name), NextRunDate = due, EnableBeforeAfterResult = 1 });
+
+            var general = new GeneralCustomConfigurationModel { ReportRecipientsEmail = "ops@site.example", ReportLogsRecipientsEmail = "ops@site.example" };
+            general.SiteInformation.Name = "Site";
+            general.DatabaseInfo.Database = "Agent";
+            CommonDataAccessHelper.AddConfig(CustomConfigurationType.GeneralSiteInfo, JsonConvert.SerializeObject(general));
+            CommonDataAccessHelper.AddConfig(CustomConfigurationType.CustomerImport, JsonConvert.SerializeObject(new CustomerImportConfigModel
+            {
+                LocalPathOfImportFile = Path.Combine(root, "in"), OutputPath = Path.Combine(root, "out"), GenerateFileSource = true, SendEmailNotification = true
+            }));
+
+            await Task.Run(() => new ZaltaLin.ImportWinService.ImportJob().Execute(null)); // on a pool thread, as Quartz runs the job
+
+            Assert.False(ImportJobHelper.CurrentlyProcessing);
+            Assert.Equal(new[] { "Ann", "Bob" }, CommonDataAccessHelper.DataSetQuery("SELECT Name FROM Customer ORDER BY Id", sic).Tables[0].Rows.Cast<DataRow>().Select(r => (string)r[0]));
+            Assert.Equal(new[] { "Ann", "Bob" }, File.ReadAllLines(Directory.GetFiles(Path.Combine(root, "out", "Output"), "Customers_*.csv").Single()));
+            var jobs = (await ImportJobDataAccess.GetJobsAsync()).ToDictionary(j => j.Filename);
+            Assert.True(Convert.ToDateTime(jobs["Customers.sql"].NextRunDate) > DateTime.Now);
+            Assert.Equal(Convert.ToDateTime(due), Convert.ToDateTime(jobs["Orphan.sql"].NextRunDate));
+            var failed = CommonDataAccessHelper.DataSetQuery("SELECT JobType, JobId FROM SIA_FailedJobs", null).Tables[0].Rows.Cast<DataRow>().Select(r => r[0] + ":" + r[1]);
+            Assert.Equal(new[] { JobType.CustomerImport + ":" + jobs["Orphan.sql"].Id }, failed);
+        }
+    }
+}

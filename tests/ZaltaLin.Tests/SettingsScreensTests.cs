@@ -1,0 +1,418 @@
+// The tool's Import, SaleUpstream, OnlineOrdering, GenericReport, DigitalDisplay and DailySyncingReport screens under
+// Xvfb, driven through their own handlers on the SQL Server / portal stand-ins and a pyftpdlib FTP server: each saves
+// its settings (and jobs), a fresh screen loads them back, and its run-now / download runs the job once.
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using CalbeTec;
+using Newtonsoft.Json;
+using ZaltaLin.Service.Helper.Enums;
+using ZaltaLin.Service.Helper.Model;
+using ZaltaLin.Service.Helper.Utilities;
+using Xunit;
+
+namespace ZaltaLin.Tests
+{
+    public class SettingsScreensTests : IClassFixture<SqlServerFixture>, IClassFixture<PortalFixture>
+    {
+        private readonly SqlServerFixture _sql;
+        private readonly PortalFixture _portal;
+        private readonly string _dir;
+        private readonly List<string> _messages = new List<string>();
+
+        public SettingsScreensTests(SqlServerFixture sql, PortalFixture portal)
+        {
+            _sql = sql;
+            _portal = portal;
+            _dir = Path.Combine(sql.DataFolder, Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(_dir);
+            var db = "A" + Guid.NewGuid().ToString("N");
+            AgentDatabase.Prepare(sql, db);
+            var general = new GeneralCustomConfigurationModel();
+            general.DatabaseInfo.Database = db;
+            general.SiteInformation.ID = "42";
+            general.SiteInformation.SiteId = "7";
+            general.SiteInformation.Name = "Site";
+            general.ReportRecipientsEmail = "ops@site.example";
+            CommonDataAccessHelper.AddConfig(CustomConfigurationType.General, JsonConvert.SerializeObject(general));
+        }
+
+        [Fact]
+        public void ImportSavesJobsAndManualRunImportsTheLocalFile()
+        {
+            var queries = Dir("queries");
+            File.WriteAllText(Path.Combine(queries, "Customers.sql"),
+                "INSERT INTO Imported(FileName) VALUES('<<filename>>') SELECT 1, 'ok', '2030-01-01'");
+            var source = Dir("source");
+            File.WriteAllText(Path.Combine(source, "Customers.csv"), "1,Ann\n");
+            CommonDataAccessHelper.ExecuteCommandQuery("CREATE TABLE Imported(FileName nvarchar(400))");
+
+            Ui(() =>
+            {
+                var form = Open(new Import(null));
+                Invoke(form, "ImportSaveChangesButton_Click");
+                Assert.Equal("Please select the output directory path.", Answered());
+                Set(form, "ImportOutputPathLabel", Dir("output"));
+                Set(form, "LocalPathOfImportFileLabel", source);
+                Set(form, "ImportSourceLabel", queries);
+                Invoke(form, "LoadImportJobsToGridview");
+                Pump();
+                Until(() => Get<DataGridView>(form, "ImportJobsDatagridview").Rows.Count > 0);
+                Invoke(form, "ImportSaveChangesButton_Click");
+                Assert.Equal("Import jobs has successfully saved.", Answered());
+                Pump(1000);
+                form.Dispose();
+
+                form = Open(new Import(null));
+                Assert.Equal(Path.Combine(_dir, "output"), Get<Label>(form, "ImportOutputPathLabel").Text);
+                var grid = Get<DataGridView>(form, "ImportJobsDatagridview");
+                Until(() => grid.Rows.Count > 0);
+                Assert.True(((ZaltaLin.Service.Helper.Jobs.ImportService.Model.ImportJob)grid.Rows[0].Tag).Id > 0);
+                grid.CurrentCell = grid.Rows[0].Cells[0];
+                Invoke(form, "ImportManualRunButton_Click");
+                Assert.Equal("Import job has successfully run.", Answered(120));
+                form.Dispose();
+            });
+            Assert.Equal(Path.Combine(_dir, "output", "Customers.csv"),
+                CommonDataAccessHelper.DataSetQuery("SELECT FileName FROM Imported", null).Tables[0].Rows.Cast<System.Data.DataRow>().Single()[0]);
+        }
+
+        [Fact]
+        [Trait("Category", "Slow")] // the run first calls the linked-server procedures one minute apart, as written (~20 minutes)
+        public void SaleUpstreamSavesItsJobsAndManualRunPostsTheChosenJobsSales()
+        {
+            CommonDataAccessHelper.ExecuteCommandQuery(ZaltaLin.Service.Helper.Constants.DataAccessConfig.SynchronizationRequests);
+            CommonDataAccessHelper.ExecuteCommandQuery(@"CREATE TABLE Sales(SaleID int NOT NULL PRIMARY KEY, Amount decimal(10,2) NOT NULL)
+                INSERT INTO Sales(SaleID, Amount) VALUES(1, 12.50)
+                INSERT INTO SynchronizationRequest(TableName, PrimaryID, PrimaryKeyID, Activity, RequestedDate) VALUES('SALES', NEWID(), 1, 'UPDATE', DATEADD(minute, -5, GETDATE()))"); // a manual run flags the table Final after an empty batch, so only its first non-empty batch (Update) is posted
+            var queries = Dir("sales");
+            File.WriteAllText(Path.Combine(queries, "Sales.sql"), @"SELECT s.SaleID, s.Amount FROM Sales s
+                INNER JOIN SynchronizationRequest r ON r.PrimaryKeyID = s.SaleID
+                WHERE r.TableName = 'SALES' AND r.Activity = '<<SyncType>>' AND r.RequestStatus = 1 AND r.RequestedDate <= '<<RequestedDate>>'");
+            File.WriteAllText(Path.Combine(queries, "Other.sql"), "SELECT * FROM NoSuchTable");
+
+            Ui(() =>
+            {
+                var form = Open(new CalbeTec.Sales.SaleUpstream());
+                Invoke(form, "SaveChangesButton_Click");
+                Assert.Equal("Please select the path of the query files.", Answered());
+                Set(form, "BaseUriTextbox", _portal.BaseUrl);
+                Set(form, "ApiKeyTextbox", "sale-key");
+                Set(form, "QueriesFilePathLabel", queries);
+                Invoke(form, "LoadSaleUpstreamJobsToGridview");
+                Invoke(form, "SaveChangesButton_Click");
+                Assert.Equal("Sale upstream jobs has successfully saved.", Answered());
+                form.Dispose();
+
+                form = Open(new CalbeTec.Sales.SaleUpstream());
+                Assert.Equal("sale-key", Get<TextBox>(form, "ApiKeyTextbox").Text);
+                var grid = Get<DataGridView>(form, "SaleUpstreamGridView");
+                var row = grid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells[2].Value == "Sales.sql");
+                Assert.True(((DataSyncModel)row.Tag).Id > 0);
+                grid.CurrentCell = row.Cells[2];
+                Invoke(form, "ManualRunButton_Click");
+                Assert.Equal("Sale upstream job has successfully run.", Answered(30 * 60));
+                form.Dispose();
+            }, 40);
+            var post = JsonConvert.DeserializeObject<dynamic>(_portal.Requests().Single(r => r.Contains("\"POST\"")));
+            Assert.Equal("/upstream", (string)post.path);
+            Assert.Contains("12.5", (string)post.body);
+        }
+
+        [Fact]
+        public void OnlineOrderingSavesTheCloudSyncAccountAndManualRunHandsTheOrdersOn()
+        {
+            var pcs = Dir("pcs");
+            Sh("/usr/bin/sqlite3", $"\"{pcs}/core.db\" \"CREATE TABLE UserAccounts(ID int, SiteName text, SitePassword text, StoreNumber int, AccessToken text); INSERT INTO UserAccounts VALUES(1, 'site1', 'pw', 5, 'tok-1');\"");
+            File.WriteAllText(Path.Combine(pcs, "appsettings.json"), JsonConvert.SerializeObject(new { ConnectionStrings = new { CoreDB = pcs + "/core.db" } }));
+            _portal.Answer("GET", "/ecommerce/orders", "[{\"OrderId\":11},{\"OrderId\":12}]");
+
+            Ui(() =>
+            {
+                var form = Open(new OnlineOrdering());
+                Invoke(form, "btnOnlineOrderSaving_Click");
+                Assert.Equal("Something went wrong.", Answered());
+                Set(form, "txtPCSPath", pcs);
+                Set(form, "txtEcommerceApi", _portal.BaseUrl + "ecommerce/orders");
+                Set(form, "txtPosCloudSyncApi", _portal.BaseUrl + "cloudsync/orders");
+                Invoke(form, "btnOnlineOrderSaving_Click");
+                Assert.Equal("Online order settings is succesfully saved.", Answered());
+                form.Dispose();
+
+                form = Open(new OnlineOrdering());
+                Assert.Equal(pcs, Get<TextBox>(form, "txtPCSPath").Text);
+                Invoke(form, "ManualOrder_Click");
+                Assert.StartsWith("Are you sure", Answered());
+                Assert.Equal("OnlineOrdering is successfully executed.", Answered());
+                form.Dispose();
+            });
+            Assert.Equal("tok-1", CommonDataAccessHelper.GetConfig<OnlineorderModel>(CustomConfigurationType.OnlineOrder).Token);
+            var post = JsonConvert.DeserializeObject<dynamic>(_portal.Requests().Single(r => r.Contains("\"POST\"")));
+            Assert.Equal("/cloudsync/orders", (string)post.path);
+            Assert.Contains("Bearer tok-1", post.headers.ToString());
+            Assert.Contains("12", (string)post.body);
+        }
+
+        [Fact]
+        public void GenericReportSavesItsJobAndManualRunWritesTheReportFromThePortal()
+        {
+            _portal.Answer("GET", "/api/account/v1/access/42", "{\"result\":{\"AccessToken\":\"rep-token\"}}");
+            _portal.Answer("GET", "/api/v1/SIEWEB/GetConnectedLivingCsv", "Resident,Room\nAnn,12\n");
+            var output = Dir("reports");
+            var root = Dir("ftp");
+            Directory.CreateDirectory(Path.Combine(root, "up"));
+            using (var ftp = new FtpServer(root))
+            {
+                Ui(() =>
+                {
+                    var form = Open(new CalbeTec.Others.GenericReportForm());
+                    Set(form, "BaseUriTextbox", _portal.BaseUrl);
+                    Set(form, "FtpHostTextbox", "127.0.0.1");
+                    Set(form, "FtpPortTextbox", ftp.Port.ToString());
+                    Set(form, "FtpUsernameTextbox", "u");
+                    Set(form, "FtpPasswordTextbox", "p");
+                    Set(form, "FtpPathTextbox", "/up");
+                    Get<CheckBox>(form, "UploadToFtpCheckbox").Checked = true;
+                    // The upload names the file after the last '\' of the saved path, as on Windows.
+                    Get<DataGridView>(form, "dataGridView1").Rows.Add("Residents", null, output + "\\");
+                    Invoke(form, "GenericSaveChangesButton_Click");
+                    Assert.Equal("Jobs successfully saved.", Answered());
+                    form.Dispose();
+
+                    form = Open(new CalbeTec.Others.GenericReportForm());
+                    Assert.Equal(_portal.BaseUrl, Get<TextBox>(form, "BaseUriTextbox").Text);
+                    var grid = Get<DataGridView>(form, "dataGridView1");
+                    Until(() => grid.Rows.Count > 1);
+                    Invoke(form, "TestApiButton_Click");
+                    Assert.Equal("Successfully established connection to API.", Answered());
+                    grid.CurrentCell = grid.Rows[0].Cells[0];
+                    Invoke(form, "GenericReportingManualRunButton_Click");
+                    Assert.StartsWith("Are you sure do you want manually run Residents", Answered());
+                    Assert.Equal("Done executing job.", Answered(120));
+                    form.Dispose();
+                });
+            }
+            var report = Directory.GetFiles(output, "Residents_*.csv").Single();
+            Assert.Equal("Resident,Room\nAnn,12\n", File.ReadAllText(report));
+            Assert.Equal("Resident,Room\nAnn,12\n", File.ReadAllText(Path.Combine(root, "up", Path.GetFileName(report))));
+            Assert.Contains(_portal.Requests(), r => r.Contains("Bearer rep-token") && r.Contains("siteId=7&StoreNumber=42&FileType=csv"));
+        }
+
+        [Fact]
+        public void DigitalDisplaySavesItsAccountAndDownloadsTheDisplayFiles()
+        {
+            var root = Dir("ftp");
+            Directory.CreateDirectory(Path.Combine(root, "display"));
+            File.WriteAllText(Path.Combine(root, "display", "menu.html"), "<p>Soup</p>");
+            var local = Dir("display");
+            Sh("ln", $"-sfn \"{local}\" \"{local}\\\\\""); // FtpHelper.DigitalDisplay lists localPath + "\"
+            using (var ftp = new FtpServer(root))
+            {
+                Ui(() =>
+                {
+                    var form = Open(new DigitalDisplay());
+                    Invoke(form, "SaveChangesButton_Click");
+                    Assert.Equal("Please select the local path.", Answered());
+                    Set(form, "FtpHostTextbox", "127.0.0.1");
+                    Set(form, "FtpPortTextbox", ftp.Port.ToString());
+                    Set(form, "FtpUsernameTextbox", "u");
+                    Set(form, "FtpPasswordTextbox", "p");
+                    Set(form, "RemotePathTextbox", "/display");
+                    Set(form, "LocalPathLabel", local);
+                    Invoke(form, "SaveChangesButton_Click");
+                    Assert.Equal("Digital display settings has successfully saved.", Answered());
+                    form.Dispose();
+
+                    form = Open(new DigitalDisplay());
+                    Assert.Equal(ftp.Port.ToString(), Get<TextBox>(form, "FtpPortTextbox").Text);
+                    Invoke(form, "DownloadButton_Click");
+                    Assert.Equal("Display files has successfully downloaded.", Answered());
+                    form.Dispose();
+                });
+            }
+            Assert.Equal("<p>Soup</p>", File.ReadAllText(Path.Combine(local, "menu.html")));
+        }
+
+        [Fact]
+        public void DailySyncingReportSavesItsSettingsAndJobAndTestsTheFtpAccount()
+        {
+            using (var ftp = new FtpServer(Dir("ftp")))
+            {
+                Ui(() =>
+                {
+                    var form = Open(new DailySyncingReport());
+                    Invoke(form, "SaveChangesButton_Click");
+                    Assert.Equal("Please select the path file directory.", Answered());
+                    Set(form, "LocalPathfile", Dir("daily"));
+                    Set(form, "FtpHostTextbox", "127.0.0.1");
+                    Set(form, "FtpPortTextbox", ftp.Port.ToString());
+                    Set(form, "FtpUsernameTextbox", "u");
+                    Set(form, "FtpPasswordTextbox", "p");
+                    Set(form, "FtpPathTextbox", "/");
+                    Invoke(form, "LoadDailySyncReportDatagridview");
+                    Until(() => Get<DataGridView>(form, "DailySyncReportDatagridview").Rows.Count > 0);
+                    Invoke(form, "SaveChangesButton_Click");
+                    Assert.Equal("Job configuration is successfully saved!", Answered());
+                    Pump(1000);
+                    form.Dispose();
+
+                    form = Open(new DailySyncingReport());
+                    Assert.Equal(Path.Combine(_dir, "daily"), Get<Label>(form, "LocalPathfile").Text);
+                    var grid = Get<DataGridView>(form, "DailySyncReportDatagridview");
+                    Until(() => grid.Rows.Count > 0 && ((ZaltaLin.Service.Helper.Model.DailyReport.DailyReportJob)grid.Rows[0].Tag).Id > 0);
+                    Assert.Equal(1, ((ZaltaLin.Service.Helper.Model.DailyReport.DailyReportJob)grid.Rows[0].Tag).Id);
+                    Invoke(form, "DailyReportTestFtpButton_Click");
+                    Assert.Equal("Ftp account is successfully connected.", Answered());
+                    form.Dispose();
+                });
+            }
+        }
+
+        private sealed class FtpServer : IDisposable
+        {
+            private readonly Process _process;
+            public int Port { get; }
+
+            public FtpServer(string root)
+            {
+                var probe = new TcpListener(IPAddress.Loopback, 0);
+                probe.Start();
+                Port = ((IPEndPoint)probe.LocalEndpoint).Port;
+                probe.Stop();
+                _process = Process.Start(new ProcessStartInfo("/usr/bin/python3", $"-m pyftpdlib -i 127.0.0.1 -p {Port} -w -d \"{root}\" -u u -P p") { UseShellExecute = false, RedirectStandardError = true });
+                _process.BeginErrorReadLine();
+                for (var until = DateTime.Now.AddSeconds(20); ; Thread.Sleep(100))
+                {
+                    try { using (var c = new TcpClient()) { c.Connect(IPAddress.Loopback, Port); return; } }
+                    catch (SocketException) when (DateTime.Now < until) { }
+                }
+            }
+
+            public void Dispose()
+            {
+                _process.Kill();
+                _process.WaitForExit(5000);
+            }
+        }
+
+        private static void Sh(string file, string arguments)
+        {
+            using (var p = Process.Start(new ProcessStartInfo(file, arguments) { UseShellExecute = false }))
+            {
+                p.WaitForExit();
+                Assert.Equal(0, p.ExitCode);
+            }
+        }
+
+        private string Dir(string name)
+        {
+            var path = Path.Combine(_dir, name);
+            Directory.CreateDirectory(path);
+            return path;
+        }
+
+        // The screen runs on an STA thread; each message box it shows is recorded and answered "Yes" / "OK".
+        private void Ui(Action body, int minutes = 5)
+        {
+            Exception failure = null;
+            var ui = new Thread(() =>
+            {
+                WindowsFormsSynchronizationContext.AutoInstall = false;
+                SynchronizationContext.SetSynchronizationContext(Context);
+                Application.SetUnhandledExceptionMode(UnhandledExceptionMode.CatchException);
+                Application.ThreadException += (s, e) => failure = failure ?? e.Exception;
+                var answer = new System.Windows.Forms.Timer { Interval = 100 };
+                answer.Tick += (s, e) =>
+                {
+                    foreach (var box in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+                    {
+                        var text = box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(box);
+                        lock (_messages) _messages.Add((string)text ?? box.Text);
+                        var yes = box.Controls.OfType<Button>().FirstOrDefault(b => b.Text.Replace("&", "") == "Yes" || b.Text.Replace("&", "") == "OK");
+                        if (yes != null) yes.PerformClick(); else box.Close();
+                    }
+                };
+                answer.Start();
+                try { body(); }
+                catch (Exception ex) { failure = ex; }
+                answer.Stop();
+            });
+            ui.SetApartmentState(ApartmentState.STA);
+            ui.Start();
+            Assert.True(ui.Join(TimeSpan.FromMinutes(minutes)), "the screen hung");
+            if (failure != null) throw new Exception("the screen failed", failure);
+        }
+
+        /// <summary>Waits (pumping) for the next message box the screen shows and returns its text.</summary>
+        private string Answered(int seconds = 30)
+        {
+            var until = DateTime.Now.AddSeconds(seconds);
+            while (DateTime.Now < until)
+            {
+                lock (_messages)
+                    if (_messages.Count > 0) { var text = _messages[0]; _messages.RemoveAt(0); return text; }
+                Pump(50);
+            }
+            return null;
+        }
+
+        private static void Pump(int milliseconds = 300)
+        {
+            var until = DateTime.Now.AddMilliseconds(milliseconds);
+            while (DateTime.Now < until) { Context.Run(); Application.DoEvents(); Thread.Sleep(10); }
+        }
+
+        // Mono's WindowsFormsSynchronizationContext posts to the thread that made the first control of the process (the
+        // General screen of AgentDatabase, or an earlier test's): the screens' awaits resume here instead, as under Application.Run.
+        private static readonly UiContext Context = new UiContext();
+
+        private sealed class UiContext : SynchronizationContext
+        {
+            private readonly Queue<Action> _posted = new Queue<Action>();
+
+            public override void Post(SendOrPostCallback d, object state) { lock (_posted) _posted.Enqueue(() => d(state)); }
+
+            public void Run()
+            {
+                while (true)
+                {
+                    Action next;
+                    lock (_posted) { if (_posted.Count == 0) return; next = _posted.Dequeue(); }
+                    next();
+                }
+            }
+        }
+
+        private static void Until(Func<bool> done, int seconds = 10)
+        {
+            for (var until = DateTime.Now.AddSeconds(seconds); !done() && DateTime.Now < until;) Pump(50);
+        }
+
+        private static T Open<T>(T form) where T : Form
+        {
+            form.Show();
+            Pump();
+            return form;
+        }
+
+        private static FieldInfo FieldOf(object owner, string name) =>
+            owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
+
+        private static T Get<T>(object owner, string name) => (T)FieldOf(owner, name).GetValue(owner);
+
+        private static void Set(object owner, string control, string text) => Get<Control>(owner, control).Text = text;
+
+        private static void Invoke(object owner, string handler)
+        {
+            var method = owner.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance);
+            method.Invoke(owner, method.GetParameters().Length == 0 ? null : new object[] { null, EventArgs.Empty });
+        }
+    }
+}
