@@ -1,5 +1,9 @@
+using System.Data.SqlClient;
 using System.Reflection;
 using CalbeTec;
+using Newtonsoft.Json;
+using ZaltaLin.Service.Helper.Enums;
+using ZaltaLin.Service.Helper.Model;
 using ZaltaLin.Service.Helper.Utilities;
 
 namespace ZaltaLin.Tests
@@ -21,6 +25,16 @@ namespace ZaltaLin.Tests
             }
             System.Threading.SynchronizationContext.SetSynchronizationContext(context);
             return connectionString;
+        }
+
+        /// <summary>Stores the login of the SIC database (SiccSetting) as the SIC Connection screen does.</summary>
+        public static void SicSetting(string connectionString)
+        {
+            var sic = new SqlConnectionStringBuilder(connectionString);
+            CommonDataAccessHelper.AddConfig(CustomConfigurationType.SiccSetting, JsonEncryption.Encrypt(JsonConvert.SerializeObject(new DataMigrationSettings
+            {
+                DatabaseSettings = new DatabaseModel { Server = sic.DataSource, Database = sic.InitialCatalog, Username = sic.UserID, Password = sic.Password }
+            })));
         }
     }
 }

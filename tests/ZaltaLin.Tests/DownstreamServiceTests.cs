@@ -53,11 +53,7 @@ namespace ZaltaLin.Tests
             general.SiteInformation.SiteId = "7";
             CommonDataAccessHelper.AddConfig(CustomConfigurationType.GeneralSiteInfo, JsonConvert.SerializeObject(general));
             CommonDataAccessHelper.AddConfig(CustomConfigurationType.DataSyncConfiguration, JsonConvert.SerializeObject(new DownstreamDataSyncConfigModel { BaseUri = "http://127.0.0.1:1/", ApiKey = "k" }));
-            var sicServer = new System.Data.SqlClient.SqlConnectionStringBuilder(sic);
-            CommonDataAccessHelper.AddConfig(CustomConfigurationType.SiccSetting, JsonEncryption.Encrypt(JsonConvert.SerializeObject(new DataMigrationSettings
-            {
-                DatabaseSettings = new DatabaseModel { Server = sicServer.DataSource, Database = "Sic", Username = sicServer.UserID, Password = sicServer.Password }
-            })));
+            AgentDatabase.SicSetting(sic);
 
             BaseDataProcessor.DataForProcessingCount = 0; // as Service.OnStart
             await Task.Run(() => new DownstreamJob().Execute(null)); // on a pool thread, as Quartz runs the job

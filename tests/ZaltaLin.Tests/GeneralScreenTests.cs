@@ -5,13 +5,10 @@ using CalbeTec;
 using Dapper;
 using Newtonsoft.Json;
 using System;
-using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 using ZaltaLin.Service.Helper.Enums;
@@ -21,12 +18,11 @@ using ZaltaLin.Service.Helper.Utilities;
 
 namespace ZaltaLin.Tests
 {
-    public class GeneralScreenTests : IClassFixture<SqlServerFixture>, IClassFixture<PortalFixture>, IDisposable
+    public class GeneralScreenTests : ScreenHarness, IClassFixture<SqlServerFixture>, IClassFixture<PortalFixture>, IDisposable
     {
         private readonly string _cwd = Environment.CurrentDirectory;
         private readonly SqlServerFixture _sql;
         private readonly PortalFixture _portal;
-        private readonly List<string> _boxes = new List<string>();
 
         public GeneralScreenTests(SqlServerFixture sql, PortalFixture portal)
         {
@@ -45,33 +41,33 @@ namespace ZaltaLin.Tests
             {
                 var general = Open(new General());
                 Assert.False(general.IsDisposed);
-                Text(general, "DatabaseServerTextbox", "");
-                Click(general, "ConfigureTestDbButton_Click");
-                Assert.Contains("Cannot able to connect to database!", _boxes);
+                Set(general, "DatabaseServerTextbox", "");
+                Invoke(general, "ConfigureTestDbButton_Click");
+                Assert.Contains("Cannot able to connect to database!", Said);
 
-                Text(general, "DatabaseServerTextbox", "127.0.0.1," + _sql.Port);
-                Text(general, "DatabaseNameTextbox", "Gen1");
-                Text(general, "DatabaseUsernameTextbox", "sa");
-                Text(general, "DatabasePasswordTextbox", "x");
-                Click(general, "ConfigureTestDbButton_Click");
-                Assert.Contains("Database is successfully connected!", _boxes);
+                Set(general, "DatabaseServerTextbox", "127.0.0.1," + _sql.Port);
+                Set(general, "DatabaseNameTextbox", "Gen1");
+                Set(general, "DatabaseUsernameTextbox", "sa");
+                Set(general, "DatabasePasswordTextbox", "x");
+                Invoke(general, "ConfigureTestDbButton_Click");
+                Assert.Contains("Database is successfully connected!", Said);
                 Assert.True(CommonDataAccessHelper.TableExist("SIA_ImportJob"));
 
-                Text(general, "SiteIDTextbox", "12");
-                Text(general, "EmailListTextbox", "ops@site.example");
-                Text(general, "DataPortalUrlTextbox", _portal.BaseUrl);
-                Text(general, "txtSIProdUrl", _portal.BaseUrl);
-                Text(general, "DataPortalStoreNumberTextbox", "12");
-                Text(general, "DataPortalTokenTextbox", "tok");
-                Click(general, "GeneralSaveChangesButton_Click");
-                Assert.Contains("General settings is succesfully saved.", _boxes);
+                Set(general, "SiteIDTextbox", "12");
+                Set(general, "EmailListTextbox", "ops@site.example");
+                Set(general, "DataPortalUrlTextbox", _portal.BaseUrl);
+                Set(general, "txtSIProdUrl", _portal.BaseUrl);
+                Set(general, "DataPortalStoreNumberTextbox", "12");
+                Set(general, "DataPortalTokenTextbox", "tok");
+                Invoke(general, "GeneralSaveChangesButton_Click");
+                Assert.Contains("General settings is succesfully saved.", Said);
 
                 _portal.Answer("GET", "/health-check", "true");
-                Click(general, "btnDPPAPITestFTP_Click");
+                Invoke(general, "btnDPPAPITestFTP_Click");
                 WaitFor("(Sidev and SiProd) Api connection successfully established.");
                 Assert.Contains(_portal.Requests(), r => r.Contains("health-check?storeId=12") && r.Contains("tok"));
-                Text(general, "DataPortalUrlTextbox", "http://127.0.0.1:1/");
-                Click(general, "btnDPPAPITestFTP_Click");
+                Set(general, "DataPortalUrlTextbox", "http://127.0.0.1:1/");
+                Invoke(general, "btnDPPAPITestFTP_Click");
                 WaitFor("SIDEV Cannot able to establish connection to the Api endpoint.\nPlease check your settings.");
                 general.Dispose();
 
@@ -79,7 +75,7 @@ namespace ZaltaLin.Tests
                 CommonDataAccessHelper.DatabaseConnectionString = null;
                 var again = Open(new General());
                 Assert.Equal("127.0.0.1," + _sql.Port, again.DatabaseServerTextbox.Text);
-                Assert.Equal("ops@site.example", Field<TextBox>(again, "EmailListTextbox").Text);
+                Assert.Equal("ops@site.example", Get<TextBox>(again, "EmailListTextbox").Text);
                 again.Dispose();
             });
 
@@ -103,14 +99,14 @@ namespace ZaltaLin.Tests
             {
                 using (var main = new MainConfiguration())
                 {
-                    Field<Upstream>(main, "UD").DataSyncQueriesPathLabel.Text = queries;
-                    Click(main, "initializeDataSyncToolStripMenuItem_Click");
-                    Assert.Contains("Initialization completed.", _boxes);
+                    Get<Upstream>(main, "UD").DataSyncQueriesPathLabel.Text = queries;
+                    Invoke(main, "initializeDataSyncToolStripMenuItem_Click");
+                    Assert.Contains("Initialization completed.", Said);
                     Exec(cs, "INSERT INTO Customer(Name) VALUES ('a'); UPDATE Customer SET Name = 'b'; DELETE FROM Customer");
                     Assert.Equal(new[] { "INSERT", "UPDATE", "DELETE" }, Query(cs, "SELECT Activity FROM SynchronizationRequest WHERE TableName = 'CUSTOMER' ORDER BY ID"));
 
-                    Click(main, "removeTableAndTriggerOnlyToolStripMenuItem_Click");
-                    Assert.Contains("Removing completed.", _boxes);
+                    Invoke(main, "removeTableAndTriggerOnlyToolStripMenuItem_Click");
+                    Assert.Contains("Removing completed.", Said);
                 }
             });
             Assert.False(CommonDataAccessHelper.TableExist("SynchronizationRequest"));
@@ -129,12 +125,12 @@ namespace ZaltaLin.Tests
             {
                 using (var main = new MainConfiguration())
                 {
-                    Click(main, "initializeSQLiteDBToolStripMenuItem_Click");
-                    Assert.Contains(_boxes, b => b.StartsWith("An error occured") && b.Contains("SQLiteDB_script.txt"));
+                    Invoke(main, "initializeSQLiteDBToolStripMenuItem_Click");
+                    Assert.Contains(Said, b => b.StartsWith("An error occured") && b.Contains("SQLiteDB_script.txt"));
 
                     File.WriteAllText(Path.Combine(run, "SQLiteDB_script.txt"), "CREATE TABLE LocalCache(Id int NULL, Name nvarchar(50) NULL)");
-                    Click(main, "initializeSQLiteDBToolStripMenuItem_Click");
-                    Assert.Contains("DB initialization succeeded.", _boxes);
+                    Invoke(main, "initializeSQLiteDBToolStripMenuItem_Click");
+                    Assert.Contains("DB initialization succeeded.", Said);
                 }
             });
             Assert.True(CommonDataAccessHelper.TableExist("LocalCache"));
@@ -155,22 +151,22 @@ namespace ZaltaLin.Tests
                 foreach (var form in new DatabaseSettingsForm[] { new DatabaseSettingsForm(), new CalbeTec.Others.SICConnection() })
                 {
                     Open(form);
-                    Text(form, "ServerTextbox", form is CalbeTec.Others.SICConnection ? "sic-host" : "dest-host");
-                    Text(form, "DatabaseTextbox", "SIC");
+                    Set(form, "ServerTextbox", form is CalbeTec.Others.SICConnection ? "sic-host" : "dest-host");
+                    Set(form, "DatabaseTextbox", "SIC");
                     form.Controls.OfType<Button>().Single(b => b.Text == "Save Changes").PerformClick();
                     form.Dispose();
                 }
-                Assert.Equal(2, _boxes.Count(b => b == "Database settings has successfully saved."));
+                Assert.Equal(2, Said.Count(b => b == "Database settings has successfully saved."));
                 using (var reopened = Open(new CalbeTec.Others.SICConnection()))
-                    Assert.Equal("sic-host", Field<TextBox>(reopened, "ServerTextbox").Text);
+                    Assert.Equal("sic-host", Get<TextBox>(reopened, "ServerTextbox").Text);
 
                 using (var manual = Open(new ManualInitializeTable()))
                 {
-                    var list = Field<CheckedListBox>(manual, "TablesCheckedListBox");
+                    var list = Get<CheckedListBox>(manual, "TablesCheckedListBox");
                     Assert.Equal(new[] { "Customer", "Orders" }, list.Items.Cast<string>().OrderBy(t => t));
                     list.SetItemChecked(list.Items.IndexOf("Customer"), true);
-                    Click(manual, "InitializeButton_Click");
-                    Assert.Contains("Initialization completed.", _boxes);
+                    Invoke(manual, "InitializeButton_Click");
+                    Assert.Contains("Initialization completed.", Said);
                 }
             });
 
@@ -204,73 +200,6 @@ namespace ZaltaLin.Tests
         private static string[] Query(string cs, string sql)
         {
             using (var conn = new SqlConnection(cs)) return conn.Query<string>(sql).ToArray();
-        }
-
-        // Runs the body on an STA thread; every modal box is recorded by its text and answered Yes, else OK.
-        private void Ui(Action body)
-        {
-            Exception failure = null;
-            var ui = new Thread(() =>
-            {
-                // Mono posts every await's continuation through one control made on the first UI thread of the
-                // process; this thread takes it over, so the async handlers come back here as in the tool.
-                var marshal = new Control();
-                marshal.CreateControl();
-                typeof(WindowsFormsSynchronizationContext).GetField("invoke_control", BindingFlags.NonPublic | BindingFlags.Static)?.SetValue(null, marshal);
-                SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
-                var answer = new System.Windows.Forms.Timer { Interval = 100 };
-                answer.Tick += (s, e) =>
-                {
-                    foreach (var dialog in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
-                    {
-                        lock (_boxes) _boxes.Add(dialog.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(dialog) as string ?? dialog.Text);
-                        var button = dialog.Controls.OfType<Button>().OrderBy(b => b.Text.Replace("&", "") == "Yes" ? 0 : 1)
-                            .FirstOrDefault(b => b.Text.Replace("&", "") == "Yes" || b.Text == "OK");
-                        if (button != null) button.PerformClick(); else dialog.Close();
-                    }
-                };
-                answer.Start();
-                try { body(); }
-                catch (Exception ex) { failure = ex; }
-                answer.Stop();
-            });
-            ui.SetApartmentState(ApartmentState.STA);
-            ui.Start();
-            Assert.True(ui.Join(TimeSpan.FromMinutes(3)), "the tool hung");
-            if (failure != null) throw new Exception("the screen failed; boxes: " + string.Join(" | ", _boxes), failure);
-        }
-
-        private void WaitFor(string box)
-        {
-            for (var until = DateTime.Now.AddSeconds(30); !_boxes.Contains(box) && DateTime.Now < until; Thread.Sleep(10))
-                Application.DoEvents();
-            Assert.Contains(box, _boxes);
-        }
-
-        private static T Open<T>(T form) where T : Form
-        {
-            form.Show();
-            Application.DoEvents();
-            return form;
-        }
-
-        private static T Field<T>(object owner, string name)
-        {
-            for (var type = owner.GetType(); ; type = type.BaseType)
-            {
-                var field = type.GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
-                if (field != null) return (T)field.GetValue(owner);
-            }
-        }
-
-        private static void Text(object form, string box, string text) => Field<TextBox>(form, box).Text = text;
-
-        private static void Click(object target, string handler)
-        {
-            var method = target.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance);
-            try { method.Invoke(target, method.GetParameters().Length == 1 ? new object[] { EventArgs.Empty } : new object[] { target, EventArgs.Empty }); }
-            catch (TargetInvocationException ex) { throw ex.InnerException; }
-            Application.DoEvents();
         }
     }
 }

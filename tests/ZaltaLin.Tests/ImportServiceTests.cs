@@ -45,11 +45,7 @@ SELECT 'Imported', COUNT(*), DATEADD(day, 1, GETDATE()) FROM Customer";
             AgentDatabase.Prepare(_sql);
             var sic = _sql.ConnectionString("Sic");
             await CommonDataAccessHelper.ExecuteCommandQueryAsync("CREATE TABLE Customer(Id int IDENTITY(1,1) NOT NULL PRIMARY KEY, Name nvarchar(100) NOT NULL)", sic);
-            var sicServer = new System.Data.SqlClient.SqlConnectionStringBuilder(sic);
-            CommonDataAccessHelper.AddConfig(CustomConfigurationType.SiccSetting, JsonEncryption.Encrypt(JsonConvert.SerializeObject(new DataMigrationSettings
-            {
-                DatabaseSettings = new DatabaseModel { Server = sicServer.DataSource, Database = "Sic", Username = sicServer.UserID, Password = sicServer.Password }
-            })));
+            AgentDatabase.SicSetting(sic);
 
             var root = Path.Combine(_sql.DataFolder, "import");
             Directory.CreateDirectory(Path.Combine(root, "in"));

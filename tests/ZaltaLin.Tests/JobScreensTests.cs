@@ -2,14 +2,9 @@
 // handlers on the SQL Server stand-in (and a pyftpdlib FTP server for the charge report): each saves its jobs, a fresh
 // screen loads them back, run now runs one, a failure its job records shows in View failed, delete / reset remove jobs.
 using System;
-using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Reflection;
-using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using CalbeTec;
@@ -24,11 +19,10 @@ using Xunit;
 
 namespace ZaltaLin.Tests
 {
-    public class JobScreensTests : IClassFixture<SqlServerFixture>
+    public class JobScreensTests : ScreenHarness, IClassFixture<SqlServerFixture>
     {
         private readonly SqlServerFixture _sql;
         private readonly string _dir;
-        private readonly List<string> _said = new List<string>();
 
         public JobScreensTests(SqlServerFixture sql)
         {
@@ -45,8 +39,7 @@ namespace ZaltaLin.Tests
             var scripts = Scripts("charge", ("Charges.sql", "SELECT Name, Amount FROM Charges"), ("Broken.sql", "SELECT Name FROM NoSuchTable"));
             Query("CREATE TABLE Charges(Name nvarchar(50), Amount int) INSERT INTO Charges VALUES('Ann', 5)");
             string reports = Dir("reports"), ftpRoot = Dir("ftp");
-            var ftp = Ftp(ftpRoot, out var port);
-            try
+            using (var ftp = new FtpServer(ftpRoot))
             {
                 Ui(() =>
                 {
@@ -56,7 +49,7 @@ namespace ZaltaLin.Tests
                     Set(form, "ChargeReportOutputPathLabel", reports);
                     Set(form, "ChargeReportSourceLabel", scripts);
                     Set(form, "FtpHostTextbox", "127.0.0.1");
-                    Set(form, "FtpPortTextbox", port.ToString());
+                    Set(form, "FtpPortTextbox", ftp.Port.ToString());
                     Set(form, "FtpUsernameTextbox", "u");
                     Set(form, "FtpPasswordTextbox", "p");
                     Set(form, "FtpPathTextbox", "/");
@@ -69,7 +62,7 @@ namespace ZaltaLin.Tests
                     form.Dispose();
 
                     form = Open(new ChageReport());
-                    Assert.Equal(port.ToString(), Get<Control>(form, "FtpPortTextbox").Text);
+                    Assert.Equal(ftp.Port.ToString(), Get<Control>(form, "FtpPortTextbox").Text);
                     Select(Row(form, "dataGridView1", "Charges.sql", 2));
                     Click(form, "ChargeReportManualRunButton");
                     Expect("Are you sure", "Charge Report is successfully executed.");
@@ -94,7 +87,6 @@ namespace ZaltaLin.Tests
                     form.Dispose();
                 });
             }
-            finally { ftp.Kill(); }
         }
 
         [Fact]
@@ -248,99 +240,6 @@ namespace ZaltaLin.Tests
             return dir;
         }
 
-        private static Process Ftp(string root, out int port)
-        {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            var ftp = Process.Start(new ProcessStartInfo("/usr/bin/python3", $"-m pyftpdlib -i 127.0.0.1 -p {port} -w -d \"{root}\" -u u -P p")
-            { UseShellExecute = false });
-            for (var until = DateTime.Now.AddSeconds(20); ; Thread.Sleep(100))
-                try { using (var c = new TcpClient()) { c.Connect(IPAddress.Loopback, port); return ftp; } }
-                catch (SocketException) when (DateTime.Now < until) { }
-        }
-
-        // The screen runs on an STA thread; each message box is recorded and answered Yes / OK, a failed-jobs list is
-        // recorded as "<title>: <rows>" and closed, any other dialog (folder browser) is closed.
-        private void Ui(Action body)
-        {
-            Exception failure = null;
-            var ui = new Thread(() =>
-            {
-                // Mono's WinForms context posts to the thread of the first control ever made (here the test thread that
-                // built General for the tables), so awaits on this thread would never resume: post to this thread instead.
-                WindowsFormsSynchronizationContext.AutoInstall = false;
-                var marshal = new Control();
-                marshal.CreateControl();
-                SynchronizationContext.SetSynchronizationContext(new ThisThread(marshal));
-                var answer = new System.Windows.Forms.Timer { Interval = 100 };
-                answer.Tick += (s, e) =>
-                {
-                    foreach (var box in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
-                    {
-                        var text = box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(box);
-                        if (box is FailedChargeJobsForm) text = box.Text + ": " + box.Controls.OfType<DataGridView>().Single().Rows.Count;
-                        if (text != null) lock (_said) _said.Add((string)text);
-                        var yes = box.Controls.OfType<Button>().FirstOrDefault(b => text != null && (b.Text.Replace("&", "") == "Yes" || b.Text == "OK"));
-                        if (yes != null) yes.PerformClick(); else box.Close();
-                    }
-                };
-                Application.ThreadException += (s, e) => { lock (_said) _said.Add(e.Exception.ToString()); };
-                answer.Start();
-                try { body(); }
-                catch (Exception ex) { failure = ex; }
-                answer.Stop();
-                WindowsFormsSynchronizationContext.AutoInstall = true;
-            });
-            ui.SetApartmentState(ApartmentState.STA);
-            ui.Start();
-            Assert.True(ui.Join(TimeSpan.FromMinutes(2)), "the screen hung");
-            if (failure != null) throw new Exception("the screen failed", failure);
-        }
-
-        private sealed class ThisThread : SynchronizationContext
-        {
-            private readonly Control _marshal;
-            public ThisThread(Control marshal) { _marshal = marshal; }
-            public override void Post(SendOrPostCallback d, object state) => _marshal.BeginInvoke(d, state);
-        }
-
-        /// <summary>Waits (pumping) for the next message boxes and checks that each starts with the text given.</summary>
-        private void Expect(params string[] starts)
-        {
-            foreach (var start in starts)
-            {
-                string text = null;
-                Until(() => { lock (_said) { if (_said.Count == 0) return false; text = _said[0]; _said.RemoveAt(0); return true; } });
-                Assert.StartsWith(start, text);
-            }
-        }
-
-        private static void Until(Func<bool> done, int seconds = 60)
-        {
-            for (var until = DateTime.Now.AddSeconds(seconds); !done(); Pump(50))
-                Assert.True(DateTime.Now < until, "timed out waiting for the screen");
-        }
-
-        private static void Pump(int milliseconds = 300)
-        {
-            var until = DateTime.Now.AddMilliseconds(milliseconds);
-            while (DateTime.Now < until) { Application.DoEvents(); Thread.Sleep(10); }
-        }
-
-        private static T Open<T>(T form) where T : Form
-        {
-            form.Show();
-            Pump();
-            return form;
-        }
-
-        private static T Get<T>(object owner, string name) =>
-            (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
-
-        private static void Set(object owner, string control, string text) => Get<Control>(owner, control).Text = text;
-
         /// <summary>The row whose first cell is text, once the grid holds count rows.</summary>
         private static DataGridViewRow Row(Form form, string grid, string text, int count)
         {
@@ -356,13 +255,6 @@ namespace ZaltaLin.Tests
         {
             Get<FolderBrowserDialog>(form, "folderBrowserDialog1").SelectedPath = folder;
             Click(form, pictureBox);
-        }
-
-        /// <summary>Calls the handler wired to the control's Click, with the control as sender (handlers switch on its Name).</summary>
-        private static void Click(Form form, string control)
-        {
-            form.GetType().GetMethod(control + "_Click", BindingFlags.NonPublic | BindingFlags.Instance)
-                .Invoke(form, new object[] { Get<Control>(form, control), EventArgs.Empty });
         }
     }
 }

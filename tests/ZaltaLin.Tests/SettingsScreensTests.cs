@@ -2,14 +2,8 @@
 // Xvfb, driven through their own handlers on the SQL Server / portal stand-ins and a pyftpdlib FTP server: each saves
 // its settings (and jobs), a fresh screen loads them back, and its run-now / download runs the job once.
 using System;
-using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Reflection;
-using System.Threading;
 using System.Windows.Forms;
 using CalbeTec;
 using Newtonsoft.Json;
@@ -20,12 +14,11 @@ using Xunit;
 
 namespace ZaltaLin.Tests
 {
-    public class SettingsScreensTests : IClassFixture<SqlServerFixture>, IClassFixture<PortalFixture>
+    public class SettingsScreensTests : ScreenHarness, IClassFixture<SqlServerFixture>, IClassFixture<PortalFixture>
     {
         private readonly SqlServerFixture _sql;
         private readonly PortalFixture _portal;
         private readonly string _dir;
-        private readonly List<string> _messages = new List<string>();
 
         public SettingsScreensTests(SqlServerFixture sql, PortalFixture portal)
         {
@@ -275,144 +268,6 @@ namespace ZaltaLin.Tests
             }
         }
 
-        private sealed class FtpServer : IDisposable
-        {
-            private readonly Process _process;
-            public int Port { get; }
-
-            public FtpServer(string root)
-            {
-                var probe = new TcpListener(IPAddress.Loopback, 0);
-                probe.Start();
-                Port = ((IPEndPoint)probe.LocalEndpoint).Port;
-                probe.Stop();
-                _process = Process.Start(new ProcessStartInfo("/usr/bin/python3", $"-m pyftpdlib -i 127.0.0.1 -p {Port} -w -d \"{root}\" -u u -P p") { UseShellExecute = false, RedirectStandardError = true });
-                _process.BeginErrorReadLine();
-                for (var until = DateTime.Now.AddSeconds(20); ; Thread.Sleep(100))
-                {
-                    try { using (var c = new TcpClient()) { c.Connect(IPAddress.Loopback, Port); return; } }
-                    catch (SocketException) when (DateTime.Now < until) { }
-                }
-            }
-
-            public void Dispose()
-            {
-                _process.Kill();
-                _process.WaitForExit(5000);
-            }
-        }
-
-        private static void Sh(string file, string arguments)
-        {
-            using (var p = Process.Start(new ProcessStartInfo(file, arguments) { UseShellExecute = false }))
-            {
-                p.WaitForExit();
-                Assert.Equal(0, p.ExitCode);
-            }
-        }
-
-        private string Dir(string name)
-        {
-            var path = Path.Combine(_dir, name);
-            Directory.CreateDirectory(path);
-            return path;
-        }
-
-        // The screen runs on an STA thread; each message box it shows is recorded and answered "Yes" / "OK".
-        private void Ui(Action body, int minutes = 5)
-        {
-            Exception failure = null;
-            var ui = new Thread(() =>
-            {
-                WindowsFormsSynchronizationContext.AutoInstall = false;
-                SynchronizationContext.SetSynchronizationContext(Context);
-                Application.SetUnhandledExceptionMode(UnhandledExceptionMode.CatchException);
-                Application.ThreadException += (s, e) => failure = failure ?? e.Exception;
-                var answer = new System.Windows.Forms.Timer { Interval = 100 };
-                answer.Tick += (s, e) =>
-                {
-                    foreach (var box in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
-                    {
-                        var text = box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(box);
-                        lock (_messages) _messages.Add((string)text ?? box.Text);
-                        var yes = box.Controls.OfType<Button>().FirstOrDefault(b => b.Text.Replace("&", "") == "Yes" || b.Text.Replace("&", "") == "OK");
-                        if (yes != null) yes.PerformClick(); else box.Close();
-                    }
-                };
-                answer.Start();
-                try { body(); }
-                catch (Exception ex) { failure = ex; }
-                answer.Stop();
-            });
-            ui.SetApartmentState(ApartmentState.STA);
-            ui.Start();
-            Assert.True(ui.Join(TimeSpan.FromMinutes(minutes)), "the screen hung");
-            if (failure != null) throw new Exception("the screen failed", failure);
-        }
-
-        /// <summary>Waits (pumping) for the next message box the screen shows and returns its text.</summary>
-        private string Answered(int seconds = 30)
-        {
-            var until = DateTime.Now.AddSeconds(seconds);
-            while (DateTime.Now < until)
-            {
-                lock (_messages)
-                    if (_messages.Count > 0) { var text = _messages[0]; _messages.RemoveAt(0); return text; }
-                Pump(50);
-            }
-            return null;
-        }
-
-        private static void Pump(int milliseconds = 300)
-        {
-            var until = DateTime.Now.AddMilliseconds(milliseconds);
-            while (DateTime.Now < until) { Context.Run(); Application.DoEvents(); Thread.Sleep(10); }
-        }
-
-        // Mono's WindowsFormsSynchronizationContext posts to the thread that made the first control of the process (the
-        // General screen of AgentDatabase, or an earlier test's): the screens' awaits resume here instead, as under Application.Run.
-        private static readonly UiContext Context = new UiContext();
-
-        private sealed class UiContext : SynchronizationContext
-        {
-            private readonly Queue<Action> _posted = new Queue<Action>();
-
-            public override void Post(SendOrPostCallback d, object state) { lock (_posted) _posted.Enqueue(() => d(state)); }
-
-            public void Run()
-            {
-                while (true)
-                {
-                    Action next;
-                    lock (_posted) { if (_posted.Count == 0) return; next = _posted.Dequeue(); }
-                    next();
-                }
-            }
-        }
-
-        private static void Until(Func<bool> done, int seconds = 10)
-        {
-            for (var until = DateTime.Now.AddSeconds(seconds); !done() && DateTime.Now < until;) Pump(50);
-        }
-
-        private static T Open<T>(T form) where T : Form
-        {
-            form.Show();
-            Pump();
-            return form;
-        }
-
-        private static FieldInfo FieldOf(object owner, string name) =>
-            owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
-
-        private static T Get<T>(object owner, string name) => (T)FieldOf(owner, name).GetValue(owner);
-
-        private static void Set(object owner, string control, string text) => Get<Control>(owner, control).Text = text;
-
-        private static void Invoke(object owner, string handler)
-        {
-            var method = owner.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance);
-            method.Invoke(owner, method.GetParameters().Length == 0 ? null : new object[] { null, EventArgs.Empty });
-        }
+        private string Dir(string name) => Directory.CreateDirectory(Path.Combine(_dir, name)).FullName;
     }
 }

@@ -3,11 +3,8 @@
 using CalbeTec;
 using Newtonsoft.Json;
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Threading;
 using System.Windows.Forms;
 using ZaltaLin.Service.Helper.Enums;
 using ZaltaLin.Service.Helper.Model;
@@ -16,12 +13,10 @@ using Xunit;
 
 namespace ZaltaLin.Tests
 {
-    public class SyncScreensTests : IClassFixture<SqlServerFixture>, IClassFixture<PortalFixture>
+    public class SyncScreensTests : ScreenHarness, IClassFixture<SqlServerFixture>, IClassFixture<PortalFixture>
     {
-        private const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance;
         private readonly SqlServerFixture _sql;
         private readonly PortalFixture _portal;
-        private readonly List<string> _messages = new List<string>();
 
         public SyncScreensTests(SqlServerFixture sql, PortalFixture portal)
         {
@@ -37,7 +32,7 @@ namespace ZaltaLin.Tests
             {
                 ShowFolder(form, folder);
                 Click(form, "DataPortalSaveChangesButton");
-                Call(form, "LoadDataPortalQueryFilesToGridview");
+                Invoke(form, "LoadDataPortalQueryFilesToGridview");
                 Click(form, "DataPortalManualRunButton");
                 Until(() => Posts("/upstream").Length == 2 && Scalar("SELECT MIN(RequestStatus) FROM SynchronizationRequest") == (int)SyncFlag.SentToDataPortal);
             });
@@ -61,11 +56,11 @@ namespace ZaltaLin.Tests
                 {
                     ShowFolder(form, folder);
                     Click(form, "MigrateDataButton");
-                    Until(() => _messages.Any(m => m.Contains("Migration Result")));
+                    Until(() => Seen.Any(m => m.Contains("Migration Result")));
                 });
             }
             finally { hub.Kill(); }
-            Assert.Contains(_messages, m => m.Contains("Orders : 100"));
+            Assert.Contains(Seen, m => m.Contains("Orders : 100"));
             var post = Assert.Single(Posts("/migration"));
             Assert.Equal(3, ((Newtonsoft.Json.Linq.JArray)JsonConvert.DeserializeObject<dynamic>((string)post.body).Data).Count);
             Assert.Equal(1, Scalar("SELECT PageNumber FROM SIA_MigrationHistory WHERE TableName = 'Orders'"));
@@ -83,7 +78,7 @@ namespace ZaltaLin.Tests
                 {
                     ShowFolder(form, folder);
                     Click(form, "MigratebyFileButton");
-                    Until(() => _messages.Any(m => m.Contains("Migration Result")));
+                    Until(() => Seen.Any(m => m.Contains("Migration Result")));
                     hub.Kill();
                     hub.WaitForExit();
                     Click(form, "ManualMigratebyFileButton");
@@ -92,7 +87,7 @@ namespace ZaltaLin.Tests
                 });
             }
             finally { if (!hub.HasExited) hub.Kill(); }
-            Assert.Contains(_messages, m => m.Contains("Orders : 100"));
+            Assert.Contains(Seen, m => m.Contains("Orders : 100"));
             Assert.Equal(2, Posts("/migrationbyfile").Length);
             Assert.Equal(1, Scalar("SELECT PageNumber FROM SIA_MigrationHistory WHERE TableName = 'Orders'"));
             var calls = HubCalls();
@@ -100,7 +95,7 @@ namespace ZaltaLin.Tests
             Assert.Contains("\"M\":\"TransferTableData\"", calls[0]);
             Assert.Contains("\"OrderID\":3", calls[0]);
             Assert.Contains("\"M\":\"RemoveHubConnection\"", calls[1]);
-            Assert.Contains(_messages, m => m.StartsWith(nameof(FailedChargeJobsForm)));
+            Assert.Contains(Seen, m => m.StartsWith(nameof(FailedChargeJobsForm)));
         }
 
         [Fact]
@@ -112,12 +107,12 @@ namespace ZaltaLin.Tests
             {
                 ShowFolder(form, folder);
                 Click(form, "DataPortalSaveChangesButton");
-                Call(form, "LoadDataPortalQueryFilesToGridview");
+                Invoke(form, "LoadDataPortalQueryFilesToGridview");
                 Click(form, "DeleteJobButton");
                 Assert.Single(CommonDataAccessHelper.GetDataSyncJobs(false));
                 Click(form, "DataPortalResetJobsButton");
                 Assert.Empty(CommonDataAccessHelper.GetDataSyncJobs(false));
-                Assert.Equal(2, Field<DataGridView>(form, "DataPortalGridView").Rows.Count);
+                Assert.Equal(2, Get<DataGridView>(form, "DataPortalGridView").Rows.Count);
             });
         }
 
@@ -133,14 +128,14 @@ namespace ZaltaLin.Tests
             File.WriteAllText(Path.Combine(folder, "Menu.sql"), "CREATE TABLE Menu(Id int, Name nvarchar(50))\nINSERT INTO Menu(Id, Name) VALUES(1, 'Soup')");
             var messages = OnScreen<SIC_Newdataflow>(form =>
             {
-                Assert.Equal("21", Field<ComboBox>(form, "cboServerList").SelectedValue);
+                Assert.Equal("21", Get<ComboBox>(form, "cboServerList").SelectedValue);
                 ShowFolder(form, folder);
                 Click(form, "btnSave");
-                Call(form, "LoadDataPortalQueryFilesToGridview");
+                Invoke(form, "LoadDataPortalQueryFilesToGridview");
                 Click(form, "btnExecute");
                 Until(() => Scalar("SELECT COUNT(*) FROM SIA_Querys") > 0);
                 Click(form, "btnExecute");
-                Until(() => false, 1500);
+                Pump(1500);
                 Assert.Single(CommonDataAccessHelper.GetNewdataflow(false));
                 Assert.Empty(CommonDataAccessHelper.GetDataSyncJobs(false));
                 Click(form, "SicNewDataResetJobsButton");
@@ -162,13 +157,13 @@ namespace ZaltaLin.Tests
             _portal.Answer("GET", "/health-check", "{}");
             var messages = OnScreen<Downstream>(form =>
             {
-                Field<TextBox>(form, "BaseUriTextbox").Text = _portal.BaseUrl;
-                Field<TextBox>(form, "ApiKeyTextbox").Text = "down-key";
+                Get<TextBox>(form, "BaseUriTextbox").Text = _portal.BaseUrl;
+                Get<TextBox>(form, "ApiKeyTextbox").Text = "down-key";
                 Click(form, "DownstreamSaveChangesButton");
                 Click(form, "TestApiButton");
-                Until(() => Field<Button>(form, "TestApiButton").Enabled);
+                Until(() => Get<Button>(form, "TestApiButton").Enabled);
                 Click(form, "ManualRunDownstreamButton");
-                Until(() => Field<Button>(form, "ManualRunDownstreamButton").Enabled);
+                Until(() => Get<Button>(form, "ManualRunDownstreamButton").Enabled);
             });
             Assert.Equal("down-key", CommonDataAccessHelper.GetConfig<DownstreamDataSyncConfigModel>(CustomConfigurationType.DownstreamDataSyncConfig).ApiKey);
             var get = Assert.Single(_portal.Requests().Select(r => JsonConvert.DeserializeObject<dynamic>(r)).Where(r => ((string)r.path).StartsWith("/health-check")));
@@ -209,12 +204,7 @@ namespace ZaltaLin.Tests
         private System.Diagnostics.Process Hub()
         {
             var exe = Path.Combine(Path.GetDirectoryName(new Uri(typeof(SyncScreensTests).Assembly.CodeBase).LocalPath), "PortalStandIn.exe");
-            var hub = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("mono", "\"" + exe + "\" 5081 \"" + Path.Combine(_portal.DataFolder, "hub") + "\"") { UseShellExecute = false });
-            for (var until = DateTime.Now.AddSeconds(30); ; Thread.Sleep(100))
-            {
-                try { using (new System.Net.Sockets.TcpClient("127.0.0.1", 5081)) return hub; }
-                catch (System.Net.Sockets.SocketException) when (DateTime.Now < until) { }
-            }
+            return Serve(new System.Diagnostics.ProcessStartInfo("mono", "\"" + exe + "\" 5081 \"" + Path.Combine(_portal.DataFolder, "hub") + "\"") { UseShellExecute = false }, 5081);
         }
 
         /// <summary>The hub calls received (the form-encoded bodies of /signalr/send).</summary>
@@ -227,84 +217,13 @@ namespace ZaltaLin.Tests
         private int Scalar(string sql, string database = null) =>
             Convert.ToInt32(CommonDataAccessHelper.DataSetQuery(sql, database == null ? null : _sql.ConnectionString(database)).Tables[0].Rows[0][0]);
 
-        private static T Field<T>(object owner, string name) => (T)owner.GetType().GetField(name, Private).GetValue(owner);
-
-        private static void Call(Form form, string method) => form.GetType().GetMethod(method, Private).Invoke(form, null);
-
         /// <summary>What the folder picker does after the dialog: the path label, then the grid; the first row is current.</summary>
         private static void ShowFolder(Form form, string folder)
         {
-            Field<Label>(form, "DataSyncQueriesPathLabel").Text = folder;
-            Call(form, "LoadDataPortalQueryFilesToGridview");
+            Get<Label>(form, "DataSyncQueriesPathLabel").Text = folder;
+            Invoke(form, "LoadDataPortalQueryFilesToGridview");
             Pump();
         }
 
-        /// <summary>The button's own Click handlers (hidden buttons too), then the events they started.</summary>
-        private static void Click(Form form, string button)
-        {
-            var control = Field<Button>(form, button);
-            typeof(Control).GetMethod("OnClick", Private).Invoke(control, new object[] { EventArgs.Empty });
-            Pump();
-        }
-
-        private static void Until(Func<bool> done, int milliseconds = 30000)
-        {
-            for (var until = DateTime.Now.AddMilliseconds(milliseconds); DateTime.Now < until && !done();) Pump(100);
-        }
-
-        private static void Pump(int milliseconds = 300)
-        {
-            for (var until = DateTime.Now.AddMilliseconds(milliseconds); DateTime.Now < until; Thread.Sleep(10)) Application.DoEvents();
-        }
-
-        /// <summary>Opens the screen on an STA thread and runs the steps; every modal dialog is recorded (type,
-        /// caption and text) and answered Yes, else OK, else closed.</summary>
-        private List<string> OnScreen<T>(Action<T> steps) where T : Form, new()
-        {
-            var messages = _messages;
-            Exception failure = null;
-            var ui = new Thread(() =>
-            {
-                var timer = new System.Windows.Forms.Timer { Interval = 200 };
-                timer.Tick += (s, e) =>
-                {
-                    foreach (var dialog in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
-                    {
-                        var text = dialog.GetType().Name + ":" + dialog.Text + ":" + string.Join("|", dialog.GetType()
-                            .GetFields(Private).Where(f => f.FieldType == typeof(string)).Select(f => f.GetValue(dialog)));
-                        messages.Add(text);
-                        var button = dialog.Controls.OfType<Button>().FirstOrDefault(b => b.Text.Replace("&", "") == "Yes")
-                            ?? dialog.Controls.OfType<Button>().FirstOrDefault(b => b.Text.Replace("&", "") == "OK");
-                        if (button != null) button.PerformClick(); else dialog.Close();
-                    }
-                };
-                // Mono posts every await's continuation to one control made by whichever thread first made a control
-                // (here the test thread, through AgentDatabase's General); the tool has one thread, so give it this one.
-                var poster = new Control();
-                poster.CreateControl();
-                var invokeControl = typeof(WindowsFormsSynchronizationContext).GetField("invoke_control", BindingFlags.NonPublic | BindingFlags.Static);
-                var first = invokeControl.GetValue(null);
-                invokeControl.SetValue(null, poster);
-                Application.ThreadException += (s, e) => failure = failure ?? e.Exception;
-                try
-                {
-                    using (var form = new T())
-                    {
-                        form.Show();
-                        Pump();
-                        timer.Start();
-                        steps(form);
-                    }
-                }
-                catch (Exception ex) { failure = failure ?? ex; }
-                timer.Stop();
-                invokeControl.SetValue(null, first);
-            });
-            ui.SetApartmentState(ApartmentState.STA);
-            ui.Start();
-            Assert.True(ui.Join(TimeSpan.FromMinutes(3)), "the screen hung");
-            if (failure != null) throw new Exception("the screen failed", failure);
-            return messages;
-        }
     }
 }

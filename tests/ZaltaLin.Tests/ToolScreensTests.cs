@@ -5,36 +5,17 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 
 namespace ZaltaLin.Tests
 {
-    public class ToolScreensTests
+    public class ToolScreensTests : ScreenHarness
     {
         [Fact]
         public void MainConfigurationOpensEveryScreen()
         {
-            Exception failure = null;
-            var ui = new Thread(() =>
-            {
-                try { OpenEveryScreen(); }
-                catch (Exception ex) { failure = ex; }
-            });
-            ui.SetApartmentState(ApartmentState.STA);
-            ui.Start();
-            Assert.True(ui.Join(TimeSpan.FromMinutes(5)), "the tool hung");
-            if (failure != null) throw new Exception("opening the tool's screens failed", failure);
-        }
-
-        private static T Field<T>(object owner, string name) =>
-            (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
-
-        private static void Pump(int milliseconds = 300)
-        {
-            var until = DateTime.Now.AddMilliseconds(milliseconds);
-            while (DateTime.Now < until) { Application.DoEvents(); Thread.Sleep(10); }
+            Sta(OpenEveryScreen);
         }
 
         private static void OpenEveryScreen()
@@ -72,7 +53,7 @@ namespace ZaltaLin.Tests
             Assert.IsType<General>(main.ActiveMdiChild);
             answer.Start();
 
-            var list = Field<ListView>(main, "lstMenu");
+            var list = Get<ListView>(main, "lstMenu");
             Assert.Equal(17, list.Items.Count);
             foreach (ListViewItem item in list.Items)
             {
@@ -92,12 +73,12 @@ namespace ZaltaLin.Tests
                 item.Selected = false;
             }
 
-            Field<ToolStripMenuItem>(main, "manualInitializeTableToolStripMenuItem").PerformClick();
+            Get<ToolStripMenuItem>(main, "manualInitializeTableToolStripMenuItem").PerformClick();
             Pump();
             Assert.IsType<ManualInitializeTable>(main.ActiveMdiChild);
 
-            Field<ToolStripMenuItem>(main, "destinationDatabaseToolStripMenuItem").PerformClick();
-            Field<ToolStripMenuItem>(main, "sICConnectionToolStripMenuItem").PerformClick();
+            Get<ToolStripMenuItem>(main, "destinationDatabaseToolStripMenuItem").PerformClick();
+            Get<ToolStripMenuItem>(main, "sICConnectionToolStripMenuItem").PerformClick();
             Pump();
             Assert.Contains(dialogs, d => d.StartsWith(nameof(DatabaseSettingsForm)));
             Assert.Contains(Application.OpenForms.Cast<Form>(), f => f is CalbeTec.Others.SICConnection);
@@ -106,7 +87,7 @@ namespace ZaltaLin.Tests
             var asked = dialogs.Count;
             foreach (var name in new[] { "initializeSQLiteDBToolStripMenuItem", "installExecutableToolStripMenuItem", "uninstallExecutableToolStripMenuItem" })
             {
-                Field<ToolStripMenuItem>(main, name).PerformClick();
+                Get<ToolStripMenuItem>(main, name).PerformClick();
                 Pump();
             }
             Assert.Equal(asked + 3, dialogs.Count);
