@@ -114,8 +114,7 @@ namespace ZaltaLin.Tests
                 Assert.Equal("Sale upstream job has successfully run.", Answered(30 * 60));
                 form.Dispose();
             }, 40);
-            var post = JsonConvert.DeserializeObject<dynamic>(_portal.Requests().Single(r => r.Contains("\"POST\"")));
-            Assert.Equal("/upstream", (string)post.path);
+            var post = _portal.Requests().Select(r => JsonConvert.DeserializeObject<dynamic>(r)).Single(r => (string)r.method == "POST" && (string)r.path == "/upstream"); // the class's other tests post elsewhere
             Assert.Contains("12.5", (string)post.body);
         }
 
@@ -147,8 +146,7 @@ namespace ZaltaLin.Tests
                 form.Dispose();
             });
             Assert.Equal("tok-1", CommonDataAccessHelper.GetConfig<OnlineorderModel>(CustomConfigurationType.OnlineOrder).Token);
-            var post = JsonConvert.DeserializeObject<dynamic>(_portal.Requests().Single(r => r.Contains("\"POST\"")));
-            Assert.Equal("/cloudsync/orders", (string)post.path);
+            var post = _portal.Requests().Select(r => JsonConvert.DeserializeObject<dynamic>(r)).Single(r => (string)r.method == "POST" && (string)r.path == "/cloudsync/orders");
             Assert.Contains("Bearer tok-1", post.headers.ToString());
             Assert.Contains("12", (string)post.body);
         }
