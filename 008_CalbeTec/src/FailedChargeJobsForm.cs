@@ -12,7 +12,7 @@ namespace CalbeTec
 {
     /// <summary>
     /// Lists the SIA_FailedJobs rows of one job kind. The screens set JobType (and Text) before
-    /// ShowDialog; rows are matched on the name the helpers write, JobType.ToString().
+    /// ShowDialog; rows are matched on the name the helpers write, CommonDataAccessHelper.TaskName.
     /// </summary>
     public class FailedChargeJobsForm : Form
     {
@@ -42,7 +42,7 @@ namespace CalbeTec
                 {
                     FailedJobsDatagridview.DataSource = db.Query<GetFailedJobModel>(
                         "SELECT Id, JobType, JobId, RunDate, Created, Exception FROM SIA_FailedJobs WHERE JobType = @JobType ORDER BY Created DESC",
-                        new { JobType = JobType.ToString() }).ToList();
+                        new { JobType = CommonDataAccessHelper.TaskName(JobType) }).ToList();
                 }
             }
             catch (Exception ex)

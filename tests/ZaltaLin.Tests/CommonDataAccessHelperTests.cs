@@ -1,5 +1,6 @@
 // The job table rule the services rest on: a kind's getter lists a job for a service run only while it is due and not
-// on process, and every job of that kind (and no other) for its screen.
+// on process, and every job of that kind (and no other) for its screen; jobs and failures are stored under the kind's
+// declared name, whatever alias the caller used.
 using System;
 using System.Linq;
 using Xunit;
@@ -26,6 +27,10 @@ namespace ZaltaLin.Tests
             Assert.Equal("due.exe", due.Filename);
             Assert.Equal(new[] { "due.exe", "later.exe" }, CommonDataAccessHelper.GetExecutablesJobs(false).Select(j => j.Filename));
             Assert.Single(CommonDataAccessHelper.GetScheduledJobs(JobType.AutoMenu.ToString(), true)); // the screen writes AutomenuJob, the helper reads AutoMenu
+            CommonDataAccessHelper.InsertFailedJob(new FailedJobModel { JobType = JobType.ExistingBoardResetJob, JobId = due.Id, RunDate = DateTime.Now });
+            Assert.Equal("AutoMenu,ChargeReport,Executable", string.Join(",", CommonDataAccessHelper.DataSetQuery(
+                "SELECT TaskName FROM SIA_Jobs UNION SELECT JobType FROM SIA_FailedJobs ORDER BY 1", null).Tables[0].Rows.Cast<System.Data.DataRow>().Select(r => r[0])));
+            Assert.True(CommonDataAccessHelper.HasFailedJobs(JobType.Charge.ToString()));
 
             CommonDataAccessHelper.UpdateTaskAsCurrentlyProcessing(due.Id);
             Assert.Empty(CommonDataAccessHelper.GetExecutablesJobs(true));

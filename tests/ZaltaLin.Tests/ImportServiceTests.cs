@@ -75,7 +75,7 @@ SELECT 'Imported', COUNT(*), DATEADD(day, 1, GETDATE()) FROM Customer";
             Assert.True(Convert.ToDateTime(jobs["Customers.sql"].NextRunDate) > DateTime.Now);
             Assert.Equal(Convert.ToDateTime(due), Convert.ToDateTime(jobs["Orphan.sql"].NextRunDate));
             var failed = CommonDataAccessHelper.DataSetQuery("SELECT JobType, JobId FROM SIA_FailedJobs", null).Tables[0].Rows.Cast<DataRow>().Select(r => r[0] + ":" + r[1]);
-            Assert.Equal(new[] { JobType.CustomerImport + ":" + jobs["Orphan.sql"].Id }, failed);
+            Assert.Equal(new[] { "CustomerImport:" + jobs["Orphan.sql"].Id }, failed);
         }
     }
 }

@@ -4,7 +4,8 @@ namespace ZaltaLin.Service.Helper.Enums
 {
     /// <summary>
     /// Names after a member (Charge = ChargeReport, ...) are the other names the screens and
-    /// services use for the same job kind; they share its number.
+    /// services use for the same job kind; they share its number. Rows are stored under the member
+    /// that carries the Description (CommonDataAccessHelper.TaskName), whatever name the caller used.
     /// This numbering differs from CustomConfigurationType for the same concepts, e.g.
     /// CustomerImport is 3 here and 4 there, so values must not be cast between the two enums.
     /// </summary>

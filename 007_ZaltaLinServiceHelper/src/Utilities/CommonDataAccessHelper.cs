@@ -7,11 +7,13 @@ using ZaltaLin.Service.Helper.Enums;
 using ZaltaLin.Service.Helper.Model;
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Data;
 using System.Data.SqlClient;
 using System.Dynamic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading.Tasks;
 
 namespace ZaltaLin.Service.Helper.Utilities
@@ -178,12 +180,19 @@ namespace ZaltaLin.Service.Helper.Utilities
 
         #region Scheduled jobs
         /// <summary>
-        /// TaskName is the JobType's ToString. A name passed as text is parsed and written back the
-        /// same way, so every alias of one job kind finds the same rows.
+        /// TaskName is the member JobType declares for the kind (the one with a Description), never an
+        /// alias, which ToString may return instead. A name passed as text is parsed and written back
+        /// the same way, so every alias of one job kind finds the same rows.
         /// </summary>
         private static string TaskName(string name)
         {
-            return Enum.TryParse(name, true, out JobType jobType) ? jobType.ToString() : name;
+            return Enum.TryParse(name, true, out JobType jobType) ? TaskName(jobType) : name;
+        }
+
+        public static string TaskName(JobType jobType)
+        {
+            return typeof(JobType).GetFields(BindingFlags.Public | BindingFlags.Static)
+                .FirstOrDefault(f => f.IsDefined(typeof(DescriptionAttribute), false) && jobType.Equals(f.GetValue(null)))?.Name ?? jobType.ToString();
         }
 
         /// <summary>
@@ -259,7 +268,7 @@ namespace ZaltaLin.Service.Helper.Utilities
         {
             return new
             {
-                TaskName = jobType.ToString(),
+                TaskName = TaskName(jobType),
                 job.Id,
                 job.Filename,
                 job.Path,
@@ -328,7 +337,7 @@ namespace ZaltaLin.Service.Helper.Utilities
 
         #region Failed jobs
         /// <summary>
-        /// JobType is stored as the enum's ToString, as GenericReporting's DataManager does, and
+        /// JobType is stored under its declared name (TaskName), as GenericReporting's DataManager does, and
         /// Created is the time of the insert.
         /// </summary>
         public static void InsertFailedJob(FailedJobModel model)
@@ -337,7 +346,7 @@ namespace ZaltaLin.Service.Helper.Utilities
                         VALUES(@JobType, @JobId, @RunDate, @Created, @Exception)";
             Execute(sql, new
             {
-                JobType = model.JobType.ToString(),
+                JobType = TaskName(model.JobType),
                 model.JobId,
                 model.RunDate,
                 Created = DateTime.Now,

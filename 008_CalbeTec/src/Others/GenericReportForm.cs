@@ -170,7 +170,7 @@ namespace CalbeTec.Others
                     var model = new ReportJob
                     {
                         Id = ((ReportJob) r.Tag)?.Id ?? 0,
-                        TaskName = JobType.GenericReport.ToString(),
+                        TaskName = CommonDataAccessHelper.TaskName(JobType.GenericReport),
                         FileName = r.Cells[0]?.Value?.ToString(),
                         NextRunDatetime = r.Cells[1].Value != null ? Convert.ToDateTime(r.Cells[1].Value) : DateTime.Now.AddDays(1),
                         ApiEndpoint = string.Empty,

@@ -89,7 +89,7 @@ namespace ZaltaLin.Service.Helper.Jobs.GenericReporting
                         WHERE TaskName=@TaskName";
             using (SqlConnection db = new SqlConnection(CommonDataAccessHelper.DatabaseConnectionString))
             {
-                var result = await db.ExecuteAsync(sql, new { TaskName = JobType.GenericReporting.ToString() });
+                var result = await db.ExecuteAsync(sql, new { TaskName = CommonDataAccessHelper.TaskName(JobType.GenericReporting) });
                 return result;
             }
         }
@@ -133,7 +133,7 @@ namespace ZaltaLin.Service.Helper.Jobs.GenericReporting
                         WHERE TaskName=@TaskName AND (OnProcess IS NULL OR OnProcess=0)";
             using (SqlConnection db = new SqlConnection(CommonDataAccessHelper.DatabaseConnectionString))
             {
-                var result = await db.QueryAsync<ReportJob>(sql, new { TaskName = JobType.GenericReporting.ToString() });
+                var result = await db.QueryAsync<ReportJob>(sql, new { TaskName = CommonDataAccessHelper.TaskName(JobType.GenericReporting) });
                 return result.ToList();
             }
         }
@@ -150,7 +150,7 @@ namespace ZaltaLin.Service.Helper.Jobs.GenericReporting
                         VALUES(@JobType,@JobId,@RunDate,@Created,@Exception)";
                 using (SqlConnection db = new SqlConnection(CommonDataAccessHelper.DatabaseConnectionString))
                 {
-                    var result = await db.QueryAsync<int>(sql, new { JobType = job.JobType.ToString(), JobId = job.Id, RunDate = job.RunDate, Created = DateTime.Now, Exception = job.Exception });
+                    var result = await db.QueryAsync<int>(sql, new { JobType = CommonDataAccessHelper.TaskName(job.JobType), JobId = job.Id, RunDate = job.RunDate, Created = DateTime.Now, Exception = job.Exception });
                     return result.FirstOrDefault();
                 }
             }
