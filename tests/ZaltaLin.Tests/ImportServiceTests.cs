@@ -1,6 +1,7 @@
-// Service 004 (Import) through ImportJob.Execute, local-folder source: the due job's CSV goes into the SIC database
-// (SiccSetting, as the SIC Connection screen stores it) by its .sql, the output CSV is written, the next run date
-// moves; a job whose .sql file is missing is recorded as failed; CurrentlyProcessing is false after the run.
+// Service 004 (Import) through ImportJob.Execute: the due job's CSV, fetched from an FTP server on its configured (not 21)
+// port and then deleted there, goes into the SIC database (SiccSetting, as the SIC Connection screen stores it) by its
+// .sql, the output CSV is written, the next run date moves; a job whose .sql file is missing (its CSV in the local
+// folder) is recorded as failed; CurrentlyProcessing is false after the run.
 using System;
 using System.Data;
 using System.IO;
@@ -17,7 +18,7 @@ using ImportJobModel = ZaltaLin.Service.Helper.Jobs.ImportService.Model.ImportJo
 
 namespace ZaltaLin.Tests
 {
-    public class ImportServiceTests : IClassFixture<SqlServerFixture>
+    public class ImportServiceTests : ScreenHarness, IClassFixture<SqlServerFixture>
     {
         private readonly SqlServerFixture _sql;
 
@@ -40,7 +41,7 @@ SELECT Name FROM Customer ORDER BY Id
 SELECT 'Imported', COUNT(*), DATEADD(day, 1, GETDATE()) FROM Customer";
 
         [Fact]
-        public async Task ImportJobImportsTheLocalFileAndRecordsAJobWithoutItsSql()
+        public async Task ImportJobImportsTheFtpFileAndRecordsAJobWithoutItsSql()
         {
             AgentDatabase.Prepare(_sql);
             var sic = _sql.ConnectionString("Sic");
@@ -49,9 +50,11 @@ SELECT 'Imported', COUNT(*), DATEADD(day, 1, GETDATE()) FROM Customer";
 
             var root = Path.Combine(_sql.DataFolder, "import");
             Directory.CreateDirectory(Path.Combine(root, "in"));
+            Directory.CreateDirectory(Path.Combine(root, "ftp"));
             Directory.CreateDirectory(Path.Combine(root, "out", "Output"));
             File.WriteAllText(Path.Combine(root, "Customers.sql"), ImportSql);
-            File.WriteAllText(Path.Combine(root, "in", "Customers.csv"), "Name\nAnn\nBob\n");
+            using var ftp = new FtpServer(Path.Combine(root, "ftp"));
+            File.WriteAllText(Path.Combine(root, "ftp", "Customers.csv"), "Name\nAnn\nBob\n");
             File.WriteAllText(Path.Combine(root, "in", "Orphan.csv"), "Name\nEve\n");
             var due = DateTime.Now.AddMinutes(-1).ToString("yyyy-MM-dd HH:mm:ss");
             foreach (var name in new[] { "Customers.sql", "Orphan.sql" })
@@ -63,10 +66,12 @@ SELECT 'Imported', COUNT(*), DATEADD(day, 1, GETDATE()) FROM Customer";
             CommonDataAccessHelper.AddConfig(CustomConfigurationType.GeneralSiteInfo, JsonConvert.SerializeObject(general));
             CommonDataAccessHelper.AddConfig(CustomConfigurationType.CustomerImport, JsonConvert.SerializeObject(new CustomerImportConfigModel
             {
-                LocalPathOfImportFile = Path.Combine(root, "in"), OutputPath = Path.Combine(root, "out"), GenerateFileSource = true, SendEmailNotification = true
+                LocalPathOfImportFile = Path.Combine(root, "in"), OutputPath = Path.Combine(root, "out"), GenerateFileSource = true, SendEmailNotification = true,
+                Ftp = new CustomerImportFtpAccountModel { Host = "127.0.0.1", Port = ftp.Port.ToString(), Username = "u", Password = "p", FtpPath = "/" }
             }));
 
             await Task.Run(() => new ZaltaLin.ImportWinService.ImportJob().Execute(null)); // on a pool thread, as Quartz runs the job
+            Assert.False(File.Exists(Path.Combine(root, "ftp", "Customers.csv"))); // DeleteAfterImport
 
             Assert.False(ImportJobHelper.CurrentlyProcessing);
             Assert.Equal(new[] { "Ann", "Bob" }, CommonDataAccessHelper.DataSetQuery("SELECT Name FROM Customer ORDER BY Id", sic).Tables[0].Rows.Cast<DataRow>().Select(r => (string)r[0]));

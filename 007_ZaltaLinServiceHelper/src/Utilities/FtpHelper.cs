@@ -172,7 +172,7 @@ namespace ZaltaLin.Service.Helper.Utilities
             {
                 try
                 {
-                    FtpClient client = new FtpClient(URL);
+                    FtpClient client = new FtpClient(URL, Convert.ToInt32(Port));
                     client.Credentials = new NetworkCredential(Username, Password);
                     client.Connect();
 
@@ -223,7 +223,7 @@ namespace ZaltaLin.Service.Helper.Utilities
             {
                 try
                 {
-                    FtpClient client = new FtpClient(URL);
+                    FtpClient client = new FtpClient(URL, Convert.ToInt32(Port));
                     client.Credentials = new NetworkCredential(Username, Password);
                     client.Connect();
                     client.DownloadFile(saveToLocalpath, serverPath + @"/" + fileName, FtpLocalExists.Overwrite);
@@ -270,7 +270,7 @@ namespace ZaltaLin.Service.Helper.Utilities
             {
                 try
                 {
-                    FtpClient client = new FtpClient(URL);
+                    FtpClient client = new FtpClient(URL, Convert.ToInt32(Port));
                     client.Credentials = new NetworkCredential(Username, Password);
                     client.Connect();
                     client.DownloadFile(saveToLocalpath, serverPath + @"/" + fileName, FtpLocalExists.Resume);
@@ -326,7 +326,7 @@ namespace ZaltaLin.Service.Helper.Utilities
             {
                 try
                 {
-                    using (FtpClient client = new FtpClient(URL))
+                    using (FtpClient client = new FtpClient(URL, Convert.ToInt32(Port)))
                     {
                         client.Credentials = new NetworkCredential(Username, Password);
                         client.Connect();
@@ -388,7 +388,7 @@ namespace ZaltaLin.Service.Helper.Utilities
             {
                 try
                 {
-                    using (FtpClient client = new FtpClient(URL))
+                    using (FtpClient client = new FtpClient(URL, Convert.ToInt32(Port)))
                     {
                         client.Credentials = new NetworkCredential(Username, Password);
                         client.Connect();
@@ -434,7 +434,7 @@ namespace ZaltaLin.Service.Helper.Utilities
             {
                 try
                 {
-                    FtpClient client = new FtpClient(URL);
+                    FtpClient client = new FtpClient(URL, Convert.ToInt32(Port));
                     client.Credentials = new NetworkCredential(Username, Password);
                     client.Connect();
                     client.DeleteFile(serverPath + @"/" + filename);
@@ -473,7 +473,7 @@ namespace ZaltaLin.Service.Helper.Utilities
             {
                 try
                 {
-                    FtpClient client = new FtpClient(URL);
+                    FtpClient client = new FtpClient(URL, Convert.ToInt32(Port));
                     client.Credentials = new NetworkCredential(Username, Password);
                     client.Connect();
                     var exists = client.FileExists(path + @"/" + fileName);
