@@ -1,5 +1,6 @@
 // Service 006: ResetJob.Execute runs the due customer resets the Reset screen saved in SIA_Jobs, or, with dynamic reset
-// on, the due meal plans of the SI360 database.
+// on, the due meal plans of the SI360 database (a plan whose script is missing fails alone: the error mail is sent and
+// the next plan still runs).
 using Dapper;
 using Newtonsoft.Json;
 using System;
@@ -61,30 +62,31 @@ namespace ZaltaLin.Tests
         }
 
         [Fact]
-        public async Task DynamicResetRunsThePlanScriptAndMovesLastAndNextRun()
+        public async Task DynamicResetRunsEachPlanScriptAndMovesLastAndNextRun()
         {
             var due = new DateTime(2026, 2, 1, 6, 0, 0);
             using (var si360 = new SqlConnection(_sql.ConnectionString("SI360")))
             {
                 si360.Execute("CREATE TABLE SIC_MealPlanInformation(MealPlanID int, MealPlanName nvarchar(50), MealPlanTypeID int, MealCount decimal(10,2), Dollar decimal(10,2), ResetFrequency int, ResetStartDate datetime, IsActive bit)");
                 si360.Execute("CREATE TABLE SIC_MealPlanSchedule(MealPlanID int, NextRun datetime, LastRun datetime, EmailTo nvarchar(255), OnProcessingState bit)");
-                si360.Execute("INSERT INTO SIC_MealPlanInformation VALUES(7, 'Weekly plan', 1, 14, 50, 2, '2026-01-01', 1)");
-                si360.Execute("INSERT INTO SIC_MealPlanSchedule(MealPlanID, NextRun) VALUES(7, @due)", new { due });
+                si360.Execute("INSERT INTO SIC_MealPlanInformation VALUES(7, 'Weekly plan', 1, 14, 50, 2, '2026-01-01', 1), (8, 'No script', 1, 1, 1, 2, '2026-01-01', 1), (9, 'Other plan', 1, 21, 70, 2, '2026-01-01', 1)");
+                si360.Execute("INSERT INTO SIC_MealPlanSchedule(MealPlanID, NextRun) VALUES(7, @due), (8, @due), (9, @due)", new { due });
             }
             CommonDataAccessHelper.ExecuteCommandQuery("CREATE TABLE MealPlanBalance(MealPlanID int, Meals decimal(10,2), Dollars decimal(10,2))");
-            CommonDataAccessHelper.ExecuteCommandQuery("INSERT INTO MealPlanBalance VALUES(7, 3, 1.5)");
-            File.WriteAllText(Path.Combine(_dir, "7.sql"), "UPDATE MealPlanBalance SET Meals = <<MealCount>>, Dollars = <<Dollar>> WHERE MealPlanID = 7");
+            CommonDataAccessHelper.ExecuteCommandQuery("INSERT INTO MealPlanBalance VALUES(7, 3, 1.5), (9, 3, 1.5)");
+            foreach (var id in new[] { 7, 9 })
+                File.WriteAllText(Path.Combine(_dir, id + ".sql"), "UPDATE MealPlanBalance SET Meals = <<MealCount>>, Dollars = <<Dollar>> WHERE MealPlanID = " + id);
 
             ResetJob.EnableDynamicReset = true;
             try { await Task.Run(() => new ResetJob().Execute(null)); }
             finally { ResetJob.EnableDynamicReset = false; }
 
             using (var conn = new SqlConnection(_agent))
-                Assert.Equal((14m, 50m), conn.QuerySingle<(decimal, decimal)>("SELECT Meals, Dollars FROM MealPlanBalance"));
+                Assert.Equal(new[] { (14m, 50m), (21m, 70m) }, conn.Query<(decimal, decimal)>("SELECT Meals, Dollars FROM MealPlanBalance ORDER BY MealPlanID"));
             using (var si360 = new SqlConnection(_sql.ConnectionString("SI360")))
             {
-                var plan = si360.QuerySingle<(DateTime LastRun, DateTime NextRun, bool OnProcessingState)>("SELECT LastRun, NextRun, OnProcessingState FROM SIC_MealPlanSchedule");
-                Assert.Equal((due, due.AddDays(7), false), plan);
+                var plans = si360.Query<(DateTime? LastRun, DateTime NextRun, bool OnProcessingState)>("SELECT LastRun, NextRun, OnProcessingState FROM SIC_MealPlanSchedule ORDER BY MealPlanID");
+                Assert.Equal(new (DateTime?, DateTime, bool)[] { (due, due.AddDays(7), false), (null, due, false), (due, due.AddDays(7), false) }, plans);
             }
         }
     }

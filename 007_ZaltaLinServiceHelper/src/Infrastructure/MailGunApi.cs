@@ -79,12 +79,12 @@ namespace ZaltaLin.Service.Helper.Infrastructure
             }
         }
         /// <summary>
-        /// Error notifications are only available through the SMTP Mailer. Callers must not use
-        /// this IMailer for them.
+        /// Sends to the configuration's error recipients (ReportLogsRecipientsEmail) through the same
+        /// Mailgun call; a failure is logged as in SendEmail.
         /// </summary>
         public void SendErrorNotification(string subject, string body, bool isBodyHtml = false)
         {
-            throw new NotSupportedException();
+            SendEmail(_generalConfig.ReportLogsRecipientsEmail, subject, body, null, isBodyHtml);
         }
     }
 }
