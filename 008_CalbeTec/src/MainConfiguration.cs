@@ -937,6 +937,16 @@ namespace CalbeTec
 
 
                 }
+                if (lstMenu.SelectedItems[0].Tag.ToString() == "SDF")
+                {
+                    if (sNewdataflow.IsDisposed)
+                    {
+                        sNewdataflow = new SIC_Newdataflow();
+                    }
+                    sNewdataflow.MdiParent = this;
+                    sNewdataflow.WindowState = FormWindowState.Maximized;
+                    sNewdataflow.Show();
+                }
                 if (lstMenu.SelectedItems[0].Tag.ToString() == "MNU")
                 {
                     if (menu.IsDisposed)
