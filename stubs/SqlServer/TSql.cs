@@ -480,7 +480,8 @@ namespace SqlServerStandIn
             Done(k == "INSERT" ? 0xC3 : k == "DELETE" ? 0xC4 : 0xC5, count);
         }
 
-        // Values SQL Server would convert on the way in: culture-formatted date strings into datetime columns, 'True'/'False' into bit.
+        // Values SQL Server would convert on the way in: culture-formatted date strings into datetime columns, 'True'/'False'
+        // and any non-zero number into bit (1).
         const string IsoGlob = "[0-9][0-9][0-9][0-9]-[0-9][0-9]-[0-9][0-9] [0-9][0-9]:[0-9][0-9]:[0-9][0-9].[0-9][0-9][0-9]";
 
         void Normalize(string schema, string table, List<object[]> cols)
@@ -492,7 +493,7 @@ namespace SqlServerStandIn
                 if (type.StartsWith("datetime") || type == "date" || type == "smalldatetime")
                     Q("UPDATE " + q + " SET " + n + " = TODT(" + n + ") WHERE typeof(" + n + ") = 'text' AND " + n + " NOT GLOB '" + IsoGlob + "'");
                 else if (type == "bit")
-                    Q("UPDATE " + q + " SET " + n + " = CASE WHEN lower(trim(" + n + ")) IN ('true','1') THEN 1 ELSE 0 END WHERE typeof(" + n + ") = 'text'");
+                    Q("UPDATE " + q + " SET " + n + " = CASE WHEN typeof(" + n + ") = 'text' THEN lower(trim(" + n + ")) IN ('true','1') ELSE " + n + " <> 0 END WHERE typeof(" + n + ") = 'text' OR " + n + " NOT IN (0, 1)");
             }
         }
 

@@ -1,7 +1,8 @@
 // Service 002 (Sale upstream) through SaleUpstreamSyncJobHelper.TriggerSaleDataSyncing as DataSyncJob calls it: the
 // linked-server procedures (absent on the stand-in, one minute apart as written: ~20 minutes, hence Category=Slow),
-// then the due job's rows POSTed to the portal stand-in and its sync requests flagged; a job whose query fails
-// has its requests flagged Failed.
+// then the due job's Update and Insert rows POSTed to the portal stand-in, each batch's requests flagged done (0) by
+// its own post, an already synced request left alone; a job whose query fails keeps its requests pending (1), as
+// SQL Server's bit holds them.
 using System;
 using System.IO;
 using System.Linq;
@@ -35,8 +36,9 @@ namespace ZaltaLin.Tests
             CommonDataAccessHelper.ExecuteCommandQuery(@"CREATE TABLE Sales(SaleID int NOT NULL PRIMARY KEY, Amount decimal(10,2) NOT NULL)
                 INSERT INTO Sales(SaleID, Amount) VALUES(1, 12.50)
                 INSERT INTO Sales(SaleID, Amount) VALUES(2, 7.25)
-                INSERT INTO SynchronizationRequest(TableName, PrimaryID, PrimaryKeyID, Activity, RequestedDate) VALUES('SALES', NEWID(), 1, 'INSERT', DATEADD(minute, -5, GETDATE()))
+                INSERT INTO SynchronizationRequest(TableName, PrimaryID, PrimaryKeyID, Activity, RequestedDate) VALUES('SALES', NEWID(), 1, 'UPDATE', DATEADD(minute, -5, GETDATE()))
                 INSERT INTO SynchronizationRequest(TableName, PrimaryID, PrimaryKeyID, Activity, RequestedDate) VALUES('SALES', NEWID(), 2, 'INSERT', DATEADD(minute, -5, GETDATE()))
+                INSERT INTO SynchronizationRequest(TableName, PrimaryID, PrimaryKeyID, Activity, RequestedDate, RequestStatus) VALUES('SALES', NEWID(), 2, 'UPDATE', DATEADD(minute, -9, GETDATE()), 0)
                 INSERT INTO SynchronizationRequest(TableName, PrimaryID, PrimaryKeyID, Activity, RequestedDate) VALUES('BROKEN', NEWID(), 1, 'INSERT', DATEADD(minute, -5, GETDATE()))");
 
             var folder = Path.Combine(_sql.DataFolder, "SaleQueries");
@@ -60,16 +62,15 @@ namespace ZaltaLin.Tests
             await System.Threading.Tasks.Task.Run(() => helper.TriggerSaleDataSyncing());
 
             var posts = _portal.Requests().Select(r => JsonConvert.DeserializeObject<dynamic>(r)).Where(r => (string)r.method == "POST").ToList();
-            var post = Assert.Single(posts);
-            Assert.Equal("/upstream", (string)post.path);
-            Assert.Equal("sale-key", (string)post.headers["X-Api-Key"]);
-            var payload = JsonConvert.DeserializeObject<dynamic>((string)post.body);
-            Assert.Equal("Insert", (string)payload.Operation);
-            Assert.Equal(new[] { 1, 2 }, ((Newtonsoft.Json.Linq.JArray)payload.Data).Select(d => (int)d["SaleID"]).ToArray());
+            Assert.All(posts, post => Assert.Equal("/upstream", (string)post.path));
+            Assert.All(posts, post => Assert.Equal("sale-key", (string)post.headers["X-Api-Key"]));
+            var payloads = posts.Select(post => JsonConvert.DeserializeObject<dynamic>((string)post.body))
+                .Select(p => (string)p.Operation + ":" + string.Join(",", ((Newtonsoft.Json.Linq.JArray)p.Data).Select(d => (int)d["SaleID"])));
+            Assert.Equal(new[] { "Update:1", "Insert:2" }, payloads);
 
             var flags = CommonDataAccessHelper.DataSetQuery("SELECT TableName, CAST(RequestStatus AS int) FROM SynchronizationRequest ORDER BY ID", null).Tables[0].Rows
                 .Cast<System.Data.DataRow>().Select(r => r[0] + "=" + Convert.ToInt32(r[1])).ToArray();
-            Assert.Equal(new[] { "SALES=" + (int)DataSyncFlag.Final, "SALES=" + (int)DataSyncFlag.Final, "BROKEN=" + (int)DataSyncFlag.Failed }, flags);
+            Assert.Equal(new[] { "SALES=0", "SALES=0", "SALES=0", "BROKEN=1" }, flags);
         }
     }
 }

@@ -84,7 +84,7 @@ namespace ZaltaLin.Tests
             CommonDataAccessHelper.ExecuteCommandQuery(ZaltaLin.Service.Helper.Constants.DataAccessConfig.SynchronizationRequests);
             CommonDataAccessHelper.ExecuteCommandQuery(@"CREATE TABLE Sales(SaleID int NOT NULL PRIMARY KEY, Amount decimal(10,2) NOT NULL)
                 INSERT INTO Sales(SaleID, Amount) VALUES(1, 12.50)
-                INSERT INTO SynchronizationRequest(TableName, PrimaryID, PrimaryKeyID, Activity, RequestedDate) VALUES('SALES', NEWID(), 1, 'UPDATE', DATEADD(minute, -5, GETDATE()))"); // a manual run flags the table Final after an empty batch, so only its first non-empty batch (Update) is posted
+                INSERT INTO SynchronizationRequest(TableName, PrimaryID, PrimaryKeyID, Activity, RequestedDate) VALUES('SALES', NEWID(), 1, 'UPDATE', DATEADD(minute, -5, GETDATE()))");
             var queries = Dir("sales");
             File.WriteAllText(Path.Combine(queries, "Sales.sql"), @"SELECT s.SaleID, s.Amount FROM Sales s
                 INNER JOIN SynchronizationRequest r ON r.PrimaryKeyID = s.SaleID

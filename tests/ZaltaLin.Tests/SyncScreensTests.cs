@@ -34,7 +34,8 @@ namespace ZaltaLin.Tests
                 Click(form, "DataPortalSaveChangesButton");
                 Invoke(form, "LoadDataPortalQueryFilesToGridview");
                 Click(form, "DataPortalManualRunButton");
-                Until(() => Posts("/upstream").Length == 2 && Scalar("SELECT MIN(RequestStatus) FROM SynchronizationRequest") == (int)SyncFlag.SentToDataPortal);
+                Until(() => Posts("/upstream").Length == 2);
+                Pump(1000); // the flags after the last post (SyncSuccess, SentToDataPortal: both 1 in the bit, as the request was)
             });
             var job = Assert.Single(CommonDataAccessHelper.GetDataSyncJobs(false));
             Assert.Equal("Orders.sql", job.Filename);

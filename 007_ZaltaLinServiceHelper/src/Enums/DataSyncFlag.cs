@@ -1,8 +1,8 @@
 namespace ZaltaLin.Service.Helper.Enums
 {
     /// <summary>
-    /// Sync flag of sale rows, on the scale of SyncFlag. Synced is 0: after a failed post the rows
-    /// are set back to it so that a later run sends them again.
+    /// Sync flag of sale requests, on the scale of SyncFlag. Synced (0) marks the requests of a
+    /// posted batch done; Final and Failed are stored as 1 in the bit, so a request stays pending.
     /// </summary>
     public enum DataSyncFlag
     {

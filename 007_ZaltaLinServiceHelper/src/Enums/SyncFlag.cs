@@ -1,8 +1,9 @@
 namespace ZaltaLin.Service.Helper.Enums
 {
     /// <summary>
-    /// Sync flag written to synced rows (FlagSyncDataAsync). Flags share one scale: 0 = not yet
-    /// synced (picked up again), 1 = being synced, 2 = synced, 3 = failed, 4 = sent to the portal.
+    /// Sync flag written to the sync requests (FlagSyncDataAsync). Flags share one scale, but
+    /// SynchronizationRequest.RequestStatus is a bit (1 = pending, a new request's default): a flag
+    /// of 0 is stored as 0 and marks the request done; every other flag here is stored as 1.
     /// </summary>
     public enum SyncFlag
     {

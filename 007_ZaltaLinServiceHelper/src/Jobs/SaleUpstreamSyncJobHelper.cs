@@ -124,9 +124,9 @@ namespace ZaltaLin.Service.Helper.Jobs
                 if (response.IsSuccessStatusCode)
                 {
                     //Flag synced data here for manual runs/by job
-                    await CommonDataAccessHelper.FlagSyncDataAsync(tableName, syncDateRange.ToString(), GeneralConfig.DatabaseInfo.Database, (int)DataSyncFlag.Synced);
-                    // The rows are flagged Synced and then Final in this order, and the shared
-                    // step after the using block flags them Final once more.
+                    await CommonDataAccessHelper.FlagSyncDataAsync(tableName, syncDateRange.ToString(), GeneralConfig.DatabaseInfo.Database, (int)DataSyncFlag.Synced, (string)data.Operation);
+                    // The requests of this batch are flagged Synced (0); Final, here and after the
+                    // using block, only reaches requests still pending.
                     await CommonDataAccessHelper.FlagSyncDataAsync(tableName, syncDateRange, GeneralConfig.DatabaseInfo.Database, (int)DataSyncFlag.Final);
                 }
                 else
@@ -146,8 +146,8 @@ namespace ZaltaLin.Service.Helper.Jobs
                     await CommonDataAccessHelper.FlagSyncDataAsync(tableName, syncDateRange, GeneralConfig.DatabaseInfo.Database, (int)DataSyncFlag.Failed);
                 }
             }
-            // This runs after both branches, so a failed call first flags the rows Failed and then
-            // flags them Final here.
+            // This runs after both branches; a failed call's requests stay pending (Failed and
+            // Final are both 1 in the bit).
             await CommonDataAccessHelper.FlagSyncDataAsync(tableName, syncDateRange, GeneralConfig.DatabaseInfo.Database, (int)DataSyncFlag.Final);
             return true;
         }

@@ -516,17 +516,19 @@ namespace ZaltaLin.Service.Helper.Utilities
         }
 
         /// <summary>
-        /// Sets the status of the table's sync requests made up to syncDateRange.
+        /// Sets the status of the table's pending sync requests (RequestStatus 1) made up to syncDateRange, of the
+        /// given activity (the batch just posted) when there is one, so a request of a later batch or one already
+        /// synced (0) is left as it is. RequestStatus is a bit: 0 stays 0, any other flag is stored as 1.
         /// </summary>
-        public static async Task FlagSyncDataAsync(string tableName, string syncDateRange, string database, int flag)
+        public static async Task FlagSyncDataAsync(string tableName, string syncDateRange, string database, int flag, string activity = null)
         {
-            var sql = "UPDATE SynchronizationRequest SET RequestStatus = @Flag WHERE TableName = @TableName AND RequestedDate <= @SyncDate";
+            var sql = "UPDATE SynchronizationRequest SET RequestStatus = @Flag WHERE TableName = @TableName AND RequestedDate <= @SyncDate AND RequestStatus = 1 AND (@Activity IS NULL OR Activity = @Activity)";
             try
             {
                 using (IDbConnection conn = CreateConnection(ConnectionStringFor(database)))
                 {
                     conn.Open();
-                    await conn.ExecuteAsync(sql, new { Flag = flag, TableName = tableName, SyncDate = Convert.ToDateTime(syncDateRange) });
+                    await conn.ExecuteAsync(sql, new { Flag = flag, TableName = tableName, SyncDate = Convert.ToDateTime(syncDateRange), Activity = activity });
                 }
             }
             catch (Exception ex)
