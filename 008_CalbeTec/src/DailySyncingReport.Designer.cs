@@ -142,6 +142,7 @@ namespace CalbeTec
             this.ManualRunButton.TabIndex = 2;
             this.ManualRunButton.Text = "&Manual Run";
             this.ManualRunButton.UseVisualStyleBackColor = true;
+            this.ManualRunButton.Click += new System.EventHandler(this.ManualRunButton_Click);
             // 
             // ImportReportServiceStatusLabel
             // 
@@ -210,6 +211,7 @@ namespace CalbeTec
             this.ReloadListButton.TabIndex = 67;
             this.ReloadListButton.Text = "Reload List";
             this.ReloadListButton.UseVisualStyleBackColor = true;
+            this.ReloadListButton.Click += new System.EventHandler(this.ReloadListButton_Click);
             // 
             // DailySyncReportDatagridview
             // 

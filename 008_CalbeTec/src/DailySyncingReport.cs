@@ -1,13 +1,17 @@
 using Newtonsoft.Json;
 using ZaltaLin.Service.Helper.Constants;
 using ZaltaLin.Service.Helper.Enums;
+using ZaltaLin.Service.Helper.Infrastructure;
 using ZaltaLin.Service.Helper.Jobs.DailyReportService;
+using ZaltaLin.Service.Helper.Jobs.DailyReportService.Handler;
 using ZaltaLin.Service.Helper.Model;
 using ZaltaLin.Service.Helper.Model.DailyReport;
 using ZaltaLin.Service.Helper.Utilities;
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.Drawing;
+using System.IO;
 using System.Linq;
 using System.ServiceProcess;
 using System.Threading.Tasks;
@@ -80,6 +84,72 @@ namespace CalbeTec
                 });
             }
             return jobs;
+        }
+
+        private void ReloadListButton_Click(object sender, EventArgs e)
+        {
+            LoadDailySyncReportDatagridview();
+        }
+
+        private async void ManualRunButton_Click(object sender, EventArgs e)
+        {
+            if (DailySyncReportDatagridview.CurrentRow == null || DailySyncReportDatagridview.CurrentRow.Index < 0)
+            {
+                MessageBox.Show("Select a record to execute.", "SI Agent", MessageBoxButtons.OK,
+                     MessageBoxIcon.Information);
+                return;
+            }
+
+            var job = (DailyReportJob)DailySyncReportDatagridview.CurrentRow.Tag;
+            var result = MessageBox.Show("Are you sure do you want to manually run the daily syncing report job?" +
+                    "\nNext Run Date: " + job.NextRunDate, "Confirm", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+            if (result == DialogResult.No)
+            {
+                return;
+            }
+
+            ManualRunButton.Text = "Working...";
+            ManualRunButton.Enabled = false;
+            try
+            {
+                var generalConfig = CommonDataAccessHelper.GetConfig<GeneralCustomConfigurationModel>(CustomConfigurationType.General);
+                var reportConfig = CommonDataAccessHelper.GetConfig<DailyReportConfigModel>(CustomConfigurationType.DailyReport);
+                var mailConfig = new AppConfig
+                {
+                    FromEmail = ConfigurationManager.AppSettings["FromEmail"].ToString(),
+                    MailGunApiKey = ConfigurationManager.AppSettings["MailgunApiKey"].ToString(),
+                    MailGunDomain = ConfigurationManager.AppSettings["MailgunDomain"].ToString(),
+                };
+                var mailer = new MailGunApi(generalConfig, _logger, mailConfig);
+                var data = new DailyReportJobModel(job, generalConfig, reportConfig) { ManualRun = true };
+                var dailyJobHandler = new DailyReportJobHandler();
+                dailyJobHandler.Initiatialize(new UpdateJobAsProcessingHandler(),
+                                              new DataQueryHandler(),
+                                              new DailyREportEmailNotificationHandler(mailer, new TextFileProvider()),
+                                              new FtpFileHandler(),
+                                              new UpdateJobAsDoneHandler());
+                // The handlers block on their queries, so the chain runs off the UI thread.
+                await Task.Run(() => dailyJobHandler.Handle(data));
+
+                if (File.Exists(reportConfig.LocalPathFile + @"\" + data.EmailAttachmentFilename))
+                {
+                    MessageBox.Show("Daily Syncing Report is successfully executed.", "SI Agent", MessageBoxButtons.OK,
+                        MessageBoxIcon.Information);
+                }
+                else
+                {
+                    MessageBox.Show("Failed to generate the Daily Syncing Report, please check the logs.", "SI Agent",
+                        MessageBoxButtons.OK, MessageBoxIcon.Error);
+                }
+            }
+            catch (Exception ex)
+            {
+                _logger.Error("Error on executing the daily syncing report job manually", ex);
+                MessageBox.Show("An error occured while processing the request.", "SI Agent", MessageBoxButtons.OK,
+                                   MessageBoxIcon.Error);
+            }
+            ManualRunButton.Text = "&Manual Run";
+            ManualRunButton.Enabled = true;
         }
 
         private void DailyReportTestFtpButton_Click(object sender, EventArgs e)

@@ -189,6 +189,7 @@ namespace CalbeTec
             this.StoreNumberLookupButton.TabIndex = 69;
             this.StoreNumberLookupButton.Text = "...";
             this.StoreNumberLookupButton.UseVisualStyleBackColor = true;
+            this.StoreNumberLookupButton.Click += new System.EventHandler(this.StoreNumberLookupButton_Click);
             // 
             // label66
             // 

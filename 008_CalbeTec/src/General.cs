@@ -543,6 +543,18 @@ namespace CalbeTec
 
 
 
+        private void StoreNumberLookupButton_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                DataPortalStoreNumberTextbox.Text = DataAccessHelper.GetStoreNumber().ToString();
+            }
+            catch (Exception)
+            {
+                MessageBox.Show("Cannot able to get the store number from the database!", "SI Agent", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
+        }
+
         /// <summary>
         /// The login file must be written before InitDatabase, since InitDatabase reloads from that
         /// file; the other order would reload the previous login.

@@ -52,12 +52,17 @@ namespace ZaltaLin.Tests
                 Invoke(general, "ConfigureTestDbButton_Click");
                 Assert.Contains("Database is successfully connected!", Said);
                 Assert.True(CommonDataAccessHelper.TableExist("SIA_ImportJob"));
+                Invoke(general, "StoreNumberLookupButton_Click");
+                Assert.Contains("Cannot able to get the store number from the database!", Said);
+                Assert.False(general.IsDisposed);
+                Exec(CommonDataAccessHelper.DatabaseConnectionString, "CREATE TABLE Store(StoreID int NOT NULL PRIMARY KEY); INSERT INTO Store VALUES(31)");
+                Invoke(general, "StoreNumberLookupButton_Click");
+                Assert.Equal("31", Get<TextBox>(general, "DataPortalStoreNumberTextbox").Text);
 
                 Set(general, "SiteIDTextbox", "12");
                 Set(general, "EmailListTextbox", "ops@site.example");
                 Set(general, "DataPortalUrlTextbox", _portal.BaseUrl);
                 Set(general, "txtSIProdUrl", _portal.BaseUrl);
-                Set(general, "DataPortalStoreNumberTextbox", "12");
                 Set(general, "DataPortalTokenTextbox", "tok");
                 Invoke(general, "GeneralSaveChangesButton_Click");
                 Assert.Contains("General settings is succesfully saved.", Said);
@@ -65,7 +70,7 @@ namespace ZaltaLin.Tests
                 _portal.Answer("GET", "/health-check", "true");
                 Invoke(general, "btnDPPAPITestFTP_Click");
                 WaitFor("(Sidev and SiProd) Api connection successfully established.");
-                Assert.Contains(_portal.Requests(), r => r.Contains("health-check?storeId=12") && r.Contains("tok"));
+                Assert.Contains(_portal.Requests(), r => r.Contains("health-check?storeId=31") && r.Contains("tok"));
                 Set(general, "DataPortalUrlTextbox", "http://127.0.0.1:1/");
                 Invoke(general, "btnDPPAPITestFTP_Click");
                 WaitFor("SIDEV Cannot able to establish connection to the Api endpoint.\nPlease check your settings.");
@@ -83,7 +88,9 @@ namespace ZaltaLin.Tests
             Assert.Equal("Gen1", saved.Database);
             Assert.Contains("Gen1", CommonDataAccessHelper.DatabaseConnectionString);
             // The services read the same settings under their own names.
-            Assert.Equal("12", CommonDataAccessHelper.GetConfig<GeneralCustomConfigurationModel>(CustomConfigurationType.GeneralConfig).SiteInformation.ID);
+            var stored = CommonDataAccessHelper.GetConfig<GeneralCustomConfigurationModel>(CustomConfigurationType.GeneralConfig);
+            Assert.Equal("12", stored.SiteInformation.ID);
+            Assert.Equal("31", stored.DataPortlApiAccount.StoreNumber);
         }
 
         [Fact]

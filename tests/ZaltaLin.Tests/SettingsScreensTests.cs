@@ -34,6 +34,8 @@ namespace ZaltaLin.Tests
             general.SiteInformation.SiteId = "7";
             general.SiteInformation.Name = "Site";
             general.ReportRecipientsEmail = "ops@site.example";
+            general.DataPortlApiAccount.Url2 = portal.BaseUrl;
+            general.DataPortlApiAccount.Token = "key";
             CommonDataAccessHelper.AddConfig(CustomConfigurationType.General, JsonConvert.SerializeObject(general));
         }
 
@@ -234,6 +236,14 @@ namespace ZaltaLin.Tests
         [Fact]
         public void DailySyncingReportSavesItsSettingsAndJobAndTestsTheFtpAccount()
         {
+            // Yesterday's sales and a master table in the main database; the portal counts one customer more.
+            foreach (var table in "Sale SaleItem SaleDiscount SaleItemDiscount SaleMedia SaleTax SaleTender CustomerCharge Customer DeliveryZone Department DinePointJobCode DinePointOrderType DinePointRevenueCenter DinePointServingPeriod Discount Employee Item ItemModifier ItemPrice Media Tax".Split(' '))
+                CommonDataAccessHelper.ExecuteCommandQuery("CREATE TABLE " + table + "(SaleID int, SaleItemID int, StartDate datetime, ChargeDate datetime)");
+            CommonDataAccessHelper.ExecuteCommandQuery("INSERT INTO Sale(SaleID, StartDate) VALUES(1, DATEADD(HOUR, -14, CAST(CAST(GETDATE() AS DATE) AS DATETIME))), (2, GETDATE())");
+            CommonDataAccessHelper.ExecuteCommandQuery("INSERT INTO SaleItem(SaleItemID, SaleID) VALUES(1, 1), (2, 1), (3, 2)");
+            CommonDataAccessHelper.ExecuteCommandQuery("INSERT INTO Customer(SaleID) VALUES(1), (2)");
+            _portal.Answer("GET", "/api/v4/dailydatasyncing/GetDailySyncing", "{\"Sale\":1,\"SaleItem\":2,\"Customer\":3}");
+            var uploads = Dir("ftp/DailySyncingReports");
             using (var ftp = new FtpServer(Dir("ftp")))
             {
                 Ui(() =>
@@ -261,8 +271,28 @@ namespace ZaltaLin.Tests
                     Assert.Equal(1, ((ZaltaLin.Service.Helper.Model.DailyReport.DailyReportJob)grid.Rows[0].Tag).Id);
                     Invoke(form, "DailyReportTestFtpButton_Click");
                     Assert.Equal("Ftp account is successfully connected.", Answered());
+
+                    grid.CurrentCell = grid.Rows[0].Cells[0];
+                    Invoke(form, "ManualRunButton_Click");
+                    Assert.StartsWith("Are you sure do you want to manually run the daily syncing report job?", Answered());
+                    Assert.Equal("Daily Syncing Report is successfully executed.", Answered(120));
+                    grid.Rows.Clear();
+                    Click(form, "ReloadListButton");
+                    Until(() => grid.Rows.Count == 1 && ((ZaltaLin.Service.Helper.Model.DailyReport.DailyReportJob)grid.Rows[0].Tag).Id == 1);
+                    Assert.Equal(0, ((ZaltaLin.Service.Helper.Model.DailyReport.DailyReportJob)grid.Rows[0].Tag).OnProcess);
+                    Assert.Equal(DateTime.Today, Convert.ToDateTime(grid.Rows[0].Cells[0].Value));
                     form.Dispose();
                 });
+            }
+            var workbook = Directory.GetFiles(Path.Combine(_dir, "daily"), "7_Site_DailySyncingReport_*.xlsx").Single();
+            Assert.True(File.Exists(Path.Combine(uploads, DateTime.Now.ToString("yyyyMMdd"), Path.GetFileName(workbook))));
+            using (var package = new OfficeOpenXml.ExcelPackage(new FileInfo(workbook)))
+            {
+                var cells = package.Workbook.Worksheets[1].Cells;
+                var rows = Enumerable.Range(1, 40).Select(r => $"{cells[r, 1].Value}|{cells[r, 2].Value}|{cells[r, 3].Value}").ToList();
+                Assert.Contains("Sale|1|1", rows);
+                Assert.Contains("SaleItem|2|2", rows);
+                Assert.Equal(rows.IndexOf("NOT MATCH||") + 2, rows.IndexOf("Customer|2|3"));
             }
         }
 

@@ -613,7 +613,7 @@ namespace ZaltaLin.Service.Helper.Utilities
             try
             {
                 FtpWebRequest request = (FtpWebRequest)WebRequest.Create(
-                    new Uri($"ftp://{URL}/DailySyncingReports/" + directoryName));
+                    new Uri($"ftp://{URL}:{Port}/DailySyncingReports/" + directoryName));
                 request.Method = "MKD";
                 request.Credentials = new NetworkCredential(Username, Password);
 
@@ -634,7 +634,7 @@ namespace ZaltaLin.Service.Helper.Utilities
             try
             {
                 FtpWebRequest request = (FtpWebRequest)WebRequest.Create(
-                    new Uri($"ftp://{URL}/DailySyncingReports/" + directoryName));
+                    new Uri($"ftp://{URL}:{Port}/DailySyncingReports/" + directoryName));
                 request.Method = "NLST";
                 request.Credentials = new NetworkCredential(Username, Password);
 

@@ -38,7 +38,7 @@ namespace ZaltaLin.Service.Helper.Jobs.DailyReportService.Handler
                     ftpHelper.CreateFtpDirectory(createFoldername);
                 }
 
-                ftpHelper.UploadFile(request.EmailAttachmentFilename, "DailySyncingReports" + @"\" + createFoldername, request.CustomConfig.LocalPathFile + @"\" + request.EmailAttachmentFilename);
+                ftpHelper.UploadFile(request.EmailAttachmentFilename, "DailySyncingReports" + "/" + createFoldername, request.CustomConfig.LocalPathFile + @"\" + request.EmailAttachmentFilename);
 
 
             }
