@@ -94,14 +94,18 @@ namespace ZaltaLin.RealtimeDownstreamWinService
                 _dependency.OnChanged -= DependencyOnOnChanged;
                 _dependency.OnError -= DependencyOnOnError;
                 _dependency.Dispose();
+                _dependency = null;
 
-                //wait 10 seconds
-                await Task.Delay(10000);
+                // Rebuild after a 10 second pause, again while the rebuild fails (it leaves
+                // _dependency unset), then restart; repeated failures retry in a loop with that gap.
+                while (_dependency == null)
+                {
+                    //wait 10 seconds
+                    await Task.Delay(10000);
 
-                //reinit setting instance
-                BuildInstance();
-                // Rebuild and restart after a 10 second pause, so repeated failures retry in a
-                // loop with that gap.
+                    //reinit setting instance
+                    BuildInstance();
+                }
                 StartSynchronizationCall();
             }
         }
