@@ -44,6 +44,20 @@ namespace ZaltaLin.Tests
             Assert.Equal(new[] { 2, 1 }, Posts("/upstream").Select(p => ((Newtonsoft.Json.Linq.JArray)JsonConvert.DeserializeObject((string)p.body)).Count).ToArray());
             Assert.All(Posts("/upstream"), p => Assert.Equal("up-key", (string)p.headers["X-Api-Key"]));
             Assert.Contains("remainderRecords_", File.ReadAllText(Path.Combine(folder, "TableBeenSubmitted.csv")));
+
+            // A refused post (the batch is a DataTable) is recorded as a failed job.
+            _portal.Answer("POST", "/upstream", "{}", 500);
+            try
+            {
+                OnScreen<Upstream>(form =>
+                {
+                    ShowFolder(form, folder);
+                    Click(form, "DataPortalManualRunButton");
+                    Until(() => CommonDataAccessHelper.HasFailedJobs(JobType.DataSyncing.ToString()), 30);
+                });
+            }
+            finally { File.Delete(Path.Combine(_portal.DataFolder, "responses", "POST__upstream.status")); }
+            Assert.Contains("status code: InternalServerError", (string)CommonDataAccessHelper.DataSetQuery("SELECT Exception FROM SIA_FailedJobs", null).Tables[0].Rows[0][0]);
         }
 
         [Fact]

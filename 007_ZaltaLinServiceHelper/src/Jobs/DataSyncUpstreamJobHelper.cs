@@ -229,13 +229,16 @@ namespace ZaltaLin.Service.Helper.Jobs
                                 DataTable convertedEachRow = drr.CopyToDataTable();
                                 await HandleSyncDataGeneric(countData, convertedEachRow, job.Filename.Replace(".sql", ""), syncDateRange, job);
 
-                                // The pause after each full batch is read from waitingTime by
-                                // batch index.
-                                await Task.Delay(waitingTime[j - 1]);
+                                // The pause after each full batch is the one waitingTime holds.
+                                await Task.Delay(waitingTime[0]);
                             }
                         }
-                        catch (Exception)
+                        catch (Exception ex)
                         {
+                            // A failed batch is logged and flagged Failed, as a failed job is; the
+                            // next batch is still sent.
+                            if (_logger != null) { _logger.Error($"Error syncing data of {job.Filename.Replace(".sql", "")}", ex); }
+                            await CommonDataAccessHelper.FlagSyncDataAsync(job.Filename.Replace(".sql", ""), syncDateRange, this.GeneralConfig.DatabaseInfo.Database, (int)SyncState.Failed);
                             continue;
                         }
                     }
@@ -307,9 +310,9 @@ namespace ZaltaLin.Service.Helper.Jobs
         }
 
         /// <summary>
-        /// Serializes the payload, which is a DataTable in every call shown, and posts it to Url2 +
-        /// "upstream". A non-success status inserts a FailedJob row; the payload must expose SyncID
-        /// through dynamic for that row to be built.
+        /// Serializes the payload (a DataTable from a run, or SyncTable's payload) and posts it to
+        /// Url2 + "upstream". A non-success status inserts a FailedJob row, with the payload's SyncID
+        /// when it has one, and flags Failed and FailedToSendToDataPortal.
         /// </summary>
         private async Task<bool> HandleSyncDataGeneric(int countData, object payLoad, string tableName, string syncDateRange, DataSyncModel job)
         {
@@ -342,12 +345,12 @@ namespace ZaltaLin.Service.Helper.Jobs
                     JobType = JobType.DataSyncing,
                     JobId = job.Id,
                     RunDate = Convert.ToDateTime(syncDateRange),
-                    Exception = string.Format("Failed to sync the {0} around {1} with SyncID: {2} due to api error call status code: {3}", tableName, syncDateRange.ToString(), ((dynamic)payLoad).SyncID, response.StatusCode)
+                    Exception = string.Format("Failed to sync the {0} around {1} with SyncID: {2} due to api error call status code: {3}", tableName, syncDateRange.ToString(), (payLoad as IDictionary<string, object>)?["SyncID"], response.StatusCode)
                 };
                 CommonDataAccessHelper.InsertFailedJob(model);
 
-                await CommonDataAccessHelper.FlagSyncDataAsync(tableName, syncDateRange, this.GeneralConfig.DatabaseInfo.Database, (int)SyncFlag.SyncSuccess);
-                await CommonDataAccessHelper.FlagSyncDataAsync(tableName, syncDateRange, this.GeneralConfig.DatabaseInfo.Database, (int)SyncFlag.SentToDataPortal);
+                await CommonDataAccessHelper.FlagSyncDataAsync(tableName, syncDateRange, this.GeneralConfig.DatabaseInfo.Database, (int)SyncState.Failed);
+                await CommonDataAccessHelper.FlagSyncDataAsync(tableName, syncDateRange, this.GeneralConfig.DatabaseInfo.Database, (int)SyncFlag.FailedToSendToDataPortal);
             }
             return true;
         }
