@@ -231,12 +231,15 @@ namespace ZaltaLin.Service.Helper.Jobs
         public void CreateLogDb(string folderName, string fileName)
         {
             // The @folderName and @fileName placeholders inside the quoted path are substituted
-            // textually by SQLiteReplaceParamaters before execution.
-            var query = "ATTACH DATABASE '@folderName/@fileName' AS log_schema_name;";
+            // textually by SQLiteReplaceParamaters before execution. An attached database lasts
+            // only as long as its connection, so each statement below starts with the ATTACH.
+            var attach = "ATTACH DATABASE '@folderName/@fileName' AS log_schema_name;".SQLiteReplaceParamaters(
+                    new Dictionary<string, object> { { "folderName", folderName }, { "fileName", fileName } });
+            var query = attach + " SELECT name FROM log_schema_name.sqlite_master WHERE type = 'table' AND name = 'historical_data_modifications';";
 
             if (!DataSyncIsExistTable(query))
             {
-                query =
+                query = attach +
                     @"CREATE TABLE `log_schema_name`.`historical_data_modifications` (
               `id` int NOT NULL,
               `action` varchar(10) NOT NULL,
@@ -246,11 +249,9 @@ namespace ZaltaLin.Service.Helper.Jobs
               `client_id` bigint NOT NULL,
               `timestamp` int NOT NULL,
               `replay_status` int NOT NULL DEFAULT '0',
-              PRIMARY KEY (`id`),
-              KEY `primary_key_id` (`primary_key_id`)
-            ) ENGINE=InnoDB DEFAULT CHARSET=utf8 COLLATE=utf8_unicode_ci;";
-                query = query.SQLiteReplaceParamaters(
-                    new Dictionary<string, object> { { "folderName", folderName }, { "fileName", fileName } });
+              PRIMARY KEY (`id`)
+            );
+            CREATE INDEX `log_schema_name`.`primary_key_id` ON `historical_data_modifications` (`primary_key_id`);";
                 ExecuteNonQuery(query);
             }
         }
@@ -285,8 +286,8 @@ namespace ZaltaLin.Service.Helper.Jobs
         /// </returns>
         private dynamic ProcessSitesSerialNumbers(dynamic syncData, string baseUrl, string token)
         {
-            // The rows are expected under a data member, not as the top-level collection.
-            var responseData = syncData.data;
+            // The rows come as the top-level collection, as ReSyncAllTables passes them.
+            var responseData = syncData;
             foreach (var data in responseData) {
                 var d = data;
 
@@ -431,65 +432,70 @@ namespace ZaltaLin.Service.Helper.Jobs
             redis.SetCachedObject(redis.SyncID, tableName, i);
             redis.SetCachedObject(redis.ReSync, tableName, true);
 
-            do
+            try
             {
-                // By default only rows not marked deleted are re-sent. Favourites and both log
-                // tables send every row, and Script sends only the latest, active, unarchived rows
-                // with usable content.
-                var whereClause =
-                    " WHERE is_deleted = 0";
+                do
+                {
+                    // By default only rows not marked deleted are re-sent. Favourites and both log
+                    // tables send every row, and Script sends only the latest, active, unarchived rows
+                    // with usable content.
+                    var whereClause =
+                        " WHERE is_deleted = 0";
 
-                if(tableName == SqlTable.Favourites)
-                    whereClause = "";
+                    if(tableName == SqlTable.Favourites)
+                        whereClause = "";
 
-                if(tableName == SqlTable.Script)
-                    whereClause =
-                        " WHERE is_latest_bit = 1 AND active_status = 1 AND archive_flag = 0 AND script_content IS NOT NULL AND script_content != '' AND script_content != 'null' AND script_content != 'undefined'";
+                    if(tableName == SqlTable.Script)
+                        whereClause =
+                            " WHERE is_latest_bit = 1 AND active_status = 1 AND archive_flag = 0 AND script_content IS NOT NULL AND script_content != '' AND script_content != 'null' AND script_content != 'undefined'";
                 
-                if(tableName == DataSyncConfig.LogDataTableBackup)
-                    whereClause = ""; // Gets data from the backup log table and upload it
+                    if(tableName == DataSyncConfig.LogDataTableBackup)
+                        whereClause = ""; // Gets data from the backup log table and upload it
 
-                if(tableName == DataSyncConfig.LogDataTable)
-                    whereClause = "";
+                    if(tableName == DataSyncConfig.LogDataTable)
+                        whereClause = "";
 
-                // Unlike CallUpstreamingBatches, this query has no ORDER BY, and the rows go out
-                // bare rather than wrapped under a data member.
-                var query = $@"SELECT * FROM {tableName} {whereClause} LIMIT {i}, {batchSize}";
-                var data = await GetDataFromSqliteDb(query).ConfigureAwait(false);
+                    // Unlike CallUpstreamingBatches, this query has no ORDER BY, and the rows go out
+                    // bare rather than wrapped under a data member.
+                    var query = $@"SELECT * FROM {tableName} {whereClause} LIMIT {i}, {batchSize}";
+                    var data = await GetDataFromSqliteDb(query).ConfigureAwait(false);
                 
-                // Rows from the backup log table skip the per-table processing.
-                if(tableName != DataSyncConfig.LogDataTableBackup)
-                    data = ProcessData(data, tableName, generalConfig.PrimaryConfigServiceUrl, generalConfig.JwtToken);
+                    // Rows from the backup log table skip the per-table processing.
+                    if(tableName != DataSyncConfig.LogDataTableBackup)
+                        data = ProcessData(data, tableName, generalConfig.PrimaryConfigServiceUrl, generalConfig.JwtToken);
 
-                var payLoad = JsonConvert.SerializeObject(data);
+                    var payLoad = JsonConvert.SerializeObject(data);
 
-                var siWSServiceAdapter = ZaltaLin.Service.Helper.Factories.ServiceFactory.GetService<ISIWSServiceAdapter>();
+                    var siWSServiceAdapter = ZaltaLin.Service.Helper.Factories.ServiceFactory.GetService<ISIWSServiceAdapter>();
 
-                // Here the table name itself is sent as the data type. The final empty page is
-                // also uploaded, since the loop checks the row count only after the upload.
-                await siWSServiceAdapter.UploadToWS(
-                    job.WorkerServiceBaseUrl, 
-                    tableName,
-                    payLoad,
-                    generalConfig.LapTopMode,
-                    generalConfig.PrimaryConfigServiceUrl
-                ).ConfigureAwait(false);
+                    // Here the table name itself is sent as the data type. The final empty page is
+                    // also uploaded, since the loop checks the row count only after the upload.
+                    await siWSServiceAdapter.UploadToWS(
+                        job.WorkerServiceBaseUrl, 
+                        tableName,
+                        payLoad,
+                        generalConfig.LapTopMode,
+                        generalConfig.PrimaryConfigServiceUrl
+                    ).ConfigureAwait(false);
 
-                r = data.Count;
-                i = i + batchSize;
+                    r = data.Count;
+                    i = i + batchSize;
 
-                // Stores the next offset, after the increment. After the page at offset 0, the
-                // cursor holds 100.
-                redis.SetCachedObject(redis.SyncID, tableName, i);
+                    // Stores the next offset, after the increment. After the page at offset 0, the
+                    // cursor holds 100.
+                    redis.SetCachedObject(redis.SyncID, tableName, i);
 
-                submitLog($"{tableName} table executes data syncing ( Resync = TRUE ). SyncID:{redis.GetCachedObject<int>(tableName, redis.SyncID)}");
+                    submitLog($"{tableName} table executes data syncing ( Resync = TRUE ). SyncID:{redis.GetCachedObject<int>(tableName, redis.SyncID)}");
 
-            } while (r > 0);
-            
-            // The cursor and flag are removed only when the loop finishes. If it throws, both stay
-            // set and normal syncing keeps leaving the cursor alone.
-            redis.RemoveData(tableName, redis.SyncID);
-            redis.RemoveData(tableName, redis.ReSync);
+                } while (r > 0);
+            }
+            finally
+            {
+                // The cursor and flag are removed when the loop ends, also when it throws, so
+                // normal syncing moves this table's cursor again.
+                redis.RemoveData(tableName, redis.SyncID);
+                redis.RemoveData(tableName, redis.ReSync);
+            }
 
             submitLog($"Re-Sync completed successfully. Job ESInsight ID: {job.SiWorkerServiceAccessKey}");
             
