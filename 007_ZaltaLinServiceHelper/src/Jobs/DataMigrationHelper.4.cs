@@ -47,7 +47,7 @@ namespace ZaltaLin.Service.Helper.Jobs
 
                         SubmitLog("From Sync Date : " + syncDateRange);
 
-                        unitOfWork.BeginTransactionAsync();
+                        await unitOfWork.BeginTransactionAsync();
 
                         // Tables with primary keys that allows duplicatation edtiting
                         List<string> movableTablesWithDuplicatablePrimaryKey = new List<string>
@@ -122,7 +122,7 @@ namespace ZaltaLin.Service.Helper.Jobs
                             }));
                         }
 
-                        unitOfWork.CommitAsync();
+                        await unitOfWork.CommitAsync();
 
                         SubmitLog("Data Migration sync ended.");
 
@@ -133,7 +133,7 @@ namespace ZaltaLin.Service.Helper.Jobs
                     {
                         // Any exception raised after the unit of work is resolved lands here. The
                         // transaction is rolled back and the method reports 0.
-                        unitOfWork.RollBackAsync();
+                        await unitOfWork.RollBackAsync();
 
                         // Log the error below
                         SubmitLog("Data Migration sync error." + ex);
@@ -161,7 +161,7 @@ namespace ZaltaLin.Service.Helper.Jobs
         /// </summary>
         private async Task SyncDataMigration<T>(DataSyncModel job, DateTime syncDateRange, List<string> movableTablesWithDuplicatablePrimaryKey, string primaryKey = "Id", IUnitOfWork unitOfWork = null)
         {
-            string tableName = "";
+            string tableName = typeof(T).Name;
             try
             {
                 // Both branches make the same call. The else branch passes primaryKey as null
@@ -206,10 +206,10 @@ namespace ZaltaLin.Service.Helper.Jobs
                 {
                     _ = Task.Run(() => SubmitLog(string.Format("{0} table executes data syncing. SyncID:{1}", tableName, job.SyncID)));
                     // An empty primaryKey selects the insert-plus-bulk-copy path, and any other
-                    // key selects the keyed insert. The returned task is discarded rather than
-                    // awaited.
-                    _ = string.IsNullOrEmpty(primaryKey) ? PlayInsertAndBulkCopyQuery<T>(payLoad, job.SyncID, primaryKey, tableName, unitOfWork: unitOfWork)
-                                                      : PlayInsertQuery<T>(payLoad, job.SyncID, primaryKey, tableName, unitOfWork: unitOfWork);
+                    // key selects the keyed insert. The insert is awaited, so it ends inside the
+                    // transaction and its failure reaches the caller.
+                    await (string.IsNullOrEmpty(primaryKey) ? PlayInsertAndBulkCopyQuery<T>(payLoad, job.SyncID, primaryKey, tableName, unitOfWork: unitOfWork)
+                                                      : PlayInsertQuery<T>(payLoad, job.SyncID, primaryKey, tableName, unitOfWork: unitOfWork));
                 }
                 else
                 {

@@ -468,7 +468,7 @@ namespace ZaltaLin.Service.Helper.Jobs
             if (count > 0)
             {
                 totalPageCount = count / pageSize;
-                if (totalPageCount > 0 && count > pageSize * totalPageCount)
+                if (count > pageSize * totalPageCount)
                 {
                     totalPageCount = totalPageCount + 1;
                 }
