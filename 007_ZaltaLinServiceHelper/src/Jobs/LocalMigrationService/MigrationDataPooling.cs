@@ -237,14 +237,14 @@ namespace ZaltaLin.Service.Helper.Jobs.LocalMigrationService
                     else
                     {
                         hasResponse = false;
-                        _logger.Error("Error on executing EcommMenulist");
+                        _logger?.Error("Error on executing EcommMenulist");
                         return hasResponse;
                     }
                 }
             }
             catch (Exception ex)
             {
-                _logger.Error("Error on executing EcommMenulist", ex);
+                _logger?.Error("Error on executing EcommMenulist", ex);
             }
             return false;
 
@@ -337,6 +337,7 @@ namespace ZaltaLin.Service.Helper.Jobs.LocalMigrationService
                         }
                         catch (Exception ex)
                         {
+                            _logger?.Error(ex);
                             await SIA_Query(siteid, "FAILED", fileName);
                         }
                     }
