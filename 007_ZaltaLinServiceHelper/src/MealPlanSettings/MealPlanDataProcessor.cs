@@ -41,6 +41,13 @@ namespace ZaltaLin.Service.Helper.MealPlanSettings
                 Logger?.Info($"Upsert succeeded for MealPlanID {Entity.PrimaryIDInt}");
                 //check if to retrieve next run date then add to MealPlanSchedule
                 var mealPlanInfo = await GetMealPlanById();
+                // Without the plan information there is nothing to schedule from; the upsert
+                // still counts.
+                if (mealPlanInfo == null)
+                {
+                    Logger?.Info($"No plan information for MealPlanID {Entity.PrimaryIDInt}; schedule and script not written");
+                    return operationSucceded;
+                }
                 // Decides between updating and inserting, so each plan keeps a single schedule row
                 // as long as this check succeeds. A failed count reads as false and leads to an
                 // insert.

@@ -65,8 +65,8 @@ namespace ZaltaLin.Service.Helper.Utilities
                     }
                     // Custom names apply only when the label row has more than two columns; the
                     // sheet ID picks the column, so sheet 1 takes column 0 and sheet 3 takes
-                    // column 2. An empty label table fails here on the [0] index.
-                    if ((from x in headerQueryXlLabel.ToArray() select x.ItemArray).ToArray()[0].Count() > 2)
+                    // column 2. An empty label table takes the fallback names.
+                    if ((from x in headerQueryXlLabel.ToArray() select x.ItemArray).FirstOrDefault()?.Count() > 2)
                     {
                         var sheetCustomName = headerQueryXlLabel.Select(x => x.ItemArray[(int)sheetId-1]).ToList();
                         string sheetname = sheetCustomName[0].ToString();
