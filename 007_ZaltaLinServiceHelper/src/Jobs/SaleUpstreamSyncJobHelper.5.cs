@@ -199,8 +199,8 @@ namespace ZaltaLin.Service.Helper.Jobs
                 if (!manualRun)
                 {
                     siteId = await GetRetailSiteID();
-                    storeId = GetStoreID();
                 }
+                storeId = GetStoreID();
 
                 //Get data from upstream sale file
                 sqlQuery = FileHelper.Read(job.SyncUpstreamQuerySourcePath);
@@ -296,7 +296,7 @@ namespace ZaltaLin.Service.Helper.Jobs
                                     }
                                     var responseResult = JObject.Parse(response);
                                     if (Convert.ToString(responseResult["transactionResult"]).ToLower().Contains("-ok")){
-                                        sqlDate = DateTime.Parse(Convert.ToString(convert[" transactionDate"]));
+                                        sqlDate = DateTime.Parse(Convert.ToString(convert["transactionDate"]));
                                         fileDate = sqlDate.ToString("yyyyMMddHHmmss");
                                         fileUploadDate = sqlDate.ToString("yyyy-MM-dd");
                                     }else{

@@ -74,14 +74,13 @@ namespace ZaltaLin.Service.Helper.Utilities
             string emails = GetServiceEmails();
 
             var subject = "PCC Resident Import Notification";
-            var body = "Hello! A new resident has been created and needs to be configured. Use the link below to complete the resident profile set-up as soon as possible: https://enterprise.portal.example/ ) <br><br>***WARNING: Not completing the profile configuration will result in billing issues. Please complete this step as soon as possible.";
+            var body = "Hello! A new resident has been created and needs to be configured. Use the link below to complete the resident profile set-up as soon as possible: https://enterprise.portal.example/ ) \n\n***WARNING: Not completing the profile configuration will result in billing issues. Please complete this step as soon as possible.";
 
             return Send("PCC Notification", emails, subject, body);
         }
 
         /// <summary>
-        /// Always returns true, even when sending throws, so callers cannot tell a failed send from
-        /// a good one.
+        /// Returns false when sending throws.
         /// </summary>
         private bool Send(string serviceName, string to, string subject, string body)
         {
@@ -116,6 +115,7 @@ namespace ZaltaLin.Service.Helper.Utilities
             }
             catch (Exception)
             {
+                return false;
             }
             return true;
         }

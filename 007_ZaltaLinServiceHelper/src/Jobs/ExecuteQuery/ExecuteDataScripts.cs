@@ -105,7 +105,7 @@ namespace ZaltaLin.Service.Helper.Jobs.ExecuteQuery
  
                                         IF @@ROWCOUNT = 0
                                             INSERT INTO SIA_Querys([DateProcess], [ServerName], [TableName], [Status])
-	                                        VALUES('{DateTime.Now}','{ServerName}','{safeFileName}','{safeStatus}')
+	                                        VALUES('{DateTime.Now:s}','{ServerName}','{safeFileName}','{safeStatus}')
                                         ELSE 
 	                                        PRINT 'Rows were updated...'";
             return await DbExecuteAsync<bool>(query);
