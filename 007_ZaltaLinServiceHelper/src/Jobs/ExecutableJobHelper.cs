@@ -60,7 +60,7 @@ namespace ZaltaLin.Service.Helper.Jobs
 						CommonDataAccessHelper.UpdateTaskAsCurrentlyProcessing(job.Id);
 					}
 
-					ExecuteExeFile(job);
+					var executed = ExecuteExeFile(job);
 
 					if (!_manualRun)
 					{
@@ -70,7 +70,7 @@ namespace ZaltaLin.Service.Helper.Jobs
 						CommonDataAccessHelper.UpdateTaskNextRunDate(job.Id, job.NextRunDate.AddDays(1));
 					}
 
-					result.Add(job.Filename, "Succeeded");
+					result.Add(job.Filename, executed ? "Succeeded" : "Failed");
 				}
 			}
 			catch (Exception ex)
@@ -88,16 +88,19 @@ namespace ZaltaLin.Service.Helper.Jobs
 			_logger?.Info(message);
 		}
 
-		void ExecuteExeFile(ExecutableJobModel job)
+		bool ExecuteExeFile(ExecutableJobModel job)
 		{
 			try
 			{
-				Process extProc;
 				// Start returns a process whose Id is used to look it up again; the wait blocks
-				// this loop until the program exits.
-				extProc = System.Diagnostics.Process.GetProcessById(System.Diagnostics.Process.Start(job.Filename).Id);
-				extProc.WaitForExit();
+				// this loop until the program exits. Both process objects are released after it.
+				using (var started = System.Diagnostics.Process.Start(job.Filename))
+				using (var extProc = System.Diagnostics.Process.GetProcessById(started.Id))
+				{
+					extProc.WaitForExit();
+				}
 				LogMessage($"Executed {job.Filename} at {DateTime.Now}");
+				return true;
 			}
 			catch (Exception ex)
 			{
@@ -110,6 +113,7 @@ namespace ZaltaLin.Service.Helper.Jobs
 					Created = DateTime.Now,
 					Exception = "Failed to execute " + job.Filename + " cause of " + ex.Message
 				});
+				return false;
 			}
 		}
 	}

@@ -411,13 +411,12 @@ namespace ZaltaLin.Service.Helper.Jobs
 
         private string ReplaceQueryParameter(string s, MealPlanDto schedule)
         {
-            // The placeholders are replaced before lowercasing, so they must match their exact
-            // case in the script. The whole resulting query, including any string literals, is
-            // then lowercased.
+            // The placeholders must match their exact case in the script; the rest of the query
+            // is kept as written.
             return new StringBuilder(s).Replace("<<enddate>>", schedule.NextRun.Value.ToString("MM/dd/yyyy HH:mm"))
                                        .Replace("<<MealCount>>", schedule.MealCount.ToString())
                                        .Replace("<<Dollar>>", schedule.Dollar.ToString())
-                                       .ToString().ToLower();
+                                       .ToString();
         }
 
     }

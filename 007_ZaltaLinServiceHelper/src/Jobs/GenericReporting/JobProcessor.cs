@@ -88,9 +88,8 @@ namespace ZaltaLin.Service.Helper.Jobs.GenericReporting
                         await LogFailedJobAsync(job, "No data has been returned from API");
                         continue;
                     }
-                    // "hh" is a 12-hour clock: 1 AM and 1 PM both give 01, e.g.
-                    // Report_20240105010000.csv for either.
-                    var formattedFilename = job.FileName + "_" + DateTime.Now.ToString("yyyyMMddhhmmss") + rawdata.FileExtension;
+                    // 24-hour clock, so a morning and an afternoon run never share a name.
+                    var formattedFilename = job.FileName + "_" + DateTime.Now.ToString("yyyyMMddHHmmss") + rawdata.FileExtension;
                     var saveToPath = Path.Combine(job.OutputPath, formattedFilename);
                     File.WriteAllBytes(saveToPath, rawdata.FileContent);
                    
