@@ -45,7 +45,6 @@ namespace ZaltaLin.Service.Helper.MealPlanSettings
                 // still counts.
                 if (mealPlanInfo == null)
                 {
-                    Logger?.Info($"No plan information for MealPlanID {Entity.PrimaryIDInt}; schedule and script not written");
                     return operationSucceded;
                 }
                 // Decides between updating and inserting, so each plan keeps a single schedule row
