@@ -269,7 +269,7 @@ namespace ZaltaLin.Service.Helper.Jobs.LocalMigrationService
  
                                         IF @@ROWCOUNT = 0
                                             INSERT INTO SIA_Querys([DateProcess], [ServerName], [TableName], [Status])
-	                                        VALUES('{DateTime.Now}','{ServerName}','{safeFileName}','{safeStatus}')
+	                                        VALUES('{DateTime.Now:s}','{ServerName}','{safeFileName}','{safeStatus}')
                                         ELSE 
 	                                        PRINT 'Rows were updated...'";
             return await DbExecuteAsync<bool>(query, string.Empty);
