@@ -26,7 +26,7 @@ namespace CalbeTec
 
         private void ExecutablePictureBox_Click(object sender, EventArgs e)
         {
-            folderBrowserDialog1.ShowDialog();
+            if (folderBrowserDialog1.ShowDialog() != DialogResult.OK) return;
             FilePathLabel.Text = folderBrowserDialog1.SelectedPath;
 
             // A blank path stops here, because Directory.EnumerateFiles throws on an empty string.
@@ -66,6 +66,13 @@ namespace CalbeTec
                 return;
             }
 
+            if (!Convert.ToString(dgItemScheduled.CurrentRow.Cells[1].Value).ValidFormatForDate())
+            {
+                MessageBox.Show("Next run date value is not a valid date format.", "Error Data Format",
+                    MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
+            }
+
             // The job is built from the cell values rather than the row tag, so edits made in the
             // grid are used and no Id is passed on.
             var job = new ExecutableJobModel
@@ -97,6 +104,13 @@ namespace CalbeTec
             // With an empty grid this stays 0, and the error message is shown.
             var result = 0;
 
+            if (dgItemScheduled.Rows.Cast<DataGridViewRow>().Any(r => !Convert.ToString(r.Cells[1].Value).ValidFormatForDate()))
+            {
+                MessageBox.Show("Cannot able to save data. Some data format is not valid for next run date.", "Error",
+                    MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
+            }
+
             if (dgItemScheduled.Rows.Count > 0)
             {
                 foreach (DataGridViewRow row in dgItemScheduled.Rows)
@@ -125,6 +139,8 @@ namespace CalbeTec
 
             if (result > 0)
             {
+                // Reloaded so the inserted rows carry their stored Ids and a later save updates them.
+                LoadExecutableJobsFromDb();
                 MessageBox.Show("Data has successfully save.", "SI Agent", MessageBoxButtons.OK,
                     MessageBoxIcon.Information);
             }

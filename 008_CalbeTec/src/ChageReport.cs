@@ -190,14 +190,14 @@ namespace CalbeTec
         /// Builds unsaved jobs, one per .sql file directly in the source folder; EnumerateFiles
         /// does not recurse by default. On Windows a three-letter extension pattern also matches
         /// longer extensions that start with it. Each job gets today's date, csv and the current
-        /// output path, and no Id is set. Returns null when the source label is empty. A folder
-        /// that does not exist makes EnumerateFiles throw.
+        /// output path, and no Id is set. Returns null when the source folder is not set or does
+        /// not exist.
         /// </summary>
         private List<ChargeJobModel> GetChargeReportFromFile()
         {
             List<ChargeJobModel> reports = null;
             var sourcePath = ChargeReportSourceLabel.Text.Trim();
-            if (!String.IsNullOrEmpty(sourcePath))
+            if (Directory.Exists(sourcePath))
             {
                 reports = new List<ChargeJobModel>();
                 foreach (var file in Directory.EnumerateFiles(sourcePath, "*.sql"))
@@ -253,7 +253,7 @@ namespace CalbeTec
 
         private void ReportSourcePathPictureBox_Click(object sender, EventArgs e)
         {
-            folderBrowserDialog1.ShowDialog();
+            if (folderBrowserDialog1.ShowDialog() != DialogResult.OK) return;
             ChargeReportSourceLabel.Text = folderBrowserDialog1.SelectedPath;
 
             // Reloads so the file fallback reflects the new source folder. Saved jobs still take
@@ -263,7 +263,7 @@ namespace CalbeTec
 
         private void ReportOutputPathPictureBox_Click(object sender, EventArgs e)
         {
-            folderBrowserDialog1.ShowDialog();
+            if (folderBrowserDialog1.ShowDialog() != DialogResult.OK) return;
             ChargeReportOutputPathLabel.Text = folderBrowserDialog1.SelectedPath;
         }
 
@@ -325,7 +325,7 @@ namespace CalbeTec
                 return;
             }
 
-            var endDate = dataGridView1.CurrentRow.Cells[1].Value.ToString();
+            var endDate = Convert.ToString(dataGridView1.CurrentRow.Cells[1].Value);
             if (!endDate.ValidFormatForDate())
             {
                 MessageBox.Show("Next run date value is not a valid date format.", "Error Data Format", MessageBoxButtons.OK,
@@ -444,7 +444,7 @@ namespace CalbeTec
         {
             foreach (var row in gridView.Rows)
             {
-                if (!((DataGridViewRow)row).Cells[columnIndex].Value.ToString().ValidFormatForDate())
+                if (!Convert.ToString(((DataGridViewRow)row).Cells[columnIndex].Value).ValidFormatForDate())
                 {
                     return false;
                 }

@@ -28,7 +28,11 @@ namespace CalbeTec
 
 		private void ExecutablePictureBox_Click(object sender, EventArgs e)
 		{
-			folderBrowserDialog1.ShowDialog();
+			if (folderBrowserDialog1.ShowDialog() != DialogResult.OK)
+			{
+				return;
+			}
+
 			ExecutableFilePathLabel.Text = folderBrowserDialog1.SelectedPath;
 			if (string.IsNullOrEmpty(ExecutableFilePathLabel.Text))
 			{
@@ -94,6 +98,12 @@ namespace CalbeTec
 			// insert. With an empty grid it stays 0 and the error message shows.
 			int result = 0;
 
+			if (ExecutableDatagridview.Rows.Cast<DataGridViewRow>().Any(r => !Convert.ToString(r.Cells[1].Value).ValidFormatForDate()))
+			{
+				MessageBox.Show("Cannot able to save data. Some data format is not valid for next run date.", "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+				return;
+			}
+
 			if (ExecutableDatagridview.Rows.Count > 0)
 			{
 				foreach (DataGridViewRow row in ExecutableDatagridview.Rows)
@@ -124,6 +134,8 @@ namespace CalbeTec
 
 			if (result > 0)
 			{
+				// Reloaded so the inserted rows carry their stored Ids and a later save updates them.
+				LoadExecutableJobsFromDb();
 				MessageBox.Show("Data has successfully save.", "SI Agent", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 				return;
 			}

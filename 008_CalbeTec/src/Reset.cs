@@ -24,9 +24,8 @@ namespace CalbeTec
 
         private void ResetPictureBox_Click(object sender, EventArgs e)
         {
-            folderBrowserDialog1.ShowDialog();
-            // The label takes SelectedPath whatever the dialog returns. After a cancel it still
-            // shows the dialog's previous path.
+            // A cancelled dialog keeps the label and the grid as they are.
+            if (folderBrowserDialog1.ShowDialog() != DialogResult.OK) { return; }
             CustomerResetSourceLabel.Text = folderBrowserDialog1.SelectedPath;
             LoadCustomerResetDataToGridview();
         }
@@ -75,11 +74,11 @@ namespace CalbeTec
             List<CustomerResetModel> resets = null;
 
             string queriesSourcePath = CustomerResetSourceLabel.Text.Trim();
-            if (!string.IsNullOrEmpty(queriesSourcePath))
+            if (Directory.Exists(queriesSourcePath))
             {
                 resets = new List<CustomerResetModel>();
                 // Only .sql files directly in the folder are listed, not subfolders. A path that
-                // no longer exists makes this throw.
+                // no longer exists lists nothing.
                 var files = Directory.EnumerateFiles(queriesSourcePath, "*.sql");
                 foreach (string file in files)
                 {
@@ -196,8 +195,7 @@ namespace CalbeTec
                 CustomerResetModel reset = (CustomerResetModel)row.Tag;
                 reset.Filename = row.Cells[0].Value.ToString();
                 reset.Path = row.Cells[2].Value.ToString();
-                // Text that cannot be parsed as a date throws FormatException, which this method
-                // does not catch.
+                // The caller has checked that every Next Run Date parses.
                 reset.NextRunDate = Convert.ToDateTime(row.Cells[1].Value.ToString());
                 reset.OutputPath = "";
                 // Every reset job is stored with Sequence 1 and an empty OutputPath.
@@ -205,17 +203,17 @@ namespace CalbeTec
 
                 if (reset.Id > 0)
                 {
-                    // result keeps only the last row's outcome, so the caller sees success if the
-                    // final row succeeds.
-                    result = CommonDataAccessHelper.UpdateJob(JobType.Reset, reset);
+                    // result counts the rows written, so the caller sees success only if every row
+                    // was saved.
+                    result += CommonDataAccessHelper.UpdateJob(JobType.Reset, reset);
                 }
                 else
                 {
-                    result = CommonDataAccessHelper.InsertJob(JobType.Reset, reset);
+                    result += CommonDataAccessHelper.InsertJob(JobType.Reset, reset);
                 }
             }
 
-            return result;
+            return result == CustomerResetDatagridview.Rows.Count ? result : 0;
         }
 
         private int SaveResetConfig()
@@ -321,6 +319,14 @@ namespace CalbeTec
                 return;
             }
 
+            if (CustomerResetDatagridview.Rows.Cast<DataGridViewRow>().Any(row => !Convert.ToString(row.Cells[1].Value).ValidFormatForDate()))
+            {
+                MessageBox.Show("Cannot able to save data. Some data format is not valid for next run date.",
+                    "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+
+                return;
+            }
+
             int resetJobsResult = SaveCustomerResetJobs();
 
             // && short-circuits, so the folder config is saved only when the job save returned
@@ -364,7 +370,7 @@ namespace CalbeTec
                 return;
             }
 
-            string endDate = datagridview.CurrentRow.Cells[1].Value.ToString();
+            string endDate = Convert.ToString(datagridview.CurrentRow.Cells[1].Value);
             if (jobTypeText.Equals("Charge") || jobTypeText.Equals("Reset") || jobTypeText.Equals("Import"))
             {
                 // The date is validated here because Convert.ToDateTime below would otherwise

@@ -101,6 +101,11 @@ namespace ZaltaLin.Tests
                 Expect("Please select the source path of the query files.");
                 Set(form, "CustomerResetSourceLabel", scripts);
                 Click(form, "CustomerResetReloadListButton");
+                Row(form, "CustomerResetDatagridview", "Broken.sql", 2).Cells[1].Value = null;
+                Click(form, "CustomerResetSaveChangesButton");
+                Expect("Cannot able to save data.");
+                Assert.Empty(CommonDataAccessHelper.GetCustomerResetJobs(false));
+                Click(form, "CustomerResetReloadListButton");
                 Click(form, "CustomerResetSaveChangesButton");
                 Expect("Job configuration is successfully saved!");
                 form.Dispose();
@@ -120,6 +125,12 @@ namespace ZaltaLin.Tests
                 Expect("Are you sure do you want to delete existing jobs?", "Jobs is successfully deleted.");
                 Assert.Empty(CommonDataAccessHelper.GetCustomerResetJobs(false));
                 form.Dispose();
+
+                // The saved folder is gone and no jobs are left: the screen still opens, with no rows.
+                Directory.Delete(scripts, true);
+                form = Open(new Reset());
+                Assert.Equal(0, Get<DataGridView>(form, "CustomerResetDatagridview").Rows.Count);
+                form.Dispose();
             });
         }
 
@@ -132,8 +143,13 @@ namespace ZaltaLin.Tests
             {
                 var form = Open(new Executables());
                 Pick(form, "ExecutablePictureBox", exes);
+                Pick(form, "ExecutablePictureBox", exes, "cancelButton");
+                Assert.Equal(2, Get<DataGridView>(form, "ExecutableDatagridview").Rows.Count);
                 Click(form, "ExecutableSaveChangesButton");
                 Expect("Data has successfully save.");
+                Click(form, "ExecutableSaveChangesButton");
+                Expect("Data has successfully save.");
+                Assert.Equal(2, CommonDataAccessHelper.GetExecutablesJobs(false).Count);
                 form.Dispose();
 
                 form = Open(new Executables());
@@ -169,6 +185,8 @@ namespace ZaltaLin.Tests
             {
                 var form = Open(new AutoMenu());
                 Pick(form, "ExecutablePictureBox", scripts);
+                Click(form, "ExecutableSaveChangesButton");
+                Expect("Data has successfully save.");
                 Click(form, "ExecutableSaveChangesButton");
                 Expect("Data has successfully save.");
                 form.Dispose();
@@ -250,11 +268,16 @@ namespace ZaltaLin.Tests
 
         private static void Select(DataGridViewRow row) => row.DataGridView.CurrentCell = row.Cells[0];
 
-        /// <summary>The folder picker with its dialog closed on the folder given.</summary>
-        private static void Pick(Form form, string pictureBox, string folder)
+        /// <summary>The folder picker with its dialog on the folder given, answered by its OK (or another) button.</summary>
+        private static void Pick(Form form, string pictureBox, string folder, string button = "okButton")
         {
-            Get<FolderBrowserDialog>(form, "folderBrowserDialog1").SelectedPath = folder;
+            var dialog = Get<FolderBrowserDialog>(form, "folderBrowserDialog1");
+            dialog.SelectedPath = folder;
+            var box = Get<Form>(dialog, "form");
+            EventHandler ok = (s, e) => { if (box.Visible) box.BeginInvoke((Action)Get<Button>(dialog, button).PerformClick); };
+            box.VisibleChanged += ok;
             Click(form, pictureBox);
+            box.VisibleChanged -= ok;
         }
     }
 }

@@ -20,12 +20,11 @@ namespace CalbeTec.Others
         }
 
         /// <summary>
-        /// The label takes SelectedPath whatever the dialog returns, and the reload below reads the
-        /// folder from this label.
+        /// A cancelled dialog keeps the label; the reload below reads the folder from this label.
         /// </summary>
         private void SchemaPictureBox_Click(object sender, EventArgs e)
         {
-            folderBrowserDialog1.ShowDialog();
+            if (folderBrowserDialog1.ShowDialog() != DialogResult.OK) return;
             SchemaFilePathLabel.Text = folderBrowserDialog1.SelectedPath;
             LoadSchemaScriptsToGridview();
         }
@@ -63,13 +62,14 @@ namespace CalbeTec.Others
         }
 
         /// <summary>
-        /// Returns null when no folder is set, and an empty list when the folder has no .sql files.
+        /// Returns null when no folder is set or it does not exist, and an empty list when the
+        /// folder has no .sql files.
         /// </summary>
         private List<SchemaUpdateJobModel> GetSchemaScriptsFromFile()
         {
             List<SchemaUpdateJobModel> schemaScripts = null;
             string scriptsFolderPath = SchemaFilePathLabel.Text.Trim();
-            if (!string.IsNullOrEmpty(scriptsFolderPath))
+            if (Directory.Exists(scriptsFolderPath))
             {
                 schemaScripts = new List<SchemaUpdateJobModel>();
                 foreach (string file in Directory.EnumerateFiles(scriptsFolderPath, "*.sql"))
