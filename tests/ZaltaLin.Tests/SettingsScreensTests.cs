@@ -177,17 +177,24 @@ namespace ZaltaLin.Tests
                     Get<DataGridView>(form, "dataGridView1").Rows.Add("Residents", null, output + "\\");
                     Invoke(form, "GenericSaveChangesButton_Click");
                     Assert.Equal("Jobs successfully saved.", Answered());
+                    Invoke(form, "GenericSaveChangesButton_Click");
+                    Assert.Equal("Jobs successfully saved.", Answered());
                     form.Dispose();
 
                     form = Open(new CalbeTec.Others.GenericReportForm());
                     Assert.Equal(_portal.BaseUrl, Get<TextBox>(form, "BaseUriTextbox").Text);
                     var grid = Get<DataGridView>(form, "dataGridView1");
                     Until(() => grid.Rows.Count > 1);
+                    Assert.Equal(2, grid.Rows.Count);
                     Invoke(form, "TestApiButton_Click");
                     Assert.Equal("Successfully established connection to API.", Answered());
                     grid.CurrentCell = grid.Rows[0].Cells[0];
                     Invoke(form, "GenericReportingManualRunButton_Click");
                     Assert.StartsWith("Are you sure do you want manually run Residents", Answered());
+                    Assert.Equal("Done executing job.", Answered(120));
+                    grid.CurrentCell = grid.Rows[grid.Rows.Add("Typed", DateTime.Now.ToString(), output + "\\")].Cells[0];
+                    Invoke(form, "GenericReportingManualRunButton_Click");
+                    Assert.StartsWith("Are you sure do you want manually run Typed", Answered());
                     Assert.Equal("Done executing job.", Answered(120));
                     form.Dispose();
                 });

@@ -149,6 +149,12 @@ namespace CalbeTec.Others
             SaveCustomConfig();
             if (dataGridView1.Rows.Count > 0)
             {
+                if (dataGridView1.Rows.Cast<DataGridViewRow>().Any(r => r.Cells[1].Value != null && !r.Cells[1].Value.ToString().ValidFormatForDate()))
+                {
+                    MessageBox.Show("Cannot able to save data. Some data format is not valid for next run date.", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    return;
+                }
+
                 var service = new DataManager();
 
                 foreach (DataGridViewRow r in dataGridView1.Rows)
@@ -166,7 +172,8 @@ namespace CalbeTec.Others
                     }
 
                     // Rows typed in by the user have no Tag, so their Id is 0 and they are
-                    // inserted. A blank Next Run becomes this time tomorrow.
+                    // inserted; the row then keeps the job with its new Id, so a later save
+                    // updates it. A blank Next Run becomes this time tomorrow.
                     var model = new ReportJob
                     {
                         Id = ((ReportJob) r.Tag)?.Id ?? 0,
@@ -179,15 +186,15 @@ namespace CalbeTec.Others
 
                     try
                     {
-                        // A positive Id means the job was loaded from the store and is updated in
-                        // place.
+                        // A positive Id means the job is already stored and is updated in place.
                         if (model.Id > 0)
                         {
                             await service.UpdateJobAsync(model);
                         }
                         else
                         {
-                            await service.InsertJobAsync(model);
+                            model.Id = await service.InsertJobAsync(model);
+                            r.Tag = model;
                         }
                     }
                     catch (SqlException se)
@@ -195,7 +202,7 @@ namespace CalbeTec.Others
                         MessageBox.Show("An error occured while processing the request.\n" + se.Message, "SI Agent", MessageBoxButtons.OK, MessageBoxIcon.Error);
                         // Rows before the failing one are already saved; the rows after it are not
                         // tried.
-                        break;
+                        return;
                     }
                 }
                 MessageBox.Show("Jobs successfully saved.", "SI Agent", MessageBoxButtons.OK, MessageBoxIcon.Information);
@@ -204,24 +211,30 @@ namespace CalbeTec.Others
 
         private async void GenericReportingManualRunButton_Click(object sender, EventArgs e)
         {
-            if (dataGridView1.CurrentRow == null)
+            if (dataGridView1.CurrentRow == null || dataGridView1.CurrentRow.IsNewRow)
             {
                 return;
             }
 
             var r = dataGridView1.CurrentRow;
+            if (!Convert.ToString(r.Cells[1].Value).ValidFormatForDate())
+            {
+                MessageBox.Show("Next run date value is not a valid date format.", "Error Data Format", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
+            }
 
-            // Id and TaskName come from the loaded job. Name, next run and output path come from
-            // the current cells, so unsaved grid edits apply to this run.
+            // Id and TaskName come from the loaded job (a row typed in and not saved yet has
+            // none). Name, next run and output path come from the current cells, so unsaved grid
+            // edits apply to this run.
             var job = (ReportJob)dataGridView1.CurrentRow.Tag;
             var model = new ReportJob
             {
-                Id = job.Id,
-                TaskName = job.TaskName,
-                FileName = r.Cells[0].Value.ToString(),
+                Id = job?.Id ?? 0,
+                TaskName = job?.TaskName,
+                FileName = r.Cells[0].Value?.ToString(),
                 NextRunDatetime = Convert.ToDateTime(r.Cells[1].Value.ToString()),
                 ApiEndpoint = "",
-                OutputPath = r.Cells[2].Value.ToString()
+                OutputPath = r.Cells[2].Value?.ToString()
             };
 
             if (MessageBox.Show("Are you sure do you want manually run " + model.FileName + "?", "SI Agent", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.No)
