@@ -83,7 +83,7 @@ namespace CalbeTec
 			var helper = new ExecutableJobHelper(generalConfiguration, _logger, jobModel, true);
 			var isSuccess = await helper.ExecuteJobAsync();
 
-			if (isSuccess != null)
+			if (isSuccess != null && !isSuccess.ContainsValue("Failed"))
 			{
 				MessageBox.Show("Job is successfully run.", "SI Agent", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 				return;

@@ -158,6 +158,9 @@ namespace ZaltaLin.Tests
                 Click(form, "ExecutableManualRunButton");
                 Expect("Are you sure", "Job is successfully run.");
                 Assert.True(File.Exists(a + ".ran"));
+                Row(form, "ExecutableDatagridview", a, 2).Cells[0].Value = a + ".missing";
+                Click(form, "ExecutableManualRunButton");
+                Expect("Are you sure", "An error occured while processing the request.");
 
                 // The service's run records a due job whose file is gone (a manual run's job has no run date to record).
                 CommonDataAccessHelper.InsertJob(JobType.Executable, new ExecutableJobModel { Filename = a + ".gone", Path = "", NextRunDate = DateTime.Now });
