@@ -45,6 +45,7 @@ namespace ZaltaLin.Service.Helper.Jobs
 		/// <param name="logger">Log object</param>
 		public ImportJobHelper(GeneralCustomConfigurationModel generalConfig, CustomerImportConfigModel customConfig, log4net.ILog logger = null)
 		{
+			_logger = logger ?? _logger;
 			GeneralConfig = generalConfig;
 			this.customConfig = customConfig;
 			var mailConfig = new AppConfig
@@ -78,76 +79,83 @@ namespace ZaltaLin.Service.Helper.Jobs
 		{
 			CurrentlyProcessing = true;
 			var succeeded = false;
-			var unProcessedJobs = new List<ImportJob>();
-			if (manualRun)
+			try
 			{
-				unProcessedJobs.Add(jobToManuallyExecute);
-			}
-			else
-			{
-				unProcessedJobs = await ImportJobDataAccess.GetJobsAsync(true);
-			}
-			_logger?.Info($"Total import jobs found {unProcessedJobs.Count} @ cycle {DateTime.Now}");
-
-			foreach (var job in unProcessedJobs)
-			{
-				try
+				var unProcessedJobs = new List<ImportJob>();
+				if (manualRun)
 				{
-					// A manual run ignores the next run date and always executes the given job.
-					if (Convert.ToDateTime(job.NextRunDate) > DateTime.Now && !manualRun)
-					{
-						continue;
-					}
-					_logger?.Info($"Job for processing {job.Filename} @ cycle {DateTime.Now}");
-
-					var data = new ImportJobModel(job, GeneralConfig, this.customConfig);
-					data.ManualRun = manualRun;
-					ImportJobHandler importJobHandler = new ImportJobHandler();
-					// The handlers run in the order given; the FTP branch and the local-source
-					// branch each repeat query, notice and cleanup before the job is marked done.
-					importJobHandler.Initiatialize(new FileCleanupHandler(),
-												   new FtpFileHandler(),
-												   new UpdateJobAsProcessingHandler(),
-												   new DataQueryHandler(),
-												   new EmailNotificationHandler(_mailer, _emailTemplateProvider),
-												   new FileCleanupHandler(),
-												   new UpdateFtpProcessingAsDoneHandler(),
-												   new LocalImportSourceHandler(),
-												   new DataQueryHandler(),
-												   new EmailNotificationHandler(_mailer, _emailTemplateProvider),
-												   new UpdateJobAsDoneHandler()
-												   );
-					importJobHandler.Handle(data);
-					// Any success resets the shared error counter, so the next failure after a
-					// success sends a fresh notice.
-					Globals.ImportErrorCounter = 0;
-					succeeded = true;
+					unProcessedJobs.Add(jobToManuallyExecute);
 				}
-				catch (Exception ex)
+				else
 				{
-					_logger?.Error("An error occured while processing the " + job.Filename);
-					succeeded = false;
-					Globals.ImportErrorCounter++;
-					// At most one failure row is stored per job per day, however many cycles fail.
-					if (!CommonDataAccessHelper.JobFailureAlreadyExist(job.Id, DateTime.Today.Date))
-					{
-						LogFailedJob(job, ex.Message);
-					}
-					// The job is released from processing even on failure so later cycles can pick
-					// it up again; its next run date is not advanced here.
-					await ImportJobDataAccess.UpdateTaskAsDoneProcessingAsync(job.Id);
+					unProcessedJobs = await ImportJobDataAccess.GetJobsAsync(true);
+				}
+				_logger?.Info($"Total import jobs found {unProcessedJobs.Count} @ cycle {DateTime.Now}");
 
-					// Only the first failure in an unbroken run of failures emails the report
-					// recipients; later failures are only logged until a job succeeds.
-					if (Globals.ImportErrorCounter == 1)
+				foreach (var job in unProcessedJobs)
+				{
+					try
 					{
-						SendErrorEmailNotification(job);
-					}
+						// A manual run ignores the next run date and always executes the given job.
+						if (Convert.ToDateTime(job.NextRunDate) > DateTime.Now && !manualRun)
+						{
+							continue;
+						}
+						_logger?.Info($"Job for processing {job.Filename} @ cycle {DateTime.Now}");
 
-					_logger?.Error(ex);
+						var data = new ImportJobModel(job, GeneralConfig, this.customConfig);
+						data.ManualRun = manualRun;
+						ImportJobHandler importJobHandler = new ImportJobHandler();
+						// The handlers run in the order given; the FTP branch and the local-source
+						// branch each repeat query, notice and cleanup before the job is marked done.
+						importJobHandler.Initiatialize(new FileCleanupHandler(),
+													   new FtpFileHandler(),
+													   new UpdateJobAsProcessingHandler(),
+													   new DataQueryHandler(),
+													   new EmailNotificationHandler(_mailer, _emailTemplateProvider),
+													   new FileCleanupHandler(),
+													   new UpdateFtpProcessingAsDoneHandler(),
+													   new LocalImportSourceHandler(),
+													   new DataQueryHandler(),
+													   new EmailNotificationHandler(_mailer, _emailTemplateProvider),
+													   new UpdateJobAsDoneHandler()
+													   );
+						importJobHandler.Handle(data);
+						// Any success resets the shared error counter, so the next failure after a
+						// success sends a fresh notice.
+						Globals.ImportErrorCounter = 0;
+						succeeded = true;
+					}
+					catch (Exception ex)
+					{
+						_logger?.Error("An error occured while processing the " + job.Filename);
+						succeeded = false;
+						Globals.ImportErrorCounter++;
+						// At most one failure row is stored per job per day, however many cycles fail.
+						if (!CommonDataAccessHelper.JobFailureAlreadyExist(job.Id, DateTime.Today.Date))
+						{
+							LogFailedJob(job, ex.Message);
+						}
+						// The job is released from processing even on failure so later cycles can pick
+						// it up again; its next run date is not advanced here.
+						await ImportJobDataAccess.UpdateTaskAsDoneProcessingAsync(job.Id);
+
+						// Only the first failure in an unbroken run of failures emails the report
+						// recipients; later failures are only logged until a job succeeds.
+						if (Globals.ImportErrorCounter == 1)
+						{
+							SendErrorEmailNotification(job);
+						}
+
+						_logger?.Error(ex);
+					}
 				}
 			}
-			CurrentlyProcessing = false;
+			finally
+			{
+				// Reset even when reading the jobs or the failure handling throws, so later cycles still run.
+				CurrentlyProcessing = false;
+			}
 			// Reflects only the last job handled; an earlier failure followed by a success returns
 			// true, and an empty or all-skipped list returns false.
 			return succeeded;

@@ -273,7 +273,7 @@ namespace ZaltaLin.Service.Helper.Utilities
                     FtpClient client = new FtpClient(URL, Convert.ToInt32(Port));
                     client.Credentials = new NetworkCredential(Username, Password);
                     client.Connect();
-                    client.DownloadFile(saveToLocalpath, serverPath + @"/" + fileName, FtpLocalExists.Resume);
+                    client.DownloadFile(saveToLocalpath, serverPath + @"/" + fileName, FtpLocalExists.Overwrite);
                     client.Disconnect();
                     return true;
                 }
@@ -312,7 +312,7 @@ namespace ZaltaLin.Service.Helper.Utilities
                         }
 
 
-                        latestFileName = latest.FullName;
+                        latestFileName = latest.Name;
                     }
                     return latestFileName;
                 }
@@ -394,7 +394,7 @@ namespace ZaltaLin.Service.Helper.Utilities
                         client.Connect();
 
                         latestFileName = client.GetListing(serverPath)
-                                         .Where(a => a.Type == FtpObjectType.File && a.Name.EndsWith(".xml", StringComparison.OrdinalIgnoreCase))
+                                         .Where(a => a.Type == FtpObjectType.File && a.Name.Contains(filterFilename) && a.Name.EndsWith(".xml", StringComparison.OrdinalIgnoreCase))
                                          .OrderByDescending(a => a.Modified)
                                          .Select(a => a.Name)
                                          .FirstOrDefault();

@@ -84,8 +84,8 @@ namespace ZaltaLin.Service.Helper.Jobs.ImportService.Handler
             }
             catch (Exception e)
             {
-                // On an exception the job is marked done at once, and HasFileToProcessFromFtp
-                // keeps the value it had before the download.
+                // On an exception the job is marked done at once, and the later steps take no FTP file.
+                request.HasFileToProcessFromFtp = false;
                 ImportJobDataAccess.UpdateTaskAsDoneProcessing(request.Job.Id);
                 _logger?.Error(e);
             }

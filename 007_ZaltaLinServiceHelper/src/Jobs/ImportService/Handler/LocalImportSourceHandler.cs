@@ -34,15 +34,20 @@ namespace ZaltaLin.Service.Helper.Jobs.ImportService.Handler
                 try
                 {
                     // let's move the file to the output directory
-                    // incase we have to use the csv as a source
+                    // incase we have to use the csv as a source; a file of the same name left there
+                    // by an earlier run is replaced
                     if(request.Job.DeleteAfterImport == 1)
+                    {
+                        if (importFile != request.FilePathToProcess) File.Delete(request.FilePathToProcess);
                         File.Move(importFile, request.FilePathToProcess);
+                    }
                     else
                         File.Copy(importFile, request.FilePathToProcess, true);
                     
                 }
                 catch (Exception e)
                 {
+                    request.HasFileToProcessFromLocal = false;
                     ImportJobDataAccess.UpdateTaskAsDoneProcessing(request.Job.Id);
                     _logger?.Error(e);
                 }
