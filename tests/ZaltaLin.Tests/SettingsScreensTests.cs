@@ -288,6 +288,19 @@ namespace ZaltaLin.Tests
                     Until(() => grid.Rows.Count == 1 && ((ZaltaLin.Service.Helper.Model.DailyReport.DailyReportJob)grid.Rows[0].Tag).Id == 1);
                     Assert.Equal(0, ((ZaltaLin.Service.Helper.Model.DailyReport.DailyReportJob)grid.Rows[0].Tag).OnProcess);
                     Assert.Equal(DateTime.Today, Convert.ToDateTime(grid.Rows[0].Cells[0].Value));
+
+                    // Without a portal address no report is made, and the log says why: the portal call, then the workbook.
+                    var errors = new log4net.Appender.MemoryAppender();
+                    log4net.Config.BasicConfigurator.Configure(errors);
+                    var general = CommonDataAccessHelper.GetConfig<GeneralCustomConfigurationModel>(CustomConfigurationType.General);
+                    general.DataPortlApiAccount.Url2 = "";
+                    CommonDataAccessHelper.UpdateConfig(CustomConfigurationType.General, JsonConvert.SerializeObject(general));
+                    grid.CurrentCell = grid.Rows[0].Cells[0];
+                    Invoke(form, "ManualRunButton_Click");
+                    Assert.StartsWith("Are you sure", Answered());
+                    Assert.Equal("Failed to generate the Daily Syncing Report, please check the logs.", Answered(120));
+                    ((log4net.Repository.Hierarchy.Hierarchy)log4net.LogManager.GetRepository()).Root.RemoveAppender(errors);
+                    Assert.Equal(2, errors.GetEvents().Count(e => e.LoggerName == "DataQueryHandler" && e.MessageObject is Exception));
                     form.Dispose();
                 });
             }

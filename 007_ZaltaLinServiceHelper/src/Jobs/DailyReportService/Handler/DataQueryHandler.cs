@@ -165,8 +165,8 @@ namespace ZaltaLin.Service.Helper.Jobs.DailyReportService.Handler
 
         /// <summary>
         /// Writes matching counts first, then, only if any differ, a mismatch block below them. Any
-        /// exception, including an empty or invalid portal reply, makes it return false without
-        /// logging.
+        /// exception, including an empty or invalid portal reply, is logged and makes it return
+        /// false.
         /// </summary>
         private bool DailyReportXls(string filePath, DailySyncingReportDTO localDB, string DataMI, string startDate, string endDate)
         {
@@ -373,6 +373,7 @@ namespace ZaltaLin.Service.Helper.Jobs.DailyReportService.Handler
             }
             catch (Exception ex)
             {
+                _logger?.Error(ex);
                 isSucess = false;
             }
 
@@ -381,8 +382,8 @@ namespace ZaltaLin.Service.Helper.Jobs.DailyReportService.Handler
         }
 
         /// <summary>
-        /// Returns the portal's JSON body, or an empty string on any failure; only non-success
-        /// status codes are logged, exceptions are swallowed.
+        /// Returns the portal's JSON body, or an empty string on any failure; non-success status
+        /// codes and exceptions are logged.
         /// </summary>
         private async Task<string> GetDataSynctoMI(string Url, string token,string siteId, string startdate,string enddate)
         {
@@ -424,7 +425,7 @@ namespace ZaltaLin.Service.Helper.Jobs.DailyReportService.Handler
             }
             catch (Exception ex)
             {
-                
+                _logger?.Error(ex);
             }
 
             return result.ToString();
