@@ -1,6 +1,6 @@
 // The SIC account menu and the PCC screen through the helpers as the tool calls them: the SICA branch's CheckEmail
-// and frmSicAccount's SetupSite (SicAccountGeneration), frmPCC's "Sync All AutoSync" (PCCHelper) over two facilities,
-// both against the portal stand-in (SIC API and PointClickCare login) and the SQL Server stand-in.
+// and frmSicAccount's SetupSite (SicAccountGeneration), frmPCC's "Sync All AutoSync" (PCCHelper) over two facilities
+// and its "Sync" of one facility, both against the portal stand-in (SIC API and PointClickCare login) and the SQL Server stand-in.
 using System;
 using System.Configuration;
 using System.IO;
@@ -57,7 +57,8 @@ namespace ZaltaLin.Tests
             CommonDataAccessHelper.ExecuteCommandQuery(@"CREATE TABLE SIC_PccOrgMasterList(SIC_ID int NOT NULL PRIMARY KEY, SiteId int, facId int, StoreNumber int,
                 OrgUUID uniqueidentifier, pageNumber int, pageSize int, Secretkey nvarchar(100), Facility_code nvarchar(20), AutoSync bit, ResetStartDate datetime, MealPlanID int)
                 INSERT INTO SIC_PccOrgMasterList VALUES(1, 7, 11, 7, NEWID(), 1, 50, 'c2VjcmV0', 'WEST ', 1, NULL, 0)
-                INSERT INTO SIC_PccOrgMasterList VALUES(2, 7, 12, 7, NEWID(), 1, 50, 'c2VjcmV0', 'EAST', 1, NULL, 0)");
+                INSERT INTO SIC_PccOrgMasterList VALUES(2, 7, 12, 7, NEWID(), 1, 50, 'b3RoZXI=', 'EAST', 1, NULL, 0)
+                INSERT INTO SIC_PccOrgMasterList VALUES(3, 7, 13, 7, NEWID(), 3, 50, 'c2VjcmV0', NULL, 0, NULL, 0)");
             using (var site = new System.Data.SqlClient.SqlConnection(_sql.ConnectionString("7")))
                 site.Execute(Customers + @"INSERT INTO UserLogins VALUES('owner', 7)
                     INSERT INTO Customer(CustomerNumber, FirstName, LastName, SIC_SiteID) VALUES(812, 'Ann', 'Lee', 7)");
@@ -81,12 +82,26 @@ namespace ZaltaLin.Tests
             var gotPatients = _portal.Requests().Select(JsonConvert.DeserializeObject<PortalRequest>).Where(r => r.path == "/api/v1/PointClickCare/GetPatients").ToList();
             Assert.Equal(new[] { 11, 12 }, gotPatients.Select(r => JsonConvert.DeserializeObject<Pccpayload>(r.body).FacilityId));
             Assert.All(gotPatients, r => Assert.Contains("pcc-token", r.body));
+            // Each facility's platform token is asked for with its own secret key.
+            Assert.Equal(new[] { "Basic c2VjcmV0", "Basic b3RoZXI=" }, _portal.Requests().Select(JsonConvert.DeserializeObject<PortalRequest>).Where(r => r.path == "/pcc/token").Select(r => r.headers["Authorization"]));
+
+            // A facility that fails after the others makes the whole run a failure (its relay answers no token).
+            CommonDataAccessHelper.ExecuteCommandQuery("INSERT INTO SIC_PccOrgMasterList VALUES(4, 8, 14, 8, NEWID(), 1, 50, 'c2VjcmV0', 'NORTH', 1, NULL, 0)");
+            _portal.Answer("GET", "/api/account/v1/access/8", "Service Unavailable");
+            Assert.Equal(new[] { "Failed" }, Task.Run(() => new PCCHelper(new GeneralCustomConfigurationModel(), null, false).TriggerPccCall(null)).Result.Keys);
+
+            // frmPCC's "Sync" of one facility whose page fails (no facility code): the failed page stays stored for the next run.
+            var manual = new PCCHelper(new GeneralCustomConfigurationModel(), null, true);
+            var facility = Task.Run(() => manual.GetSICPccOrgMaster()).Result.Single(f => f.SIC_ID == 3);
+            Assert.Equal(new[] { "Success" }, Task.Run(() => manual.TriggerPccCall(facility)).Result.Keys);
+            Assert.Equal(3, Convert.ToInt32(CommonDataAccessHelper.DataSetQuery("SELECT pageNumber FROM SIC_PccOrgMasterList WHERE SIC_ID = 3", null).Tables[0].Rows[0][0]));
         }
 
         private class PortalRequest
         {
             public string path;
             public string body;
+            public System.Collections.Generic.Dictionary<string, string> headers;
         }
 
         private const string Customers = @"CREATE TABLE UserLogins(LoginID nvarchar(50), SiteId int)

@@ -67,6 +67,7 @@ namespace ZaltaLin.Service.Helper.Jobs
                 {
                     _sictoken = string.Empty;
                     _pccToken = string.Empty;
+                    string _tokensFor = null;
                     var _sICPccOrgMaster = await GetSICPccOrgMaster(true);
                     foreach (var item in _sICPccOrgMaster.ToList())
                     {
@@ -84,10 +85,11 @@ namespace ZaltaLin.Service.Helper.Jobs
                         // The per-row secret key must be set before GetAccess() builds its Basic
                         // authorization header.
                         _pccConfig.PccKey = item.Secretkey;
-                        // Both tokens are fetched only once, for the first row. Every later row
-                        // reuses them, even when its secret key differs.
-                        if (string.IsNullOrEmpty(_sictoken) && string.IsNullOrEmpty(_pccToken))
+                        // Both tokens are fetched for the first row and again for each row whose secret
+                        // key or store differs from the row they were fetched for.
+                        if (_tokensFor != item.Secretkey + "/" + item.StoreNumber)
                         {
+                            _tokensFor = item.Secretkey + "/" + item.StoreNumber;
                             // The first token is only the bearer for the relay call. The second
                             // travels inside the JSON body, so the relay can call the platform for
                             // us.
@@ -110,6 +112,8 @@ namespace ZaltaLin.Service.Helper.Jobs
                     {
                         _logger.Error("Error on auto PointClickCare", ex);
                     }
+                    // A facility that fails after others succeeded still makes the run a failure.
+                    _manualresult.Remove("Success");
                     _manualresult.Add("Failed", false);
                 }
                 return _manualresult;
@@ -206,8 +210,8 @@ namespace ZaltaLin.Service.Helper.Jobs
 
         /// <summary>
         /// Posts one page request to the relay. If the platform reports more pages, it keeps
-        /// requesting pages until hasMore is false. It always returns true, and failures surface
-        /// only as failed jobs.
+        /// requesting pages until hasMore is false or a page fails. It always returns true, and
+        /// failures surface only as failed jobs.
         /// </summary>
         public async Task<object> GetPatients(string access_token, string jsonPayload, SIC_PccOrgMasterList payloadModel, string process = "manual")
         {
@@ -257,8 +261,8 @@ namespace ZaltaLin.Service.Helper.Jobs
                         // which is not stored in the row.
                         var prevPayload = JsonConvert.DeserializeObject<Pccpayload>(jsonPayload);
                         pccpayload.FacilityId = payloadModel.facId;
-                        // The in-memory model follows the database page, so the next increment or
-                        // decrement starts from the page just requested. For example, stored page
+                        // The in-memory model follows the database page, so the page stored next
+                        // counts from the page just requested. For example, stored page
                         // 4 -> request page 4 -> store 5.
                         payloadModel.pageNumber = pccpayload.pageNumber;
                         pccpayload.patientStatus = "";
@@ -294,6 +298,8 @@ namespace ZaltaLin.Service.Helper.Jobs
                                     RunDate = DateTime.Now,
                                     Exception = $"Failed to insert GetPatients. error call status code: {response.StatusCode}"
                                 });
+                                // The stored page is unchanged, so the next run asks for it again.
+                                break;
                             }
                         }
                     }
@@ -336,8 +342,8 @@ namespace ZaltaLin.Service.Helper.Jobs
 
         /// <summary>
         /// Upserts one page of residents into Customer, in last-name order. When the page is done
-        /// it advances the stored page number by one. When anything throws, it records a failed job
-        /// and moves the stored page back by one.
+        /// it advances the stored page number by one. When anything throws, it records a failed job,
+        /// keeps the stored page at the failed one and ends the paging.
         /// </summary>
         private async Task customerbuild(PCCResult pccdata, string jsonPayload, SIC_PccOrgMasterList payloadModel, string process = "manual")
         {
@@ -620,13 +626,14 @@ namespace ZaltaLin.Service.Helper.Jobs
                     RunDate = DateTime.Now,
                     Exception = $"Failed to insert GetPatients. error Message: {ex.Message}"
                 });
-                // On failure the stored page moves back by one from the model's page. For example,
-                // a failure on page 3 stores 2, so the next run requests page 2 again.
+                // On failure the stored page stays at the model's page and the paging ends. For
+                // example, a failure on page 3 stores 3, so the next run requests page 3 again.
                 resultResponse = $@"UPDATE SIC_PccOrgMasterList
-                                            SET pageNumber = {payloadModel.pageNumber - 1}
+                                            SET pageNumber = {payloadModel.pageNumber}
                                             WHERE SiteId = {payloadModel.SiteId} 
                                             AND facId = {payloadModel.facId}";
                 var tranaction = await DbExecuteScalarAsync(resultResponse, "");
+                pccdata.paging.hasMore = false;
             }
         }
 
