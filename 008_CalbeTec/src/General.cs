@@ -502,14 +502,14 @@ namespace CalbeTec
         }
 
         /// <summary>
-        /// Returns false at the first row whose cell text fails ValidFormatForDate, and true for a
-        /// grid with no rows.
+        /// Returns false at the first row whose cell text fails ValidFormatForDate (an empty cell
+        /// fails), and true for a grid with no rows. The new-row placeholder is not a row to check.
         /// </summary>
         private bool ValidNextRunDateOnGridCells(DataGridView gridView, int columnIndex)
         {
             foreach (DataGridViewRow row in gridView.Rows)
             {
-                if (!row.Cells[columnIndex].Value.ToString().ValidFormatForDate())
+                if (!row.IsNewRow && !Convert.ToString(row.Cells[columnIndex].Value).ValidFormatForDate())
                     return false;
             }
 
@@ -594,7 +594,8 @@ namespace CalbeTec
 
         /// <summary>
         /// Nothing is written unless the typed login can open a connection. The login file is
-        /// written before the settings entry.
+        /// written before the settings entry, and InitDatabase then points the helpers at that
+        /// database and creates its tables, so the settings go to the typed database.
         /// </summary>
         private void GeneralSaveChangesButton_Click(object sender, EventArgs e)
         {
@@ -605,6 +606,7 @@ namespace CalbeTec
             }
 
             SaveDBConfigToTextfile();
+            InitDatabase();
             SaveGeneralSettings();
             MessageBox.Show("General settings is succesfully saved.", "SI Agent", MessageBoxButtons.OK, MessageBoxIcon.Information);
 

@@ -257,9 +257,12 @@ namespace CalbeTec
                     // The result comes back as an object and is cast to string for the JSON check
                     // below.
                     var result = await new SicAccountGeneration(new GeneralCustomConfigurationModel(), _logger).GetAsync(baseAddress, "/api/v1/account/CheckEmail?Email=" + myValue);
-
-
-
+                    // A null response (the request failed) is handled the same way as a false answer.
+                    if (result == null)
+                    {
+                        MessageBox.Show("Invalid SIC Account!!!");
+                        return;
+                    }
 
                     if (JsonConvert.DeserializeObject<bool>((string)result))
                     {
@@ -416,7 +419,7 @@ namespace CalbeTec
                 case "Orders":
                     serviceName = "ZaltaLinOrdersWinService";
                     filename += winServiceName;
-                    executableFile = $"ZaltaLin.MigrationWinService install start";
+                    executableFile = $"ZaltaLin.OrdersWinService install start";
                     break;
                 case "SaleUpstream":
                     serviceName = "ZaltaLinSaleUpstreamWinService";
@@ -499,7 +502,7 @@ namespace CalbeTec
                 case "DataSyncUpstream":
                     serviceName = "ZaltaLinDataSyncUpstreamWinService";
                     filename += winServiceName;
-                    executableFile = $"ZaltaLin.DataSyncWinService uninstall";
+                    executableFile = $"ZaltaLin.DataSyncUpstreamWinService uninstall";
                     break;
                 case "DataSyncDownstream":
                     serviceName = "ZaltaLinRealtimeDownstreamWinService";
@@ -519,7 +522,7 @@ namespace CalbeTec
                 case "Orders":
                     serviceName = "ZaltaLinOrdersWinService";
                     filename += winServiceName;
-                    executableFile = $"ZaltaLin.MigrationWinService uninstall";
+                    executableFile = $"ZaltaLin.OrdersWinService uninstall";
                     break;
                 case "SaleUpstream":
                     serviceName = "ZaltaLinSaleUpstreamWinService";
@@ -628,10 +631,6 @@ namespace CalbeTec
                 catch (Exception)
                 {
                     MessageBox.Show("An error occured while performing the action.", "SI Agent", MessageBoxButtons.OK, MessageBoxIcon.Error);
-
-                    // The error message is shown first. The bare throw then rethrows with the
-                    // original stack trace, so the exception leaves the Click handler.
-                    throw;
                 }
             }
         }
@@ -659,7 +658,7 @@ namespace CalbeTec
             string dataSyncQueriesPath = UD.DataSyncQueriesPathLabel.Text;
 
             // When the path is empty this returns null rather than an empty list, and the Select
-            // in the callers then throws ArgumentNullException.
+            // in the callers then throws ArgumentNullException, which their catch reports.
             if (!string.IsNullOrEmpty(dataSyncQueriesPath))
             {
                 dataSyncQueryResult = new List<DataSyncModel>();
@@ -699,8 +698,6 @@ namespace CalbeTec
                 catch (Exception)
                 {
                     MessageBox.Show("An error occured while performing the action.", "SI Agent", MessageBoxButtons.OK, MessageBoxIcon.Error);
-
-                    throw;
                 }
             }
         }

@@ -46,9 +46,15 @@ namespace ZaltaLin.Tests
                 Assert.Contains("Cannot able to connect to database!", Said);
 
                 Set(general, "DatabaseServerTextbox", "127.0.0.1," + _sql.Port);
-                Set(general, "DatabaseNameTextbox", "Gen1");
+                Set(general, "DatabaseNameTextbox", "Gen0");
                 Set(general, "DatabaseUsernameTextbox", "sa");
                 Set(general, "DatabasePasswordTextbox", "x");
+                Set(general, "SiteIDTextbox", "11");
+                // Saved without "Test DB" first: the settings go to the typed database.
+                Invoke(general, "GeneralSaveChangesButton_Click");
+                Assert.Equal("11", CommonDataAccessHelper.GetConfig<GeneralCustomConfigurationModel>(CustomConfigurationType.GeneralConfig).SiteInformation.ID);
+
+                Set(general, "DatabaseNameTextbox", "Gen1");
                 Invoke(general, "ConfigureTestDbButton_Click");
                 Assert.Contains("Database is successfully connected!", Said);
                 Assert.True(CommonDataAccessHelper.TableExist("SIA_ImportJob"));
@@ -106,6 +112,9 @@ namespace ZaltaLin.Tests
             {
                 using (var main = new MainConfiguration())
                 {
+                    Invoke(main, "initializeDataSyncToolStripMenuItem_Click");
+                    Invoke(main, "removeTableAndTriggerOnlyToolStripMenuItem_Click");
+                    Assert.Equal(2, Said.Count(b => b == "An error occured while performing the action."));
                     Get<Upstream>(main, "UD").DataSyncQueriesPathLabel.Text = queries;
                     Invoke(main, "initializeDataSyncToolStripMenuItem_Click");
                     Assert.Contains("Initialization completed.", Said);

@@ -16,6 +16,20 @@ namespace ZaltaLin.Tests
         public void MainConfigurationOpensEveryScreen()
         {
             Sta(OpenEveryScreen);
+
+            // A double click on the SIC account entry whose check request fails says the account is invalid.
+            Ui(() =>
+            {
+                using (var main = Open(new MainConfiguration()))
+                {
+                    Get<ListView>(main, "lstMenu").Items.Cast<ListViewItem>().Single(i => (string)i.Tag == "SICA").Selected = true;
+                    WaitFor("Invalid SIC Account!!!");
+                    lock (Said) Said.Clear();
+                    typeof(MainConfiguration).GetMethod("lstMenu_MouseDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance)
+                        .Invoke(main, new object[] { null, new MouseEventArgs(MouseButtons.Left, 2, 0, 0, 0) });
+                    WaitFor("Invalid SIC Account!!!");
+                }
+            });
         }
 
         private static void OpenEveryScreen()
