@@ -101,13 +101,21 @@ namespace CalbeTec
 
             var siteInfo = GetGeneralSettings();
             var dataSyncConfigurationModel = CommonDataAccessHelper.GetConfig<DownstreamDataSyncConfigModel>(CustomConfigurationType.DataSyncConfiguration);
-            // This call passes true. ExecuteManualRunButton_Click passes false and attaches a
-            // DataReceiver first.
-            var downstreamData = await new ZaltaLin.Service.Helper.Jobs.DownstreamDirectConnection.DataPooling(siteInfo, dataSyncConfigurationModel)
-                .FetchDataFromSynchronizationTable(true);
-            // string.Format prints a null argument as empty text, so a null result shows "Total
-            // sync data fetched from api: " with no number.
-            MessageBox.Show(string.Format("Total sync data fetched from api: {0}", downstreamData?.Count), "SI Agent", MessageBoxButtons.OK, MessageBoxIcon.Information);
+            try
+            {
+                // This call passes true. ExecuteManualRunButton_Click passes false and attaches a
+                // DataReceiver first.
+                var downstreamData = await new ZaltaLin.Service.Helper.Jobs.DownstreamDirectConnection.DataPooling(siteInfo, dataSyncConfigurationModel)
+                    .FetchDataFromSynchronizationTable(true);
+                // string.Format prints a null argument as empty text, so a null result shows "Total
+                // sync data fetched from api: " with no number.
+                MessageBox.Show(string.Format("Total sync data fetched from api: {0}", downstreamData?.Count), "SI Agent", MessageBoxButtons.OK, MessageBoxIcon.Information);
+            }
+            catch (Exception exception)
+            {
+                MessageBox.Show(exception.Message);
+            }
+
             ManualRunDownstreamButton.Text = oldText;
             ManualRunDownstreamButton.Enabled = true;
 
@@ -183,6 +191,10 @@ namespace CalbeTec
                 case JobType.DataSync:
                     title = "Data Sync";
                     hasData = CommonDataAccessHelper.HasFailedJobs(JobType.DataSync.ToString());
+                    break;
+                case JobType.DownstreamSync:
+                    title = "Downstream";
+                    hasData = CommonDataAccessHelper.HasFailedJobs(JobType.DownstreamSync.ToString());
                     break;
             };
 

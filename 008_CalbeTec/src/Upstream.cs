@@ -30,9 +30,8 @@ namespace CalbeTec
 
         private void QueryPathPictureBox_Click(object sender, EventArgs e)
         {
-            // The dialog result is ignored. On Cancel, SelectedPath keeps its previous value, and
-            // the grid is reloaded either way.
-            folderBrowserDialog1.ShowDialog();
+            // On Cancel the label and the grid stay as they are.
+            if (folderBrowserDialog1.ShowDialog() != DialogResult.OK) return;
             DataSyncQueriesPathLabel.Text = folderBrowserDialog1.SelectedPath;
 
             LoadDataPortalQueryFilesToGridview();
@@ -416,7 +415,7 @@ namespace CalbeTec
             }
 
             string confirmMsg = $"Are you sure do you want to manually run the {jobType} job?\nFilename: {fileName}\nEnd Date: {nextRun}";
-            if (jobType.Equals("Data Syncing"))
+            if (jobType.Equals("Data Syncing Upstream"))
             {
                 confirmMsg = $"Are you sure do you want to manually run the {jobType} job?\nFilename: {fileName}";
             }
@@ -476,11 +475,11 @@ namespace CalbeTec
         private void DataPortalSaveChangesButton_Click(object sender, EventArgs e)
         {
             // Jobs are saved only after the config write reports at least one affected row. A
-            // failed config save leaves the jobs unsaved.
-            if (SaveDataSyncCustomConfig() > 0)
+            // failed config save leaves the jobs unsaved, and a job write that reports no row (the
+            // last one written) shows the error.
+            if (SaveDataSyncCustomConfig() > 0 && (SaveDataSyncJobs() > 0 || DataPortalGridView.Rows.Count == 0))
             {
 
-                SaveDataSyncJobs();
                 MessageBox.Show("Data Sync jobs has successfully saved.", CommonConstants.ErrorHandlingTitle, MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
             else
@@ -729,13 +728,12 @@ namespace CalbeTec
 
         private void Upstream_Load(object sender, EventArgs e)
         {
-            // The grid fills before the saved query path reaches the label. When the database
-            // holds no jobs, the file fallback reads the label while the designer has still set no
-            // text on it, so the grid stays empty until a folder is picked.
+            // The saved query path reaches the label before the grid fills, so when the database
+            // holds no jobs the file fallback lists the files of that folder.
+            LoadDataSyncCustomConfigOnUI();
             LoadDataPortalQueryFilesToGridview();
 
             //CHECK SERVICE
-            LoadDataSyncCustomConfigOnUI();
             WinServiceHealthStatusCheck(Globals.UpstreamDataSyncWinServiceName);
         }
 

@@ -40,7 +40,7 @@ namespace ZaltaLin.Tests
             var job = Assert.Single(CommonDataAccessHelper.GetDataSyncJobs(false));
             Assert.Equal("Orders.sql", job.Filename);
             Assert.Equal(folder, CommonDataAccessHelper.GetConfig<DataSyncCustomConfigModel>(CustomConfigurationType.DataSyncing).QueriesFilePath);
-            Assert.Contains(messages, m => m.Contains("End Date: " + job.NextRunDate));
+            Assert.Contains(messages, m => m.Contains("Filename: Orders.sql"));
             Assert.Equal(new[] { 2, 1 }, Posts("/upstream").Select(p => ((Newtonsoft.Json.Linq.JArray)JsonConvert.DeserializeObject((string)p.body)).Count).ToArray());
             Assert.All(Posts("/upstream"), p => Assert.Equal("up-key", (string)p.headers["X-Api-Key"]));
             Assert.Contains("remainderRecords_", File.ReadAllText(Path.Combine(folder, "TableBeenSubmitted.csv")));
@@ -128,6 +128,9 @@ namespace ZaltaLin.Tests
                 Click(form, "DataPortalResetJobsButton");
                 Assert.Empty(CommonDataAccessHelper.GetDataSyncJobs(false));
                 Assert.Equal(2, Get<DataGridView>(form, "DataPortalGridView").Rows.Count);
+                // A fresh screen lists the files of the saved folder while no jobs are stored.
+                using (var again = Open(new Upstream()))
+                    Assert.Equal(2, Get<DataGridView>(again, "DataPortalGridView").Rows.Count);
             });
         }
 
@@ -170,6 +173,7 @@ namespace ZaltaLin.Tests
                 INSERT INTO SynchronizationRequest(TableName, PrimaryIDInt, IsSync, Activity, SIC_SiteID, Created, ErrorCount) VALUES('Menu', 1, 0, 'INSERT', 7, GETDATE(), 0)
                 INSERT INTO SynchronizationRequest(TableName, PrimaryIDInt, IsSync, Activity, SIC_SiteID, Created, ErrorCount) VALUES('Menu', 2, 0, 'INSERT', 8, GETDATE(), 0)", _sql.ConnectionString("SicDown")).Wait();
             _portal.Answer("GET", "/health-check", "{}");
+            CommonDataAccessHelper.InsertFailedJob(new FailedJobModel { JobType = JobType.DownstreamSync, JobId = 1, RunDate = DateTime.Now, Exception = "down" });
             var messages = OnScreen<Downstream>(form =>
             {
                 Get<TextBox>(form, "BaseUriTextbox").Text = _portal.BaseUrl;
@@ -179,7 +183,14 @@ namespace ZaltaLin.Tests
                 Until(() => Get<Button>(form, "TestApiButton").Enabled);
                 Click(form, "ManualRunDownstreamButton");
                 Until(() => Get<Button>(form, "ManualRunDownstreamButton").Enabled);
+                Click(form, "DownstreamViewFailedJobs");
+                // With the source table gone the fetch fails: the error is shown and the button comes back.
+                CommonDataAccessHelper.DataSetQuery("DROP TABLE SynchronizationRequest", _sql.ConnectionString("SicDown"));
+                Click(form, "ManualRunDownstreamButton");
+                Until(() => Get<Button>(form, "ManualRunDownstreamButton").Enabled);
             });
+            Assert.Contains("Downstream Failed Jobs: 1", Said);
+            Assert.Contains(Said, m => m.Contains("SynchronizationRequest"));
             Assert.Equal("down-key", CommonDataAccessHelper.GetConfig<DownstreamDataSyncConfigModel>(CustomConfigurationType.DownstreamDataSyncConfig).ApiKey);
             var get = Assert.Single(_portal.Requests().Select(r => JsonConvert.DeserializeObject<dynamic>(r)).Where(r => ((string)r.path).StartsWith("/health-check")));
             Assert.Equal("/health-check?storeId=5", (string)get.path);
