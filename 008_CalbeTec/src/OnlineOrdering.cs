@@ -94,8 +94,18 @@ namespace CalbeTec
             var config = CommonDataAccessHelper.GetConfig<OnlineorderModel>(CustomConfigurationType.OnlineOrder);
 
             // The model is built and serialized before choosing insert or update, so the
-            // credential lookup runs on every save.
-            string jsonString = JsonConvert.SerializeObject(GetOnlineorderFromUI());
+            // credential lookup runs on every save. A settings file or account that cannot be
+            // read fails the save.
+            string jsonString;
+            try
+            {
+                jsonString = JsonConvert.SerializeObject(GetOnlineorderFromUI());
+            }
+            catch (Exception ex)
+            {
+                _logger.Error("Error reading the sync application's settings", ex);
+                return false;
+            }
 
             // A null config means no OnlineOrder row exists yet, so one is added; otherwise the
             // stored row is replaced whole.

@@ -133,6 +133,9 @@ namespace ZaltaLin.Tests
                 var form = Open(new OnlineOrdering());
                 Invoke(form, "btnOnlineOrderSaving_Click");
                 Assert.Equal("Something went wrong.", Answered());
+                Set(form, "txtPCSPath", Dir("nopcs")); // a folder without the settings file
+                Invoke(form, "btnOnlineOrderSaving_Click");
+                Assert.Equal("Something went wrong.", Answered());
                 Set(form, "txtPCSPath", pcs);
                 Set(form, "txtEcommerceApi", _portal.BaseUrl + "ecommerce/orders");
                 Set(form, "txtPosCloudSyncApi", _portal.BaseUrl + "cloudsync/orders");

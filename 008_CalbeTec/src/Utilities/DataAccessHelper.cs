@@ -175,8 +175,8 @@ namespace CalbeTec.Utilities
         }
 
         /// <summary>
-        /// Any failure (missing file, missing table or column, bad value) is swallowed, and a fresh
-        /// UserAccounts is returned. Callers cannot tell an error from an empty table.
+        /// Any failure (missing file, missing table or column, bad value) reaches the caller; an
+        /// empty table gives a fresh UserAccounts.
         /// </summary>
         public static UserAccounts GetUserAccount(string sqlliteconn)
         {
@@ -197,8 +197,8 @@ namespace CalbeTec.Utilities
                         // keeps its default values.
                         while (reader.Read())
                         {
-                            // Convert.ToInt32 throws on a NULL column value. The catch then
-                            // returns the account with only the fields set before the failure.
+                            // Convert.ToInt32 throws on a NULL column value, and the catch
+                            // passes that on.
                             account.ID = Convert.ToInt32(reader.GetValue(reader.GetOrdinal("ID")));
                             account.SiteName = reader.GetValue(reader.GetOrdinal("SiteName")).ToString();
                             account.SitePassword = reader.GetValue(reader.GetOrdinal("SitePassword")).ToString();
@@ -210,6 +210,7 @@ namespace CalbeTec.Utilities
             }
             catch (Exception)
             {
+                throw;
             }
 
             return account;
