@@ -30,9 +30,9 @@ namespace CalbeTec
 
         private void LocalPathlepictureBox_Click(object sender, EventArgs e)
         {
-            folderBrowserDialog1.ShowDialog();
-            // The label takes SelectedPath whatever the dialog returned. The grid is reloaded
-            // because the default row depends on this label.
+            // On Cancel the label keeps its path. The grid is reloaded because the default row
+            // depends on this label.
+            if (folderBrowserDialog1.ShowDialog() != DialogResult.OK) return;
             LocalPathfile.Text = folderBrowserDialog1.SelectedPath;
             LoadDailySyncReportDatagridview();
         }

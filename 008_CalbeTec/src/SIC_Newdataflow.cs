@@ -37,9 +37,8 @@ namespace CalbeTec
         }
         private void QueryPathPictureBox_Click(object sender, EventArgs e)
         {
-            // The dialog result is not checked. On cancel SelectedPath keeps its earlier value,
-            // and the label and grid are refreshed anyway.
-            folderBrowserDialog1.ShowDialog();
+            // On cancel the label and the grid stay as they are.
+            if (folderBrowserDialog1.ShowDialog() != DialogResult.OK) return;
             DataSyncQueriesPathLabel.Text = folderBrowserDialog1.SelectedPath;
             LoadDataPortalQueryFilesToGridview();
         }
@@ -111,10 +110,10 @@ namespace CalbeTec
 
         private void btnSave_Click(object sender, EventArgs e)
         {
-            // Jobs are saved only after the folder-path config reports a nonzero count.
-            if (SaveDataSyncCustomConfig() > 0)
+            // Jobs are saved only after the folder-path config reports a nonzero count, and a job
+            // write that reports no row (the last one written) shows the error.
+            if (SaveDataSyncCustomConfig() > 0 && (SaveDataSyncJobs() > 0 || DataPortalGridView.Rows.Count == 0))
             {
-                var isSaved = SaveDataSyncJobs();
                 MessageBox.Show("Data Sync jobs has successfully saved.", "SI Agent",
                             MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
