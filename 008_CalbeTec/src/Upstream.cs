@@ -539,9 +539,9 @@ namespace CalbeTec
             List<DataSyncModel> dataSyncJobs = null;
 
             string queryPath = DataSyncQueriesPathLabel.Text;
-            // An empty path yields null rather than an empty list; the caller treats both the
-            // same.
-            if (!string.IsNullOrEmpty(queryPath))
+            // An empty path, or a folder that no longer exists, yields null rather than an empty
+            // list; the caller treats both the same.
+            if (Directory.Exists(queryPath))
             {
                 dataSyncJobs = new List<DataSyncModel>();
 

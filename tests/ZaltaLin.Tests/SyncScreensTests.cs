@@ -131,6 +131,10 @@ namespace ZaltaLin.Tests
                 // A fresh screen lists the files of the saved folder while no jobs are stored.
                 using (var again = Open(new Upstream()))
                     Assert.Equal(2, Get<DataGridView>(again, "DataPortalGridView").Rows.Count);
+                // ... and opens with an empty grid once that folder is gone.
+                Directory.Delete(folder, true);
+                using (var gone = Open(new Upstream()))
+                    Assert.Equal(0, Get<DataGridView>(gone, "DataPortalGridView").Rows.Count);
             });
         }
 
