@@ -100,7 +100,7 @@ namespace CalbeTec
 
         private void LocalPathButton_Click(object sender, EventArgs e)
         {
-            folderBrowserDialog1.ShowDialog();
+            if (folderBrowserDialog1.ShowDialog() != DialogResult.OK) return;
             LocalPathLabel.Text = folderBrowserDialog1.SelectedPath;
         }
 

@@ -112,7 +112,7 @@ namespace CalbeTec
         private void PathRow(string caption, Label pathLabel, ref int y, Action picked)
         {
             Controls.Add(new Label { Text = caption, Location = new Point(10, y + 4), Width = 150 });
-            var browse = Btn("...", (s, e) => { folderBrowserDialog1.ShowDialog(); picked(); });
+            var browse = Btn("...", (s, e) => { if (folderBrowserDialog1.ShowDialog() == DialogResult.OK) picked(); });
             browse.SetBounds(160, y, 30, 24);
             pathLabel.SetBounds(200, y + 4, 680, 20);
             pathLabel.BorderStyle = BorderStyle.FixedSingle;

@@ -56,7 +56,7 @@ namespace CalbeTec
 
         private void QueryPathButton_Click(object sender, EventArgs e)
         {
-            folderBrowserDialog1.ShowDialog();
+            if (folderBrowserDialog1.ShowDialog() != DialogResult.OK) return;
             QueriesPathLabel.Text = folderBrowserDialog1.SelectedPath;
             LoadTables();
         }

@@ -100,7 +100,7 @@ namespace CalbeTec.Sales
 
         private void QueryPathButton_Click(object sender, EventArgs e)
         {
-            folderBrowserDialog1.ShowDialog();
+            if (folderBrowserDialog1.ShowDialog() != DialogResult.OK) return;
             QueriesFilePathLabel.Text = folderBrowserDialog1.SelectedPath;
             LoadSaleUpstreamJobsToGridview();
         }
