@@ -104,7 +104,7 @@ namespace CalbeTec
             // With an empty grid this stays 0, and the error message is shown.
             var result = 0;
 
-            if (dgItemScheduled.Rows.Cast<DataGridViewRow>().Any(r => !Convert.ToString(r.Cells[1].Value).ValidFormatForDate()))
+            if (!ChageReport.ValidNextRunDateOnGridCells(dgItemScheduled, 1))
             {
                 MessageBox.Show("Cannot able to save data. Some data format is not valid for next run date.", "Error",
                     MessageBoxButtons.OK, MessageBoxIcon.Error);

@@ -440,7 +440,7 @@ namespace CalbeTec
         /// <summary>
         /// Checks one column in every row. An empty grid passes.
         /// </summary>
-        private bool ValidNextRunDateOnGridCells(DataGridView gridView, int columnIndex)
+        internal static bool ValidNextRunDateOnGridCells(DataGridView gridView, int columnIndex)
         {
             foreach (var row in gridView.Rows)
             {

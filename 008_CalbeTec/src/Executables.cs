@@ -98,7 +98,7 @@ namespace CalbeTec
 			// insert. With an empty grid it stays 0 and the error message shows.
 			int result = 0;
 
-			if (ExecutableDatagridview.Rows.Cast<DataGridViewRow>().Any(r => !Convert.ToString(r.Cells[1].Value).ValidFormatForDate()))
+			if (!ChageReport.ValidNextRunDateOnGridCells(ExecutableDatagridview, 1))
 			{
 				MessageBox.Show("Cannot able to save data. Some data format is not valid for next run date.", "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
 				return;

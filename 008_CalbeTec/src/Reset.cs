@@ -319,7 +319,7 @@ namespace CalbeTec
                 return;
             }
 
-            if (CustomerResetDatagridview.Rows.Cast<DataGridViewRow>().Any(row => !Convert.ToString(row.Cells[1].Value).ValidFormatForDate()))
+            if (!ChageReport.ValidNextRunDateOnGridCells(CustomerResetDatagridview, 1))
             {
                 MessageBox.Show("Cannot able to save data. Some data format is not valid for next run date.",
                     "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
