@@ -1,4 +1,6 @@
 using Newtonsoft.Json.Linq;
+using ZaltaLin.Service.Helper.Constants;
+using ZaltaLin.Service.Helper.Infrastructure;
 using ZaltaLin.Service.Helper.Model;
 using ZaltaLin.Service.Helper.Utilities;
 using System;
@@ -7,6 +9,7 @@ using System.Collections.Generic;
 using System.Dynamic;
 using System.IO;
 using System.Linq;
+using System.Net.Http.Headers;
 using System.Threading.Tasks;
 using static ZaltaLin.Service.Helper.Common.CommonEnum;
 

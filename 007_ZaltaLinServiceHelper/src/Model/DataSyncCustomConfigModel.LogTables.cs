@@ -1,7 +1,7 @@
 namespace ZaltaLin.Service.Helper.Model
 {
     /// <summary>
-    /// Log tables resent by the worker-service resync (DataSyncUpstreamJobHelper.2).
+    /// Log tables resent by the worker-service resync (DataSyncUpstreamJobHelper.TriggerUpstreamTask).
     /// </summary>
     public partial class DataSyncCustomConfigModel
     {

@@ -17,8 +17,8 @@ using ZaltaLin.Service.Helper.Utilities;
 namespace ZaltaLin.Service.Helper.Jobs
 {
     /// <summary>
-    /// What ExecuteDataMigration (.2), ProcessMigration (.3), the entity migration (.4) and the hub
-    /// transfer (.5) need besides the rest of the class.
+    /// What ExecuteDataMigration, ProcessMigration, the entity migration (SyncDataMigration) and the
+    /// hub transfer (SyncDataGenericbyFile) need besides the rest of the class.
     /// </summary>
     public partial class DataMigrationHelper
     {

@@ -13,8 +13,8 @@ using ZaltaLin.Service.Helper.Utilities;
 namespace ZaltaLin.Service.Helper.Jobs
 {
     /// <summary>
-    /// What the linked-server sale sync (.2) and the JPOS sync (.5) need besides the rest of the
-    /// class.
+    /// What the linked-server sale sync (RunJobSaleUpstreamHelper) and the JPOS sync need besides
+    /// the rest of the class.
     /// </summary>
     public partial class SaleUpstreamSyncJobHelper
     {

@@ -4,8 +4,9 @@ using System.Collections.Generic;
 namespace ZaltaLin.Service.Helper.Model
 {
     /// <summary>
-    /// Fields used only by the migration history (DataMigrationHelper .2/.4), the worker-service
-    /// sync (DataSyncUpstreamJobHelper.2) and the JPOS request (SaleUpstreamSyncJobHelper.5).
+    /// Fields used only by the migration history (DataMigrationHelper ExecuteDataMigration and
+    /// SyncDataMigration), the worker-service sync (DataSyncUpstreamJobHelper.TriggerUpstreamTask)
+    /// and the JPOS request (SaleUpstreamSyncJobHelper.Jpos).
     /// </summary>
     public partial class DataSyncModel
     {

@@ -1,8 +1,8 @@
 namespace ZaltaLin.Service.Helper.Model
 {
     /// <summary>
-    /// Settings used only by the worker-service sync (DataSyncUpstreamJobHelper.2) and the JPOS
-    /// sync (SaleUpstreamSyncJobHelper.5).
+    /// Settings used only by the worker-service sync (DataSyncUpstreamJobHelper.TriggerUpstreamTask) and
+    /// the JPOS sync (SaleUpstreamSyncJobHelper.Jpos).
     /// </summary>
     public partial class GeneralCustomConfigurationModel
     {

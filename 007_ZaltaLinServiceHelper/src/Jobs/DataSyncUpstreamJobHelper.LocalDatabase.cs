@@ -9,7 +9,7 @@ using ZaltaLin.Service.Helper.Utilities;
 namespace ZaltaLin.Service.Helper.Jobs
 {
     /// <summary>
-    /// The log and local database helpers of the worker-service sync (DataSyncUpstreamJobHelper.2).
+    /// The log and local database helpers of the worker-service sync (TriggerUpstreamTask).
     /// </summary>
     public partial class DataSyncUpstreamJobHelper
     {
