@@ -45,12 +45,12 @@ namespace ZaltaLin.ExecutableWinService
 
                 foreach (var file in files)
                 {
-                    var f = new FileInfo(file);
+                    var fileInfo = new FileInfo(file);
                     // Compares with creation time, not last write. A file created just over a
                     // month ago is deleted even if it is still being written.
-                    if (f.CreationTime < DateTime.Now.AddMonths(-1))
+                    if (fileInfo.CreationTime < DateTime.Now.AddMonths(-1))
                     {
-                        f.Delete();
+                        fileInfo.Delete();
                     }
                 }
             }
