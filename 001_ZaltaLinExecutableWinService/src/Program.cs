@@ -29,9 +29,9 @@ namespace ZaltaLin.ExecutableWinService
                     serviceConfigurator.WhenShutdown((s) => s.OnShutdown());
                 });
 
-                // Applies only when the process crashes, not on a clean stop. The first two
-                // failures restart after a one-minute delay, and the failure count resets after
-                // one day.
+                // Applies only when the process crashes, not on a clean stop. The first failure
+                // restarts at once, the second after a one-minute delay, and the failure count
+                // resets after one day.
                 hostConfigurator.EnableServiceRecovery(src =>
                 {
                     src.OnCrashOnly();
