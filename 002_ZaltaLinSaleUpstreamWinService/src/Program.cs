@@ -30,8 +30,7 @@ namespace ZaltaLin.SaleUpstreamWinService
                 {
                     serviceConfigurator.ConstructUsing(() =>
                     {
-                        var service = new Service();
-                        return service;
+                        return new Service();
                     });
                     serviceConfigurator.WhenStarted(service =>
                                       {
