@@ -32,8 +32,8 @@ namespace ZaltaLin.ChargeWinService
                     serviceConfigurator.WhenShutdown(service => service.OnShutdown());
                 });
 
-                // Recovery applies only to crashes, not to clean stops: the first and second
-                // failures restart immediately (0 minutes), then again after 1 minute, and the
+                // Recovery applies only to crashes, not to clean stops: the first failure
+                // restarts immediately (0 minutes), the second after 1 minute, and the
                 // failure count resets after 1 day.
                 hostConfigurator.EnableServiceRecovery(src =>
                 {
