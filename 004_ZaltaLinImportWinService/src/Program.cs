@@ -34,8 +34,8 @@ namespace ZaltaLin.ImportWinService
                     serviceConfigurator.WhenShutdown(s => s.OnShutdown());
                 });
 
-                // Recovery applies only to crashes: the first and second failures restart at once,
-                // and the failure count resets after one day.
+                // Recovery applies only to crashes: the first failure restarts at once, the second
+                // after one minute, and the failure count resets after one day.
                 hostConfigurator.EnableServiceRecovery(src =>
                 {
                     src.OnCrashOnly();
