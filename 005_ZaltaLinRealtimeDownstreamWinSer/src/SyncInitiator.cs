@@ -112,7 +112,7 @@ namespace ZaltaLin.RealtimeDownstreamWinService
 
         private async void DependencyOnOnChanged(object sender, RecordChangedEventArgs<SynchronisationRequestModel> e)
         {
-            bool enableDataDebugging = false;
+            bool enabled = false;
             // Notifications carry no change for ChangeType.None, so there is nothing to apply.
             if (e.ChangeType == ChangeType.None)
             {
@@ -135,7 +135,7 @@ namespace ZaltaLin.RealtimeDownstreamWinService
             //Wait for a short while until all transaction completed ands synchronisation table committed.
             await Task.Delay(10000);
 
-            if (bool.TryParse(ConfigurationManager.AppSettings["EnableDataLogging"], out enableDataDebugging) && enableDataDebugging)
+            if (bool.TryParse(ConfigurationManager.AppSettings["EnableDataLogging"], out enabled) && enabled)
             {
                 {
                     string loggingMessage1 = $"{e.ChangeType}";
@@ -168,7 +168,7 @@ namespace ZaltaLin.RealtimeDownstreamWinService
             var processor = new RealtimeProcessDownstreamData(e.Entity);
             // EnableDataProcessing must be present and "true" or the change is dropped after
             // logging; a missing or unparsable value counts as off.
-            if (!bool.TryParse(ConfigurationManager.AppSettings["EnableDataProcessing"], out enableDataDebugging) || !enableDataDebugging)
+            if (!bool.TryParse(ConfigurationManager.AppSettings["EnableDataProcessing"], out enabled) || !enabled)
             {
                 return;
             }
