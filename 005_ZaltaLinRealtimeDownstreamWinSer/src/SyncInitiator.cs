@@ -138,13 +138,13 @@ namespace ZaltaLin.RealtimeDownstreamWinService
             if (bool.TryParse(ConfigurationManager.AppSettings["EnableDataLogging"], out enabled) && enabled)
             {
                 {
-                    string loggingMessage1 = $"{e.ChangeType}";
-                    string loggingMessage2 = $"{e.Entity.ID} | {e.Entity.TableName} | {e.Entity.PrimaryIDGuid} | {e.Entity.PrimaryIDInt} | {e.Entity.Activity} | {e.Entity.SIC_SiteID} | {e.Entity.IsSync} | {e.Entity.Created}";
+                    string changeTypeMessage = $"{e.ChangeType}";
+                    string entityMessage = $"{e.Entity.ID} | {e.Entity.TableName} | {e.Entity.PrimaryIDGuid} | {e.Entity.PrimaryIDInt} | {e.Entity.Activity} | {e.Entity.SIC_SiteID} | {e.Entity.IsSync} | {e.Entity.Created}";
 
-                    Console.WriteLine(loggingMessage1);
-                    Console.WriteLine(loggingMessage2);
+                    Console.WriteLine(changeTypeMessage);
+                    Console.WriteLine(entityMessage);
 
-                    _logger?.Info($"{loggingMessage1}:::{loggingMessage2}");
+                    _logger?.Info($"{changeTypeMessage}:::{entityMessage}");
                 }
             }
 
