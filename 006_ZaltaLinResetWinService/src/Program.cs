@@ -39,9 +39,9 @@ namespace ZaltaLin.ResetWinService
                     serviceConfigurator.WhenShutdown(s => s.OnShutdown());
                 });
 
-                // Recovery only fires on a crash, not on a normal stop. Both the first and second
-                // failures restart the service immediately, and the failure count resets after one
-                // day.
+                // Recovery only fires on a crash, not on a normal stop. The first failure restarts
+                // the service immediately, the second after one minute, and the failure count
+                // resets after one day.
                 hostConfigurator.EnableServiceRecovery(src =>
                 {
                     src.OnCrashOnly();
