@@ -27,7 +27,7 @@ namespace ZaltaLin.Service.Helper.Utilities
             _databaseName = databaseName;
             _dbUserName = userName;
             _dbPassword = password;
-            _databaseName = databaseName; _logger = logger;
+            _logger = logger;
             // The connection is created once and shared by every Server built from it, so all
             // scripts run with these credentials.
             _conn = new ServerConnection(this._serverName, this._dbUserName, this._dbPassword);
@@ -42,7 +42,6 @@ namespace ZaltaLin.Service.Helper.Utilities
         {
             try
             {
-                var scriptingOptions = new ScriptingOptions();
                 Server srv = new Server(_conn);
                 Database db = srv.Databases[_databaseName];
                 StringBuilder sb = new StringBuilder();
@@ -132,7 +131,6 @@ namespace ZaltaLin.Service.Helper.Utilities
         {
             try
             {
-                var scriptingOptions = new ScriptingOptions();
                 Server srv = new Server(_conn);
                 Database db = srv.Databases[_databaseName];
                 StringBuilder sb = new StringBuilder();
