@@ -38,7 +38,7 @@ namespace ZaltaLin.Service.Helper.Utilities
         /// logging when any step throws. This variant includes permissions, triggers,
         /// schema-qualified foreign key references and dependent objects.
         /// </summary>
-        public string SpecificTableScriptAsync(string tableName, string outputPath)
+        public string SpecificTableScript(string tableName, string outputPath)
         {
             try
             {

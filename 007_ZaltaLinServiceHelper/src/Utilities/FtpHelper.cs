@@ -127,8 +127,8 @@ namespace ZaltaLin.Service.Helper.Utilities
                     client.Credentials = new NetworkCredential(Username, Password);
                     client.Connect();
 
-                    byte[] array = File.ReadAllBytes(sourcePath);
-                    client.UploadBytes(array, uploadToServerPath + @"/" + filename, FtpRemoteExists.Overwrite);
+                    byte[] fileBytes = File.ReadAllBytes(sourcePath);
+                    client.UploadBytes(fileBytes, uploadToServerPath + @"/" + filename, FtpRemoteExists.Overwrite);
                     client.Disconnect();
                     return true;
                 }
@@ -176,9 +176,9 @@ namespace ZaltaLin.Service.Helper.Utilities
                     client.Credentials = new NetworkCredential(Username, Password);
                     client.Connect();
 
-                    byte[] array = File.ReadAllBytes(sourcePath);
+                    byte[] fileBytes = File.ReadAllBytes(sourcePath);
 
-                    client.UploadBytes(array, uploadToServerPath + @"/" + filename, FtpRemoteExists.Overwrite);
+                    client.UploadBytes(fileBytes, uploadToServerPath + @"/" + filename, FtpRemoteExists.Overwrite);
                     client.Disconnect();
                     return true;
                 }
