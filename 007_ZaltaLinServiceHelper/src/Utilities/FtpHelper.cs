@@ -58,8 +58,7 @@ namespace ZaltaLin.Service.Helper.Utilities
                 {
                     using (var _session = new Session())
                     {
-                        string fingerprint = null;
-                        fingerprint = _session.ScanFingerprint(sessionOptions, "SHA-256");
+                        string fingerprint = _session.ScanFingerprint(sessionOptions, "SHA-256");
 
                         this.SSHHostKey = fingerprint;
                         sessionOptions.SshHostKeyFingerprint = fingerprint;
@@ -459,8 +458,7 @@ namespace ZaltaLin.Service.Helper.Utilities
                     using (Session session = new Session())
                     {
                         session.Open(sessionOptions);
-                        var fileExists = session.FileExists(path + @"/" + fileName);
-                        return fileExists;
+                        return session.FileExists(path + @"/" + fileName);
                     }
                 }
                 catch (Exception e)

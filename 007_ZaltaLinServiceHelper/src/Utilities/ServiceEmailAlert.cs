@@ -23,7 +23,7 @@ namespace ZaltaLin.Service.Helper.Utilities
         }
         public bool SendEmailAlertOnWindowsServiceStarts(string serviceName)
         {          
-            var computerName = Environment.MachineName.ToString();
+            var computerName = Environment.MachineName;
             string emails = GetServiceEmails();
 
             var subject = computerName + " " + serviceName + " Service Started";
@@ -34,7 +34,7 @@ namespace ZaltaLin.Service.Helper.Utilities
 
         public bool SendEmailAlertOnWindowsServiceShutdown(string serviceName)
         {
-            var computerName = Environment.MachineName.ToString();
+            var computerName = Environment.MachineName;
             string emails = GetServiceEmails();
            
             var subject = computerName + " " + serviceName + " Service Shutdown";
@@ -45,7 +45,7 @@ namespace ZaltaLin.Service.Helper.Utilities
 
         public bool SendEmailAlertOnRealtimeSyncStopped(string errorMessage)
         {
-            var computerName = Environment.MachineName.ToString();
+            var computerName = Environment.MachineName;
             string emails = GetServiceEmails();
 
             var subject = computerName + " Realtime Sync Stopped";
@@ -57,7 +57,7 @@ namespace ZaltaLin.Service.Helper.Utilities
 
         public bool SendEmailAlertOnRealtimeSyncStarted()
         {
-            var computerName = Environment.MachineName.ToString();
+            var computerName = Environment.MachineName;
             string emails = GetServiceEmails();
 
             var subject = computerName + " Realtime Sync Started";
