@@ -58,8 +58,7 @@ namespace ZaltaLin.Service.Helper.Utilities
                 {
                     using (var _session = new Session())
                     {
-                        string fingerprint = null;
-                        fingerprint = _session.ScanFingerprint(sessionOptions, "SHA-256");
+                        string fingerprint = _session.ScanFingerprint(sessionOptions, "SHA-256");
 
                         this.SSHHostKey = fingerprint;
                         sessionOptions.SshHostKeyFingerprint = fingerprint;
@@ -127,8 +126,8 @@ namespace ZaltaLin.Service.Helper.Utilities
                     client.Credentials = new NetworkCredential(Username, Password);
                     client.Connect();
 
-                    byte[] array = File.ReadAllBytes(sourcePath);
-                    client.UploadBytes(array, uploadToServerPath + @"/" + filename, FtpRemoteExists.Overwrite);
+                    byte[] fileBytes = File.ReadAllBytes(sourcePath);
+                    client.UploadBytes(fileBytes, uploadToServerPath + @"/" + filename, FtpRemoteExists.Overwrite);
                     client.Disconnect();
                     return true;
                 }
@@ -176,9 +175,9 @@ namespace ZaltaLin.Service.Helper.Utilities
                     client.Credentials = new NetworkCredential(Username, Password);
                     client.Connect();
 
-                    byte[] array = File.ReadAllBytes(sourcePath);
+                    byte[] fileBytes = File.ReadAllBytes(sourcePath);
 
-                    client.UploadBytes(array, uploadToServerPath + @"/" + filename, FtpRemoteExists.Overwrite);
+                    client.UploadBytes(fileBytes, uploadToServerPath + @"/" + filename, FtpRemoteExists.Overwrite);
                     client.Disconnect();
                     return true;
                 }
@@ -459,8 +458,7 @@ namespace ZaltaLin.Service.Helper.Utilities
                     using (Session session = new Session())
                     {
                         session.Open(sessionOptions);
-                        var fileExists = session.FileExists(path + @"/" + fileName);
-                        return fileExists;
+                        return session.FileExists(path + @"/" + fileName);
                     }
                 }
                 catch (Exception e)
