@@ -34,12 +34,12 @@ namespace CalbeTec
         OnlineOrdering OO = new OnlineOrdering();
         Executables EF = new Executables();
         ManualInitializeTable MT = new ManualInitializeTable();
-        frmPCC SIC = new frmPCC();
+        frmPCC PCC = new frmPCC();
         /// <summary>
         /// This static field is shared by every instance of this form. The SICA branch reads it
         /// after the dialog closes.
         /// </summary>
-        public static string myValue;
+        public static string sicAccountEmail;
         CalbeTec.Others.GenericReportForm GenericReportForm = new Others.GenericReportForm();
         DigitalDisplay Digital = new DigitalDisplay();
         frmSicAccount SicAccount = new frmSicAccount();
@@ -217,13 +217,13 @@ namespace CalbeTec
                 }
                 if (lstMenu.SelectedItems[0].Tag.ToString() == "PCC")
                 {
-                    if (SIC.IsDisposed)
+                    if (PCC.IsDisposed)
                     {
-                        SIC = new frmPCC();
+                        PCC = new frmPCC();
                     }
-                    SIC.MdiParent = this;
-                    SIC.WindowState = FormWindowState.Maximized;
-                    SIC.Show();
+                    PCC.MdiParent = this;
+                    PCC.WindowState = FormWindowState.Maximized;
+                    PCC.Show();
                 }
                 if (lstMenu.SelectedItems[0].Tag.ToString() == "GenericReport")
                 {
@@ -250,13 +250,13 @@ namespace CalbeTec
                     //SicAccountMenu
                     dl.ShowDialog();
                     // Only an empty string stops here; a null value goes on to the request.
-                    if (myValue == "")
+                    if (sicAccountEmail == "")
                     {
                         return;
                     }
                     // The result comes back as an object and is cast to string for the JSON check
                     // below.
-                    var result = await new SicAccountGeneration(new GeneralCustomConfigurationModel(), _logger).GetAsync(baseAddress, "/api/v1/account/CheckEmail?Email=" + myValue);
+                    var result = await new SicAccountGeneration(new GeneralCustomConfigurationModel(), _logger).GetAsync(baseAddress, "/api/v1/account/CheckEmail?Email=" + sicAccountEmail);
                     // A null response (the request failed) is handled the same way as a false answer.
                     if (result == null)
                     {
@@ -358,7 +358,7 @@ namespace CalbeTec
             // current directory.
             var executablePath = Application.StartupPath;
             var winServiceName = ((ToolStripMenuItem)sender).Tag.ToString();
-            var filename = $"{executablePath}\\WinServices\\";
+            var serviceFolder = $"{executablePath}\\WinServices\\";
             var executableFile = "";
             var serviceName = "";
 
@@ -383,47 +383,47 @@ namespace CalbeTec
             {
                 case "Charge":
                     serviceName = "ZaltaLinChargeWinService";
-                    filename += winServiceName;
+                    serviceFolder += winServiceName;
                     executableFile = $"ZaltaLin.ChargeWinService install start";
                     break;
                 case "Reset":
                     serviceName = "ZaltaLinResetWinService";
-                    filename += winServiceName;
+                    serviceFolder += winServiceName;
                     executableFile = $"ZaltaLin.ResetWinService install start";
                     break;
                 case "Import":
                     serviceName = "ZaltaLinImportWinService";
-                    filename += winServiceName;
+                    serviceFolder += winServiceName;
                     executableFile = $"ZaltaLin.ImportWinService install start";
                     break;
                 case "DataSyncUpstream":
                     serviceName = "ZaltaLinDataSyncUpstreamWinService";
-                    filename += winServiceName;
+                    serviceFolder += winServiceName;
                     executableFile = $"ZaltaLin.DataSyncUpstreamWinService install start";
                     break;
                 case "DataSyncDownstream":
                     serviceName = "ZaltaLinRealtimeDownstreamWinService";
-                    filename += winServiceName;
+                    serviceFolder += winServiceName;
                     executableFile = $"ZaltaLin.RealtimeDownstreamWinService install start";
                     break;
                 case "Executable":
                     serviceName = "ZaltaLinExecutableWinService";
-                    filename += winServiceName;
+                    serviceFolder += winServiceName;
                     executableFile = $"ZaltaLin.ExecutableWinService install start";
                     break;
                 case "Migration":
                     serviceName = "ZaltaLinMigrationWinService";
-                    filename += winServiceName;
+                    serviceFolder += winServiceName;
                     executableFile = $"ZaltaLin.MigrationWinService install start";
                     break;
                 case "Orders":
                     serviceName = "ZaltaLinOrdersWinService";
-                    filename += winServiceName;
+                    serviceFolder += winServiceName;
                     executableFile = $"ZaltaLin.OrdersWinService install start";
                     break;
                 case "SaleUpstream":
                     serviceName = "ZaltaLinSaleUpstreamWinService";
-                    filename += winServiceName;
+                    serviceFolder += winServiceName;
                     executableFile = $"ZaltaLin.SaleUpstreamWinService install start";
                     break;
                 default:
@@ -451,7 +451,7 @@ namespace CalbeTec
                       {
                              WindowStyle = System.Diagnostics.ProcessWindowStyle.Normal,
                              FileName = "cmd.exe",
-                             WorkingDirectory = @filename,
+                             WorkingDirectory = serviceFolder,
                              Arguments = "/C " + executableFile
                 }
                 };
@@ -473,7 +473,7 @@ namespace CalbeTec
         {
             var executablePath = Application.StartupPath;
             var winServiceName = ((ToolStripMenuItem)sender).Tag.ToString();
-            var filename = $"{executablePath}\\WinServices\\";
+            var serviceFolder = $"{executablePath}\\WinServices\\";
             var serviceName = "";
             var executableFile = "";
 
@@ -486,47 +486,47 @@ namespace CalbeTec
             {
                 case "Charge":
                     serviceName = "ZaltaLinChargeWinService";
-                    filename += winServiceName;
+                    serviceFolder += winServiceName;
                     executableFile = $"ZaltaLin.ChargeWinService uninstall";
                     break;
                 case "Reset":
                     serviceName = "ZaltaLinResetWinService";
-                    filename += winServiceName;
+                    serviceFolder += winServiceName;
                     executableFile = $"ZaltaLin.ResetWinService uninstall";
                     break;
                 case "Import":
                     serviceName = "ZaltaLinImportWinService";
-                    filename += winServiceName;
+                    serviceFolder += winServiceName;
                     executableFile = $"ZaltaLin.ImportWinService uninstall";
                     break;
                 case "DataSyncUpstream":
                     serviceName = "ZaltaLinDataSyncUpstreamWinService";
-                    filename += winServiceName;
+                    serviceFolder += winServiceName;
                     executableFile = $"ZaltaLin.DataSyncUpstreamWinService uninstall";
                     break;
                 case "DataSyncDownstream":
                     serviceName = "ZaltaLinRealtimeDownstreamWinService";
-                    filename += winServiceName;
+                    serviceFolder += winServiceName;
                     executableFile = $"ZaltaLin.RealtimeDownstreamWinService uninstall";
                     break;
                 case "Executable":
                     serviceName = "ZaltaLinExecutableWinService";
-                    filename += winServiceName;
+                    serviceFolder += winServiceName;
                     executableFile = $"ZaltaLin.ExecutableWinService uninstall";
                     break;
                 case "Migration":
                     serviceName = "ZaltaLinMigrationWinService";
-                    filename += winServiceName;
+                    serviceFolder += winServiceName;
                     executableFile = $"ZaltaLin.MigrationWinService uninstall";
                     break;
                 case "Orders":
                     serviceName = "ZaltaLinOrdersWinService";
-                    filename += winServiceName;
+                    serviceFolder += winServiceName;
                     executableFile = $"ZaltaLin.OrdersWinService uninstall";
                     break;
                 case "SaleUpstream":
                     serviceName = "ZaltaLinSaleUpstreamWinService";
-                    filename += winServiceName;
+                    serviceFolder += winServiceName;
                     executableFile = $"ZaltaLin.SaleUpstreamWinService uninstall";
                     break;
                 default:
@@ -549,7 +549,7 @@ namespace CalbeTec
                       {
                              WindowStyle = System.Diagnostics.ProcessWindowStyle.Normal,
                              FileName = "cmd.exe",
-                             WorkingDirectory = @filename,
+                             WorkingDirectory = serviceFolder,
                              Arguments = "/C " + executableFile
                 }
                 };
@@ -749,9 +749,9 @@ namespace CalbeTec
                     // Application.StartupPath, so the result depends on where the program was
                     // started from.
                     string path = System.IO.Path.Combine(Environment.CurrentDirectory, "SQLiteDB_script.txt");
-                    string str = System.IO.File.ReadAllText(path);
+                    string script = System.IO.File.ReadAllText(path);
                     // The whole script file is passed as a single command text.
-                    ChargeServiceDataAccess.ExecuteNonQuery(str);
+                    ChargeServiceDataAccess.ExecuteNonQuery(script);
                     MessageBox.Show("DB initialization succeeded.", "ZaltaLin", MessageBoxButtons.OK, MessageBoxIcon.Information);
 
                 }
@@ -863,13 +863,13 @@ namespace CalbeTec
                 }
                 if (lstMenu.SelectedItems[0].Tag.ToString() == "PCC")
                 {
-                    if (SIC.IsDisposed)
+                    if (PCC.IsDisposed)
                     {
-                        SIC = new frmPCC();
+                        PCC = new frmPCC();
                     }
-                    SIC.MdiParent = this;
-                    SIC.WindowState = FormWindowState.Maximized;
-                    SIC.Show();
+                    PCC.MdiParent = this;
+                    PCC.WindowState = FormWindowState.Maximized;
+                    PCC.Show();
                 }
                 if (lstMenu.SelectedItems[0].Tag.ToString() == "GenericReport")
                 {
@@ -895,14 +895,14 @@ namespace CalbeTec
                 {
                     //SicAccountMenu
                     dl.ShowDialog();
-                    if (myValue == "")
+                    if (sicAccountEmail == "")
                     {
                         return;
                     }
                     // The email is sent as a query parameter to CheckEmail on baseAddress. While
                     // this await is pending the UI stays responsive, and another selection can run
                     // ClearMDI.
-                    var result = await new SicAccountGeneration(new GeneralCustomConfigurationModel(), _logger).GetAsync(baseAddress, "/api/v1/account/CheckEmail?Email=" + myValue);
+                    var result = await new SicAccountGeneration(new GeneralCustomConfigurationModel(), _logger).GetAsync(baseAddress, "/api/v1/account/CheckEmail?Email=" + sicAccountEmail);
                     // A null response is handled the same way as a false answer.
                     if (result == null)
                     {

@@ -28,7 +28,7 @@ namespace CalbeTec.Others
 		/// </summary>
 		private void btnOk_Click(object sender, EventArgs e)
 		{
-			MainConfiguration.myValue = txtSicAccount.Text;
+			MainConfiguration.sicAccountEmail = txtSicAccount.Text;
 			if (cboDCreateTo.SelectedValue.ToString() == "QA")
 			{
 				MainConfiguration.baseAddress = System.Configuration.ConfigurationManager.AppSettings["SIConnectUrl"].ToString();
@@ -69,7 +69,7 @@ namespace CalbeTec.Others
 		/// </summary>
 		private void btnCancel_Click(object sender, EventArgs e)
 		{
-			MainConfiguration.myValue = "";
+			MainConfiguration.sicAccountEmail = "";
 			Close();
 		}
 
