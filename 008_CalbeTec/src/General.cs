@@ -79,9 +79,9 @@ namespace CalbeTec
                 Password = DatabasePasswordTextbox.Text.Trim()
             };
 
-            var saveLog = JsonConvert.SerializeObject(dbConfig);
+            var dbConfigJson = JsonConvert.SerializeObject(dbConfig);
 
-            var encryptedResult = ZaltaLin.Service.Helper.Utilities.JsonEncryption.Encrypt(saveLog);
+            var encryptedResult = ZaltaLin.Service.Helper.Utilities.JsonEncryption.Encrypt(dbConfigJson);
 
             File.WriteAllText(ZaltaLinDefaultDirectory.ConfigFolder + "\\" + ZaltaLinDefaultDirectory.GlobalConfigFilename, encryptedResult);
         }
