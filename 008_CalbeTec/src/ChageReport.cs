@@ -74,8 +74,8 @@ namespace CalbeTec
             // Dispatches on the button's Name so one handler can serve several buttons. The
             // strings must match the designer's Name values exactly. An unlisted name does
             // nothing.
-            var button = ((Button)sender).Name;
-            switch (button)
+            var buttonName = ((Button)sender).Name;
+            switch (buttonName)
             {
                 case "ViewFailedChargeJobsButton":
                     OpenFailedJobsForm(JobType.Charge);
@@ -364,10 +364,10 @@ namespace CalbeTec
                 // FTP and report settings come from the stored config, not the form. Unsaved edits
                 // to the FTP fields are not used by a manual run.
                 var reportSettings = CommonDataAccessHelper.GetConfig<ChargeReportCustomConfigModel>(CustomConfigurationType.ChargeReports);
-                bool result_ = await new ChargeJobHelper(settings, reportSettings)
+                bool succeeded = await new ChargeJobHelper(settings, reportSettings)
                     .TriggerChargeReportAsync(true, jobSettings);
 
-                if (result_)
+                if (succeeded)
                 {
                     MessageBox.Show(winServiceName + " is successfully executed.", "SI Agent", MessageBoxButtons.OK,
                     MessageBoxIcon.Information);
