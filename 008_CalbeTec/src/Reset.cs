@@ -353,7 +353,7 @@ namespace CalbeTec
             // stops with "Select a record".
             DataGridView datagridview = new DataGridView();
             string jobTypeText = "";
-            bool validRecords = false;
+            bool isSuccess = false;
             string buttonOriginalText = button.Text;
 
             if (controlName == "CustomerResetManualRunButton")
@@ -424,10 +424,10 @@ namespace CalbeTec
                     currentReset.NextRunDate = Convert.ToDateTime(endDate);
                     CustomerResetCustomConfigModel resetConfig = CommonDataAccessHelper.GetConfig<CustomerResetCustomConfigModel>(CustomConfigurationType.Reset);
                     ResetJobHelper resetJobHelper = new ResetJobHelper(generalConfig, resetConfig, null);
-                    validRecords = resetJobHelper.TriggerCustomerResetJob(true, currentReset);
+                    isSuccess = resetJobHelper.TriggerCustomerResetJob(true, currentReset);
                 }
 
-                if (validRecords)
+                if (isSuccess)
                 {
                     MessageBox.Show(jobTypeText + " is successfully executed.",
                         "SI Agent", MessageBoxButtons.OK, MessageBoxIcon.Information);
