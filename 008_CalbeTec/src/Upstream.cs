@@ -510,20 +510,20 @@ namespace CalbeTec
 
             int rowCounter = 0;
 
-            foreach (var pair in dataSyncJobs)
+            foreach (var job in dataSyncJobs)
             {
 
                 DataPortalGridView.Rows.Add(
-                        pair.IsSelected,
-                        pair.Sequence,
-                        pair.Filename,
-                        pair.Path
+                        job.IsSelected,
+                        job.Sequence,
+                        job.Filename,
+                        job.Path
                     );
 
                 // The row index matches the add order because the grid was cleared above and
                 // user-added rows are off. Later handlers read the job back from Tag, so every row
                 // must get one.
-                DataPortalGridView.Rows[rowCounter].Tag = pair;
+                DataPortalGridView.Rows[rowCounter].Tag = job;
 
                 rowCounter++;
             }
