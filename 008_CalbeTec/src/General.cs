@@ -351,7 +351,7 @@ namespace CalbeTec
         /// </summary>
         private GeneralCustomConfigurationModel GetConfigFromUI()
         {
-            GeneralCustomConfigurationModel generalInfo = new GeneralCustomConfigurationModel()
+            return new GeneralCustomConfigurationModel()
             {
 
                 SiteInformation =
@@ -388,8 +388,6 @@ namespace CalbeTec
                     Password = DatabasePasswordTextbox.Text.Trim()
                 },
             };
-
-            return generalInfo;
         }
 
         /// <summary>

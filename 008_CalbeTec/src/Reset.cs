@@ -233,12 +233,10 @@ namespace CalbeTec
 
         private CustomerResetCustomConfigModel GetResetConfigFromUI()
         {
-            CustomerResetCustomConfigModel config = new CustomerResetCustomConfigModel
+            return new CustomerResetCustomConfigModel
             {
                 QueriesSourcePath = CustomerResetSourceLabel.Text.Trim()
             };
-
-            return config;
         }
 
         private GeneralCustomConfigurationModel GetGeneralSettings()
