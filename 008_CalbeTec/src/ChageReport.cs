@@ -520,10 +520,10 @@ namespace CalbeTec
             FtpUsernameTextbox.Text = chargeReportsConfig.FtpAccount.Username;
             FtpPasswordTextbox.Text = chargeReportsConfig.FtpAccount.Password;
             FtpPathTextbox.Text = chargeReportsConfig.FtpAccount.FtpPath;
-            UseSftpCheckbox.Checked = chargeReportsConfig.FtpAccount.UseSFTP == false ? UseSftpCheckbox.Checked = false : true;
+            UseSftpCheckbox.Checked = chargeReportsConfig.FtpAccount.UseSFTP;
             SSHHostKeyTextbox.Text = chargeReportsConfig.FtpAccount.SSHHostKey;
-            AttachToEmailCheckbox.Checked = chargeReportsConfig.AttachGeneratedReportFileToEmailAlert == false ? AttachToEmailCheckbox.Checked = false : true;
-            chbAutoHostkey.Checked = chargeReportsConfig.FtpAccount.UseAutoSSHHostKey == false ? this.chbAutoHostkey.Checked = false : true;
+            AttachToEmailCheckbox.Checked = chargeReportsConfig.AttachGeneratedReportFileToEmailAlert;
+            chbAutoHostkey.Checked = chargeReportsConfig.FtpAccount.UseAutoSSHHostKey;
         }
 
         /// <summary>

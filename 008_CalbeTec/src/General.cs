@@ -489,9 +489,9 @@ namespace CalbeTec
             DataPortalStoreNumberTextbox.Text = config.DataPortlApiAccount.StoreNumber;
             txtSIProdUrl.Text = config.DataPortlApiAccount.Url2;
 
-            AutoEmailCheckbox.Checked = (!config.SendEmailNotification) ? AutoEmailCheckbox.Checked = false : AutoEmailCheckbox.Checked = true;
+            AutoEmailCheckbox.Checked = config.SendEmailNotification;
 
-            AutoUpdateCheckbox.Checked = (!config.AutoUpdate) ? AutoUpdateCheckbox.Checked = false : AutoUpdateCheckbox.Checked = true;
+            AutoUpdateCheckbox.Checked = config.AutoUpdate;
         }
 
         private void InitializeDataSync()
