@@ -74,8 +74,8 @@ namespace CalbeTec
             // Dispatches on the button's Name so one handler can serve several buttons. The
             // strings must match the designer's Name values exactly. An unlisted name does
             // nothing.
-            var button = ((Button)sender).Name;
-            switch (button)
+            var buttonName = ((Button)sender).Name;
+            switch (buttonName)
             {
                 case "ViewFailedChargeJobsButton":
                     OpenFailedJobsForm(JobType.Charge);
@@ -364,10 +364,10 @@ namespace CalbeTec
                 // FTP and report settings come from the stored config, not the form. Unsaved edits
                 // to the FTP fields are not used by a manual run.
                 var reportSettings = CommonDataAccessHelper.GetConfig<ChargeReportCustomConfigModel>(CustomConfigurationType.ChargeReports);
-                bool result_ = await new ChargeJobHelper(settings, reportSettings)
+                bool succeeded = await new ChargeJobHelper(settings, reportSettings)
                     .TriggerChargeReportAsync(true, jobSettings);
 
-                if (result_)
+                if (succeeded)
                 {
                     MessageBox.Show(winServiceName + " is successfully executed.", "SI Agent", MessageBoxButtons.OK,
                     MessageBoxIcon.Information);
@@ -520,10 +520,10 @@ namespace CalbeTec
             FtpUsernameTextbox.Text = chargeReportsConfig.FtpAccount.Username;
             FtpPasswordTextbox.Text = chargeReportsConfig.FtpAccount.Password;
             FtpPathTextbox.Text = chargeReportsConfig.FtpAccount.FtpPath;
-            UseSftpCheckbox.Checked = chargeReportsConfig.FtpAccount.UseSFTP == false ? UseSftpCheckbox.Checked = false : true;
+            UseSftpCheckbox.Checked = chargeReportsConfig.FtpAccount.UseSFTP;
             SSHHostKeyTextbox.Text = chargeReportsConfig.FtpAccount.SSHHostKey;
-            AttachToEmailCheckbox.Checked = chargeReportsConfig.AttachGeneratedReportFileToEmailAlert == false ? AttachToEmailCheckbox.Checked = false : true;
-            chbAutoHostkey.Checked = chargeReportsConfig.FtpAccount.UseAutoSSHHostKey == false ? this.chbAutoHostkey.Checked = false : true;
+            AttachToEmailCheckbox.Checked = chargeReportsConfig.AttachGeneratedReportFileToEmailAlert;
+            chbAutoHostkey.Checked = chargeReportsConfig.FtpAccount.UseAutoSSHHostKey;
         }
 
         /// <summary>

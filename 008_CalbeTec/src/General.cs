@@ -79,9 +79,9 @@ namespace CalbeTec
                 Password = DatabasePasswordTextbox.Text.Trim()
             };
 
-            var saveLog = JsonConvert.SerializeObject(dbConfig);
+            var dbConfigJson = JsonConvert.SerializeObject(dbConfig);
 
-            var encryptedResult = ZaltaLin.Service.Helper.Utilities.JsonEncryption.Encrypt(saveLog);
+            var encryptedResult = ZaltaLin.Service.Helper.Utilities.JsonEncryption.Encrypt(dbConfigJson);
 
             File.WriteAllText(ZaltaLinDefaultDirectory.ConfigFolder + "\\" + ZaltaLinDefaultDirectory.GlobalConfigFilename, encryptedResult);
         }
@@ -351,7 +351,7 @@ namespace CalbeTec
         /// </summary>
         private GeneralCustomConfigurationModel GetConfigFromUI()
         {
-            GeneralCustomConfigurationModel generalInfo = new GeneralCustomConfigurationModel()
+            return new GeneralCustomConfigurationModel()
             {
 
                 SiteInformation =
@@ -388,8 +388,6 @@ namespace CalbeTec
                     Password = DatabasePasswordTextbox.Text.Trim()
                 },
             };
-
-            return generalInfo;
         }
 
         /// <summary>
@@ -491,9 +489,9 @@ namespace CalbeTec
             DataPortalStoreNumberTextbox.Text = config.DataPortlApiAccount.StoreNumber;
             txtSIProdUrl.Text = config.DataPortlApiAccount.Url2;
 
-            AutoEmailCheckbox.Checked = (!config.SendEmailNotification) ? AutoEmailCheckbox.Checked = false : AutoEmailCheckbox.Checked = true;
+            AutoEmailCheckbox.Checked = config.SendEmailNotification;
 
-            AutoUpdateCheckbox.Checked = (!config.AutoUpdate) ? AutoUpdateCheckbox.Checked = false : AutoUpdateCheckbox.Checked = true;
+            AutoUpdateCheckbox.Checked = config.AutoUpdate;
         }
 
         private void InitializeDataSync()

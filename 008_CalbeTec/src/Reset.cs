@@ -233,12 +233,10 @@ namespace CalbeTec
 
         private CustomerResetCustomConfigModel GetResetConfigFromUI()
         {
-            CustomerResetCustomConfigModel config = new CustomerResetCustomConfigModel
+            return new CustomerResetCustomConfigModel
             {
                 QueriesSourcePath = CustomerResetSourceLabel.Text.Trim()
             };
-
-            return config;
         }
 
         private GeneralCustomConfigurationModel GetGeneralSettings()
@@ -353,7 +351,7 @@ namespace CalbeTec
             // stops with "Select a record".
             DataGridView datagridview = new DataGridView();
             string jobTypeText = "";
-            bool validRecords = false;
+            bool isSuccess = false;
             string buttonOriginalText = button.Text;
 
             if (controlName == "CustomerResetManualRunButton")
@@ -424,10 +422,10 @@ namespace CalbeTec
                     currentReset.NextRunDate = Convert.ToDateTime(endDate);
                     CustomerResetCustomConfigModel resetConfig = CommonDataAccessHelper.GetConfig<CustomerResetCustomConfigModel>(CustomConfigurationType.Reset);
                     ResetJobHelper resetJobHelper = new ResetJobHelper(generalConfig, resetConfig, null);
-                    validRecords = resetJobHelper.TriggerCustomerResetJob(true, currentReset);
+                    isSuccess = resetJobHelper.TriggerCustomerResetJob(true, currentReset);
                 }
 
-                if (validRecords)
+                if (isSuccess)
                 {
                     MessageBox.Show(jobTypeText + " is successfully executed.",
                         "SI Agent", MessageBoxButtons.OK, MessageBoxIcon.Information);
