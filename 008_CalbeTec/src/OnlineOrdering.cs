@@ -32,8 +32,7 @@ namespace CalbeTec
         async private void ManualOrder_Click(object sender, EventArgs e)
         {
            
-            string winServiceName = "";
-            winServiceName = "OnlineOrdering";
+            string winServiceName = "OnlineOrdering";
 
 
             if (MessageBox.Show("Are you sure do you want to manually run the " + winServiceName + " job?", "Confirm", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == System.Windows.Forms.DialogResult.No)
@@ -83,9 +82,7 @@ namespace CalbeTec
 
         private GeneralCustomConfigurationModel GetGeneralSettings()
         {
-            var config = CommonDataAccessHelper.GetConfig<GeneralCustomConfigurationModel>(CustomConfigurationType.General);
-
-            return config;
+            return CommonDataAccessHelper.GetConfig<GeneralCustomConfigurationModel>(CustomConfigurationType.General);
         }
 
         private bool SaveOnlineConfig()
@@ -214,9 +211,7 @@ namespace CalbeTec
 
         private OnlineorderModel GetOnlineSettings()
         {
-            var config = CommonDataAccessHelper.GetConfig<OnlineorderModel>(CustomConfigurationType.OnlineOrder);
-
-            return config;
+            return CommonDataAccessHelper.GetConfig<OnlineorderModel>(CustomConfigurationType.OnlineOrder);
         }
 
 

@@ -145,11 +145,10 @@ namespace CalbeTec
 
         private DataSyncCustomConfigModel GetDataSyncConfigFromUI()
         {
-            var dataSyncConfig = new DataSyncCustomConfigModel
+            return new DataSyncCustomConfigModel
             {
                 QueriesFilePath = DataSyncQueriesPathLabel.Text.Trim()
             };
-            return dataSyncConfig;
         }
 
         private int SaveDataSyncJobs()

@@ -225,8 +225,7 @@ namespace CalbeTec.Others
                 MessageBox.Show("Please enter Terminal DB Name.", "SI Agent", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return;
             }
-            var filename = "";
-            filename = SchemaDatagridview.CurrentRow.Cells[0].Value.ToString();
+            var filename = SchemaDatagridview.CurrentRow.Cells[0].Value.ToString();
 
             if (MessageBox.Show("Are you sure do you want to run?\nFilename: " + filename, "Confirm", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.No)
             {

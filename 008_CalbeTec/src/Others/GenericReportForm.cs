@@ -285,8 +285,7 @@ namespace CalbeTec.Others
         private int SaveCustomConfig()
         {
             var customConfig = CommonDataAccessHelper.GetConfig<GenericReportCustomConfig>(CustomConfigurationType.GenericReporting);
-            var data = GetCustomConfigFromUI();
-            string json = JsonConvert.SerializeObject(data);
+            string json = JsonConvert.SerializeObject(GetCustomConfigFromUI());
 
             // The stored config is read only to choose between adding it the first time and
             // updating it afterwards.
