@@ -156,7 +156,7 @@ namespace CalbeTec.Others
         private int SaveSchemaConfig()
         {
             var currentConfig = CommonDataAccessHelper.GetConfig<SchemaCustomConfigModel>(CustomConfigurationType.SCHEMA_Settings);
-            string content = JsonConvert.SerializeObject(GetResetConfigFromUI());
+            string content = JsonConvert.SerializeObject(GetSchemaConfigFromUI());
 
             if (currentConfig == null)
             {
@@ -166,7 +166,7 @@ namespace CalbeTec.Others
             return CommonDataAccessHelper.UpdateConfig(CustomConfigurationType.SCHEMA_Settings, content);
         }
 
-        private SchemaCustomConfigModel GetResetConfigFromUI()
+        private SchemaCustomConfigModel GetSchemaConfigFromUI()
         {
             return new SchemaCustomConfigModel()
             {
