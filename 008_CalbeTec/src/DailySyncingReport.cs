@@ -315,12 +315,12 @@ namespace CalbeTec
             try
             {
                 // Equals here is an exact, case-sensitive match on the service name.
-                var newService = ServiceController.GetServices()
+                var service = ServiceController.GetServices()
                                 .FirstOrDefault(c => c.ServiceName.Equals(serviceName));
 
-                if (newService != null)
+                if (service != null)
                 {
-                    if (newService.Status == ServiceControllerStatus.Running)
+                    if (service.Status == ServiceControllerStatus.Running)
                     {
                         ImportReportServiceStatusLabel.Text = serviceRunningStatus;
                         // Only a running service changes the colour. Every other state keeps the

@@ -244,11 +244,11 @@ namespace CalbeTec
 
         private void LoadDownstreamDataSyncCustomConfigOnUI()
         {
-            var obj = CommonDataAccessHelper.GetConfig<DownstreamDataSyncConfigModel>(CustomConfigurationType.DataSyncConfiguration);
-            if (obj != null)
+            var config = CommonDataAccessHelper.GetConfig<DownstreamDataSyncConfigModel>(CustomConfigurationType.DataSyncConfiguration);
+            if (config != null)
             {
-                BaseUriTextbox.Text = obj.BaseUri;
-                ApiKeyTextbox.Text = obj.ApiKey;
+                BaseUriTextbox.Text = config.BaseUri;
+                ApiKeyTextbox.Text = config.ApiKey;
             }
 
         }
@@ -259,10 +259,10 @@ namespace CalbeTec
         /// </summary>
         private int SaveDownstreamDataSyncCustomConfig()
         {
-            var obj = CommonDataAccessHelper.GetConfig<DownstreamDataSyncConfigModel>(CustomConfigurationType.DataSyncConfiguration);
+            var config = CommonDataAccessHelper.GetConfig<DownstreamDataSyncConfigModel>(CustomConfigurationType.DataSyncConfiguration);
             var jsonData = JsonConvert.SerializeObject(GetDownstreamDataSyncConfigFromUI());
 
-            if (obj == null)
+            if (config == null)
             {
                 return CommonDataAccessHelper.AddConfig(CustomConfigurationType.DataSyncConfiguration, jsonData);
             }
@@ -282,7 +282,7 @@ namespace CalbeTec
         private bool WinServiceHealthStatusCheck(string serviceName)
         {
             var running = $"{serviceName } Status: Running";
-            var legBehind = $"{serviceName } Status: Not Running";
+            var notRunning = $"{serviceName } Status: Not Running";
             var notInstalled = $"{serviceName } Status: Not Installed";
 
             try

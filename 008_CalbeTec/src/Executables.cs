@@ -81,9 +81,9 @@ namespace CalbeTec
 
 			var generalConfiguration = CommonDataAccessHelper.GetConfig<GeneralCustomConfigurationModel>(CustomConfigurationType.General);
 			var helper = new ExecutableJobHelper(generalConfiguration, _logger, jobModel, true);
-			var isSuccess = await helper.ExecuteJobAsync();
+			var results = await helper.ExecuteJobAsync();
 
-			if (isSuccess != null && !isSuccess.ContainsValue("Failed"))
+			if (results != null && !results.ContainsValue("Failed"))
 			{
 				MessageBox.Show("Job is successfully run.", "SI Agent", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 				return;

@@ -87,7 +87,7 @@ namespace CalbeTec
 
         private bool SaveOnlineConfig()
         {
-            var _rowsAffected = 0;
+            var rowsAffected = 0;
             var config = CommonDataAccessHelper.GetConfig<OnlineorderModel>(CustomConfigurationType.OnlineOrder);
 
             // The model is built and serialized before choosing insert or update, so the
@@ -108,15 +108,15 @@ namespace CalbeTec
             // stored row is replaced whole.
             if (config == null)
             {
-                _rowsAffected = CommonDataAccessHelper.AddConfig(CustomConfigurationType.OnlineOrder, jsonString);
+                rowsAffected = CommonDataAccessHelper.AddConfig(CustomConfigurationType.OnlineOrder, jsonString);
             }
             else
             {
-                _rowsAffected = CommonDataAccessHelper.UpdateConfig(CustomConfigurationType.OnlineOrder, jsonString);
+                rowsAffected = CommonDataAccessHelper.UpdateConfig(CustomConfigurationType.OnlineOrder, jsonString);
             }
 
             // Zero rows affected is reported as a failed save.
-            if (_rowsAffected <= 0)
+            if (rowsAffected <= 0)
                 return false;
 
             return true;
@@ -124,7 +124,7 @@ namespace CalbeTec
 
         private OnlineorderModel GetOnlineorderFromUI()
         {
-            OnlineorderModel models = new OnlineorderModel
+            OnlineorderModel model = new OnlineorderModel
             {
                 ApiEcommerce = txtEcommerceApi.Text,
                 ApiCloludSync = txtPosCloudSyncApi.Text,
@@ -141,10 +141,10 @@ namespace CalbeTec
             // file, not from anything typed on this screen.
             UserAccounts userAccount = DataAccessHelper.GetUserAccount(pCSAppSetting.ConnectionStrings.CoreDB);
 
-            models.SiteName = userAccount.SiteName;
-            models.SitePassword = userAccount.SitePassword;
-            models.Token = userAccount.AccessToken;
-            return models;
+            model.SiteName = userAccount.SiteName;
+            model.SitePassword = userAccount.SitePassword;
+            model.Token = userAccount.AccessToken;
+            return model;
 
         }
 

@@ -188,13 +188,13 @@ namespace CalbeTec
         private void ComboBindingServerList()
         {
             var collection = new List<SIC_SiteType>();
-            List<MigrationModel> migrationModel = CommonDataAccessHelper.GetAllServer(true);
-            foreach (MigrationModel PKey in migrationModel)
+            List<MigrationModel> servers = CommonDataAccessHelper.GetAllServer(true);
+            foreach (MigrationModel server in servers)
             {
                 SIC_SiteType item = new SIC_SiteType
                 {
-                    ID = PKey.SiteId.ToString(),
-                    Description = PKey.SiteDescription
+                    ID = server.SiteId.ToString(),
+                    Description = server.SiteDescription
                 };
 
                 collection.Add(item);
@@ -291,8 +291,8 @@ namespace CalbeTec
             if (MessageBox.Show("Are you sure do you want to delete existing jobs?\nDeleted jobs cannot be recovered.", "SI Agent",
                            MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation) == DialogResult.Yes)
             {
-                var isDeleted = CommonDataAccessHelper.ResetScheduledTask(jobType.ToString());
-                if (isDeleted > 0)
+                var deletedCount = CommonDataAccessHelper.ResetScheduledTask(jobType.ToString());
+                if (deletedCount > 0)
                 {
                     MessageBox.Show("Jobs is successfully deleted.\nReloading jobs script defined on query source.",
                         "SI Agent", MessageBoxButtons.OK, MessageBoxIcon.Information);
@@ -316,8 +316,8 @@ namespace CalbeTec
             // The handler dispatches on the control name. It throws if sender is not a Button, and
             // a name that matches no case does nothing. On this form only
             // SicNewDataResetJobsButton is wired to it.
-            Button s = (Button)sender;
-            switch (s.Name)
+            Button button = (Button)sender;
+            switch (button.Name)
             {
                 case "ResetExistingChargeReportJobsButton":
                     ResetJobs(JobType.ExistingBoardResetJob);

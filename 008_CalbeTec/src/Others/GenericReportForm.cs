@@ -41,8 +41,8 @@ namespace CalbeTec.Others
             try
             {
                 // A failure to query the services is shown as not installed.
-                var s = ServiceController.GetServices().FirstOrDefault(c => c.ServiceName.Equals(Globals.GenericReportingWinServiceName));
-                if (s != null && s.Status == ServiceControllerStatus.Running)
+                var service = ServiceController.GetServices().FirstOrDefault(c => c.ServiceName.Equals(Globals.GenericReportingWinServiceName));
+                if (service != null && service.Status == ServiceControllerStatus.Running)
                 {
                     ExecutableServiceStatus.Text = "Background service is running.";
                     ExecutableServiceStatus.BackColor = Color.Green;
@@ -67,13 +67,13 @@ namespace CalbeTec.Others
             {
                 if (result.Count > 0)
                 {
-                    foreach (var j in result)
+                    foreach (var job in result)
                     {
                         // The ReportJob is kept in the row's Tag so that save, delete and manual
                         // run can recover its Id. The Next Run cell stays empty when the job has
                         // no next run time.
-                        var i = dataGridView1.Rows.Add(j.FileName, j.NextRunDatetime.HasValue ? StringToDateExtension.CustomStringToDate(j.NextRunDatetime.GetValueOrDefault()) : null, j.OutputPath);
-                        dataGridView1.Rows[i].Tag = j;
+                        var i = dataGridView1.Rows.Add(job.FileName, job.NextRunDatetime.HasValue ? StringToDateExtension.CustomStringToDate(job.NextRunDatetime.GetValueOrDefault()) : null, job.OutputPath);
+                        dataGridView1.Rows[i].Tag = job;
                     }
                 }
             }
