@@ -32,8 +32,7 @@ namespace CalbeTec
         async private void ManualOrder_Click(object sender, EventArgs e)
         {
            
-            string winServiceName = "";
-            winServiceName = "OnlineOrdering";
+            string winServiceName = "OnlineOrdering";
 
 
             if (MessageBox.Show("Are you sure do you want to manually run the " + winServiceName + " job?", "Confirm", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == System.Windows.Forms.DialogResult.No)
@@ -83,14 +82,12 @@ namespace CalbeTec
 
         private GeneralCustomConfigurationModel GetGeneralSettings()
         {
-            var config = CommonDataAccessHelper.GetConfig<GeneralCustomConfigurationModel>(CustomConfigurationType.General);
-
-            return config;
+            return CommonDataAccessHelper.GetConfig<GeneralCustomConfigurationModel>(CustomConfigurationType.General);
         }
 
         private bool SaveOnlineConfig()
         {
-            var _rowsAffected = 0;
+            var rowsAffected = 0;
             var config = CommonDataAccessHelper.GetConfig<OnlineorderModel>(CustomConfigurationType.OnlineOrder);
 
             // The model is built and serialized before choosing insert or update, so the
@@ -111,15 +108,15 @@ namespace CalbeTec
             // stored row is replaced whole.
             if (config == null)
             {
-                _rowsAffected = CommonDataAccessHelper.AddConfig(CustomConfigurationType.OnlineOrder, jsonString);
+                rowsAffected = CommonDataAccessHelper.AddConfig(CustomConfigurationType.OnlineOrder, jsonString);
             }
             else
             {
-                _rowsAffected = CommonDataAccessHelper.UpdateConfig(CustomConfigurationType.OnlineOrder, jsonString);
+                rowsAffected = CommonDataAccessHelper.UpdateConfig(CustomConfigurationType.OnlineOrder, jsonString);
             }
 
             // Zero rows affected is reported as a failed save.
-            if (_rowsAffected <= 0)
+            if (rowsAffected <= 0)
                 return false;
 
             return true;
@@ -127,7 +124,7 @@ namespace CalbeTec
 
         private OnlineorderModel GetOnlineorderFromUI()
         {
-            OnlineorderModel models = new OnlineorderModel
+            OnlineorderModel model = new OnlineorderModel
             {
                 ApiEcommerce = txtEcommerceApi.Text,
                 ApiCloludSync = txtPosCloudSyncApi.Text,
@@ -144,10 +141,10 @@ namespace CalbeTec
             // file, not from anything typed on this screen.
             UserAccounts userAccount = DataAccessHelper.GetUserAccount(pCSAppSetting.ConnectionStrings.CoreDB);
 
-            models.SiteName = userAccount.SiteName;
-            models.SitePassword = userAccount.SitePassword;
-            models.Token = userAccount.AccessToken;
-            return models;
+            model.SiteName = userAccount.SiteName;
+            model.SitePassword = userAccount.SitePassword;
+            model.Token = userAccount.AccessToken;
+            return model;
 
         }
 
@@ -214,9 +211,7 @@ namespace CalbeTec
 
         private OnlineorderModel GetOnlineSettings()
         {
-            var config = CommonDataAccessHelper.GetConfig<OnlineorderModel>(CustomConfigurationType.OnlineOrder);
-
-            return config;
+            return CommonDataAccessHelper.GetConfig<OnlineorderModel>(CustomConfigurationType.OnlineOrder);
         }
 
 

@@ -156,7 +156,7 @@ namespace CalbeTec.Others
         private int SaveSchemaConfig()
         {
             var currentConfig = CommonDataAccessHelper.GetConfig<SchemaCustomConfigModel>(CustomConfigurationType.SCHEMA_Settings);
-            string content = JsonConvert.SerializeObject(GetResetConfigFromUI());
+            string content = JsonConvert.SerializeObject(GetSchemaConfigFromUI());
 
             if (currentConfig == null)
             {
@@ -166,7 +166,7 @@ namespace CalbeTec.Others
             return CommonDataAccessHelper.UpdateConfig(CustomConfigurationType.SCHEMA_Settings, content);
         }
 
-        private SchemaCustomConfigModel GetResetConfigFromUI()
+        private SchemaCustomConfigModel GetSchemaConfigFromUI()
         {
             return new SchemaCustomConfigModel()
             {
@@ -225,8 +225,7 @@ namespace CalbeTec.Others
                 MessageBox.Show("Please enter Terminal DB Name.", "SI Agent", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return;
             }
-            var filename = "";
-            filename = SchemaDatagridview.CurrentRow.Cells[0].Value.ToString();
+            var filename = SchemaDatagridview.CurrentRow.Cells[0].Value.ToString();
 
             if (MessageBox.Show("Are you sure do you want to run?\nFilename: " + filename, "Confirm", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.No)
             {
