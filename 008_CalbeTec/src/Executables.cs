@@ -206,10 +206,10 @@ namespace CalbeTec
 						hasData = CommonDataAccessHelper.HasFailedJobs(JobType.Import.ToString());
 					}
 					break;
-				case JobType.MeterDataSync:
+				case JobType.DataSync:
 					{
 						title = "Data Sync";
-						hasData = CommonDataAccessHelper.HasFailedJobs(JobType.MeterDataSync.ToString());
+						hasData = CommonDataAccessHelper.HasFailedJobs(JobType.DataSync.ToString());
 					}
 					break;
 				case JobType.Executable:

@@ -320,10 +320,10 @@ namespace CalbeTec
             switch (button.Name)
             {
                 case "ResetExistingChargeReportJobsButton":
-                    ResetJobs(JobType.ExistingBoardResetJob);
+                    ResetJobs(JobType.Charge);
                     break;
                 case "CustomerResetJobsButton":
-                    ResetJobs(JobType.ExecuteCustomerQuery);
+                    ResetJobs(JobType.Reset);
                     break;
                 case "CustomerImportResetJobsButton":
                     ResetJobs(JobType.CustomerImport);
@@ -332,7 +332,7 @@ namespace CalbeTec
                     ResetJobs(JobType.DataPortal);
                     break;
                 case "DownstreamResetButton":
-                    ResetJobs(JobType.DownstreamReconciliationService);
+                    ResetJobs(JobType.DownstreamSync);
                     break;
                 case nameof(SicNewDataResetJobsButton):
                     ResetJobs(JobType.DataPortal);

@@ -27,7 +27,7 @@ namespace ZaltaLin.Tests
             Assert.Equal("due.exe", due.Filename);
             Assert.Equal(new[] { "due.exe", "later.exe" }, CommonDataAccessHelper.GetExecutablesJobs(false).Select(j => j.Filename));
             Assert.Single(CommonDataAccessHelper.GetScheduledJobs(JobType.AutoMenu.ToString(), true)); // the screen writes AutomenuJob, the helper reads AutoMenu
-            CommonDataAccessHelper.InsertFailedJob(new FailedJobModel { JobType = JobType.ExistingBoardResetJob, JobId = due.Id, RunDate = DateTime.Now });
+            CommonDataAccessHelper.InsertFailedJob(new FailedJobModel { JobType = JobType.ChargeJob, JobId = due.Id, RunDate = DateTime.Now });
             Assert.Equal("AutoMenu,ChargeReport,Executable", string.Join(",", CommonDataAccessHelper.DataSetQuery(
                 "SELECT TaskName FROM SIA_Jobs UNION SELECT JobType FROM SIA_FailedJobs ORDER BY 1", null).Tables[0].Rows.Cast<System.Data.DataRow>().Select(r => r[0])));
             Assert.True(CommonDataAccessHelper.HasFailedJobs(JobType.Charge.ToString()));

@@ -19,12 +19,10 @@ namespace ZaltaLin.Service.Helper.Enums
         ChargeReport = 1,
         Charge = ChargeReport,
         ChargeJob = ChargeReport,
-        ExistingBoardResetJob = ChargeReport,
         [Description("Customer Reset")]
         CustomerReset = 2,
         Reset = CustomerReset,
         ResetAccountJob = CustomerReset,
-        ExecuteCustomerQuery = CustomerReset,
         [Description("Customer Import")]
         CustomerImport = 3,
         Import = CustomerImport,
@@ -33,7 +31,6 @@ namespace ZaltaLin.Service.Helper.Enums
         DataSyncing = 4,
         DataSync = DataSyncing,
         DataPortalDataSync = DataSyncing,
-        MeterDataSync = DataSyncing,
         [Description("Online Ordering")]
         OnlineOrdering = 5,
         [Description("Backgroundproccess")]
@@ -43,7 +40,6 @@ namespace ZaltaLin.Service.Helper.Enums
         Downstream = DownstreamDataSync,
         DownstreamSync = DownstreamDataSync,
         DownstreamJob = DownstreamDataSync,
-        DownstreamReconciliationService = DownstreamDataSync,
         [Description("Executable")]
         Executable = 8,
         ExecutableJob = Executable,
