@@ -26,7 +26,7 @@ namespace ZaltaLin.Service.Helper.Jobs
             int syncCount = 0;
 
             // One SyncID per run, shared by every page sent.
-            Guid filterValue = Guid.NewGuid();
+            Guid syncId = Guid.NewGuid();
 
             string tableName = job.Filename.Replace(".sql", "");
 
@@ -44,7 +44,7 @@ namespace ZaltaLin.Service.Helper.Jobs
             {
                 dynamic payLoad = new ExpandoObject();
                 payLoad.TableName = tableName;
-                payLoad.SyncID = filterValue;
+                payLoad.SyncID = syncId;
                 payLoad.StoreNumber = _generalConfig.DataPortlApiAccount.StoreNumber;
                 payLoad.Schema = CommonDataAccessHelper.GetSchemaInfoDynamicReturn(tableName);
                 payLoad.SiteId = _generalConfig.SiteInformation.SiteId;
