@@ -415,7 +415,7 @@ namespace ZaltaLin.Service.Helper.Jobs
             DataSyncModel job, 
             GeneralCustomConfigurationModel generalConfig)
         {
-            var r = 0;
+            var rowCount = 0;
             var i = 0;
             var batchSize = 100;
             var redis = ZaltaLin.Service.Helper.Factories.ServiceFactory.GetService<IRedisCacheHelper>();
@@ -478,7 +478,7 @@ namespace ZaltaLin.Service.Helper.Jobs
                         generalConfig.PrimaryConfigServiceUrl
                     ).ConfigureAwait(false);
 
-                    r = data.Count;
+                    rowCount = data.Count;
                     i = i + batchSize;
 
                     // Stores the next offset, after the increment. After the page at offset 0, the
@@ -487,7 +487,7 @@ namespace ZaltaLin.Service.Helper.Jobs
 
                     submitLog($"{tableName} table executes data syncing ( Resync = TRUE ). SyncID:{redis.GetCachedObject<int>(tableName, redis.SyncID)}");
 
-                } while (r > 0);
+                } while (rowCount > 0);
             }
             finally
             {

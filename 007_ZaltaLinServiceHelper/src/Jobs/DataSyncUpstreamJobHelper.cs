@@ -138,9 +138,9 @@ namespace ZaltaLin.Service.Helper.Jobs
                 CommonDataAccessHelper.InsertFailedJob(model);
 
                 var jObject = JObject.Parse(jsonPayload);
-                var example = jObject["Data"];
+                var dataRows = jObject["Data"];
                 var primaryColName = jObject["Schema"].ToObject<IEnumerable<TableSchema>>().FirstOrDefault(c => c.Is_Primary_Key == "true").COLUMN_NAME;
-                var primaryKeys = example.Children()[primaryColName].Values<string>().ToList();
+                var primaryKeys = dataRows.Children()[primaryColName].Values<string>().ToList();
 
                 await CommonDataAccessHelper.FlagSyncDataAsync(tableName, syncDateRange, this.GeneralConfig.DatabaseInfo.Database, (int)SyncState.Failed);
                 await CommonDataAccessHelper.FlagSyncDataAsync(tableName, syncDateRange, this.GeneralConfig.DatabaseInfo.Database, (int)SyncFlag.FailedToSendToDataPortal);

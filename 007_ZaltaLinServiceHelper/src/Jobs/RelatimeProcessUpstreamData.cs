@@ -185,12 +185,12 @@ namespace ZaltaLin.Service.Helper.Jobs
         {
             bool result = false;
 
-            string autoType = _manualRun ? "MANUAL" : "AUTOSYNC";
+            string syncType = _manualRun ? "MANUAL" : "AUTOSYNC";
             var tableName = job.Filename.Replace(".sql", "");
 
             // The placeholders in the script are replaced before it runs, so the query sees the
             // sync type and the run timestamp.
-            var sql = FileHelper.Read(job.Path).Replace("<<SyncType>>", autoType).Replace("<<RequestedDate>>", syncDateRange.ToString());
+            var sql = FileHelper.Read(job.Path).Replace("<<SyncType>>", syncType).Replace("<<RequestedDate>>", syncDateRange.ToString());
 
             var syncId = Guid.NewGuid();
 
