@@ -756,11 +756,11 @@ namespace ZaltaLin.Service.Helper.Jobs
         private string TerminalVerification()
         {
             string terminal;
-            string q;
+            string query;
             try
             {
-                q = @"SELECT TOP 1 SeqNo FROM OfflineSalesTerminal WITH (NOLOCK) WHERE SoftDeleteStatus = 0 ORDER BY SeqNo";
-                terminal = CommonDataAccessHelper.GetResultFromDb(q, "seqNo");
+                query = @"SELECT TOP 1 SeqNo FROM OfflineSalesTerminal WITH (NOLOCK) WHERE SoftDeleteStatus = 0 ORDER BY SeqNo";
+                terminal = CommonDataAccessHelper.GetResultFromDb(query, "seqNo");
 
             }
             catch (Exception e)
@@ -796,11 +796,11 @@ namespace ZaltaLin.Service.Helper.Jobs
         #region Reusables
         private int GetStoreID()
         {
-            int cspSequenceNo;
+            int storeId;
             string query;
             query = @"SELECT storeMerchantCode FROM SIA_Master (NOLOCK) WHERE SoftDeleteStatus = 0";
-            cspSequenceNo = Convert.ToInt32(CommonDataAccessHelper.GetResultFromDb(query, "storeMerchantCode"));
-            return cspSequenceNo;
+            storeId = Convert.ToInt32(CommonDataAccessHelper.GetResultFromDb(query, "storeMerchantCode"));
+            return storeId;
         }
 
         private bool IsValidJson(string strInput){

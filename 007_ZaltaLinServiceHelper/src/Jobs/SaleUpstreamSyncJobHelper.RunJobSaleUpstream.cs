@@ -77,17 +77,17 @@ namespace ZaltaLin.Service.Helper.Jobs
                 if (count <= 0 && (countDeletedData <= 0))
                     return false;
 
-                var origin = CommonDataAccessHelper.GetEnterpriseLevel<EnterpriseSitesLevel>(GeneralConfig.DatabaseInfo.Database, Convert.ToInt32(GeneralConfig.DataPortlApiAccount.StoreNumber), "SIA_EnterpriseSites");
-                var level = CommonDataAccessHelper.GetEnterpriseLevel<EnterpriseTableLevel>(GeneralConfig.DatabaseInfo.Database, Convert.ToInt32(GeneralConfig.SiteInformation.SiteId), "SIA_EnterpriseTable", tableName);
+                var siteList = CommonDataAccessHelper.GetEnterpriseLevel<EnterpriseSitesLevel>(GeneralConfig.DatabaseInfo.Database, Convert.ToInt32(GeneralConfig.DataPortlApiAccount.StoreNumber), "SIA_EnterpriseSites");
+                var uploadScopeData = CommonDataAccessHelper.GetEnterpriseLevel<EnterpriseTableLevel>(GeneralConfig.DatabaseInfo.Database, Convert.ToInt32(GeneralConfig.SiteInformation.SiteId), "SIA_EnterpriseTable", tableName);
 
                 // Sends one payload per enterprise site, but only when both the store has site
                 // rows and this table is listed for the site. Otherwise a single payload is built
                 // for the local site below.
-                if (origin.Count > 0 && level.Count > 0)
+                if (siteList.Count > 0 && uploadScopeData.Count > 0)
                 {
-                    var description = CommonDataAccessHelper.GetSchemaInfoDynamicReturn(tableName);
+                    var tableSchemaInfo = CommonDataAccessHelper.GetSchemaInfoDynamicReturn(tableName);
 
-                    foreach (var l in origin)
+                    foreach (var site in siteList)
                     {
 
                         // Builds a fresh object for each site so the site-specific fields from the
@@ -100,11 +100,11 @@ namespace ZaltaLin.Service.Helper.Jobs
                         payLoad.TableName = tableName;
                         payLoad.SyncID = syncID;
                         payLoad.StoreNumber = GeneralConfig.DataPortlApiAccount.StoreNumber;
-                        payLoad.Schema = description;
+                        payLoad.Schema = tableSchemaInfo;
                         // Sites other than the local one are tagged "ForDownsTream". The local
                         // site is tagged "UpstreamOnly".
-                        payLoad.ForDownsTream = l.SiteId.ToString() != this.GeneralConfig.SiteInformation.SiteId ? "ForDownsTream" : "UpstreamOnly";
-                        payLoad.SiteId = l.SiteId.ToString();
+                        payLoad.ForDownsTream = site.SiteId.ToString() != this.GeneralConfig.SiteInformation.SiteId ? "ForDownsTream" : "UpstreamOnly";
+                        payLoad.SiteId = site.SiteId.ToString();
 
                         count = payLoad.Data.Count;
                         countDeletedData = payLoad.DeletedDatas.Count;
