@@ -19,7 +19,7 @@ namespace ZaltaLin.Service.Helper.Jobs
     {
         log4net.ILog _logger;
         public static readonly int[] waitingTime = new int[1];
-        public static readonly string[] tempTable = new string[1];
+        public static readonly string[] lastTableName = new string[1];
         bool _manualRun;
         DataSyncModel _manualJob;
         bool _generateJsonFile;

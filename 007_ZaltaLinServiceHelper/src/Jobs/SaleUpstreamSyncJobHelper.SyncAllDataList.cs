@@ -20,7 +20,7 @@ namespace ZaltaLin.Service.Helper.Jobs
             // 360 ms and 1 record gives 0. A negative count gives a negative delay, which
             // Task.Delay rejects.
             var TimeFrame = countData / 2 * 180;
-            if (tempTable[0] == tableName)
+            if (lastTableName[0] == tableName)
             {
                 // A repeat for the same table reuses the stored delay, which only changes when the
                 // table changes.
@@ -29,10 +29,10 @@ namespace ZaltaLin.Service.Helper.Jobs
 
                 return isSuccess;
             }
-            else if (tempTable[0] == null)
+            else if (lastTableName[0] == null)
             {
                 // The first call records the table and delay but sends without waiting.
-                tempTable[0] = tableName;
+                lastTableName[0] = tableName;
                 waitingTime[0] = TimeFrame;
                 bool isSuccess = await SyncDataGeneric2(payLoad, tableName, syncDateRange, job, countData);
 
@@ -41,7 +41,7 @@ namespace ZaltaLin.Service.Helper.Jobs
             }
             else
             {
-                tempTable[0] = tableName;
+                lastTableName[0] = tableName;
                 waitingTime[0] = TimeFrame;
                 // A new table waits for its own count, not the previous one.
                 await Task.Delay(TimeFrame);

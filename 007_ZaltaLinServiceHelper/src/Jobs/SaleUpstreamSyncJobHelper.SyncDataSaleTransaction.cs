@@ -21,7 +21,7 @@ namespace ZaltaLin.Service.Helper.Jobs
                 // 1 record waits nothing.
                 int delay = (countData / 2) * 180;
 
-                if (tempTable[0] == tableName) { 
+                if (lastTableName[0] == tableName) { 
                     // A repeat of the same table waits the delay stored when that table was first
                     // seen, not one from this call's count.
                     await Task.Delay(waitingTime[0]) ;
@@ -29,14 +29,14 @@ namespace ZaltaLin.Service.Helper.Jobs
                 }
 
                 // The first upload records its table and delay but starts at once.
-                if (tempTable[0] == null)
+                if (lastTableName[0] == null)
                 {
-                    tempTable[0] = tableName;
+                    lastTableName[0] = tableName;
                 waitingTime[0] = delay;
                     return await SyncDataGeneric(payLoad, tableName, syncDateRange, job, countData);
                 }
 
-                tempTable[0] = tableName;
+                lastTableName[0] = tableName;
             waitingTime[0] = delay;
                 await Task.Delay(delay);
                 return await SyncDataGeneric(payLoad, tableName, syncDateRange, job, countData);

@@ -27,7 +27,7 @@ namespace ZaltaLin.Service.Helper.Jobs
 
         public static readonly int[] waitingTime = new int[1];
 
-        public static readonly string[] tempTable = new string[1];
+        public static readonly string[] lastTableName = new string[1];
 
         public SaleUpstreamSyncJobHelper(GeneralCustomConfigurationModel generalConfig,
             SaleUpstreamSyncConfigModel saleSyncConfig,

@@ -9,7 +9,7 @@ namespace ZaltaLin.Service.Helper.Jobs
     {
         /// <summary>
         /// Waits before calling SyncDataGeneric2 only when a table is already recorded in
-        /// tempTable[0]. A repeat of that table reuses waitingTime[0], and a different table
+        /// lastTableName[0]. A repeat of that table reuses waitingTime[0], and a different table
         /// records its own pause.
         /// </summary>
         private async Task<bool> SyncDataWithRetry(dynamic payLoad, string tableName, string syncDateRange, ZaltaLin.Service.Helper.Model.DataSyncModel job, int countData)
@@ -19,14 +19,14 @@ namespace ZaltaLin.Service.Helper.Jobs
             int delayTime = ((countData / 2) * 180);
 
             // Delay time of data sync if any retry is coming
-            if (tempTable[0] == tableName)
+            if (lastTableName[0] == tableName)
             {
                 await Task.Delay(waitingTime[0]);
                 return await SyncDataGeneric2(payLoad, tableName, syncDateRange, job, countData);
             }
-            else if (tempTable[0] != null)
+            else if (lastTableName[0] != null)
             {
-                tempTable[0] = tableName;
+                lastTableName[0] = tableName;
                 waitingTime[0] = delayTime;
                 await Task.Delay(delayTime);
                 return await SyncDataGeneric2(payLoad, tableName, syncDateRange, job, countData);
@@ -35,7 +35,7 @@ namespace ZaltaLin.Service.Helper.Jobs
             {
                 // Nothing is recorded yet, so this first sync runs at once and only stores its
                 // table and pause.
-                tempTable[0] = tableName;
+                lastTableName[0] = tableName;
                 waitingTime[0] = delayTime;
                 return await SyncDataGeneric2(payLoad, tableName, syncDateRange, job, countData);
             }
