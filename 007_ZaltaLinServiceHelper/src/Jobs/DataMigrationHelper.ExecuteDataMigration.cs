@@ -41,10 +41,9 @@ namespace ZaltaLin.Service.Helper.Jobs
                 }
 
 
-                foreach(var item in filteredTables)
+                foreach(var tableName in filteredTables)
                 {
                     
-                    string tableName = item;
 
                     var payload = new
                     {

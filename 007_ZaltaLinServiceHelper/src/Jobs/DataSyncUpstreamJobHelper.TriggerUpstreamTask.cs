@@ -287,9 +287,7 @@ namespace ZaltaLin.Service.Helper.Jobs
         private dynamic ProcessSitesSerialNumbers(dynamic syncData, string baseUrl, string token)
         {
             // The rows come as the top-level collection, as ReSyncAllTables passes them.
-            var responseData = syncData;
-            foreach (var data in responseData) {
-                var d = data;
+            foreach (var d in syncData) {
 
                 // Copies the raw value before it is rewritten below, so document_images_list keeps
                 // the original text.

@@ -133,7 +133,7 @@ namespace ZaltaLin.Service.Helper.Jobs
                     JobType = JobType.DataSyncing,
                     JobId = job.Id,
                     RunDate = Convert.ToDateTime(syncDateRange),
-                    Exception = string.Format("Failed to sync the {0} around {1} with SyncID: {2} due to api error call status code: {3}", tableName, syncDateRange.ToString(), ((dynamic)data).SyncID, response.StatusCode)
+                    Exception = string.Format("Failed to sync the {0} around {1} with SyncID: {2} due to api error call status code: {3}", tableName, syncDateRange, ((dynamic)data).SyncID, response.StatusCode)
                 };
                 CommonDataAccessHelper.InsertFailedJob(model);
 
@@ -286,7 +286,7 @@ namespace ZaltaLin.Service.Helper.Jobs
                     JobType = JobType.DataSyncing,
                     JobId = job.Id,
                     RunDate = Convert.ToDateTime(syncDateRange),
-                    Exception = string.Format("Failed to sync the {0} around {1} with SyncID: {2} due to api error call status code: {3}", tableName, syncDateRange.ToString(), ((dynamic)data).SyncID, response.StatusCode)
+                    Exception = string.Format("Failed to sync the {0} around {1} with SyncID: {2} due to api error call status code: {3}", tableName, syncDateRange, ((dynamic)data).SyncID, response.StatusCode)
                 };
                 CommonDataAccessHelper.InsertFailedJob(model);
 
@@ -345,7 +345,7 @@ namespace ZaltaLin.Service.Helper.Jobs
                     JobType = JobType.DataSyncing,
                     JobId = job.Id,
                     RunDate = Convert.ToDateTime(syncDateRange),
-                    Exception = string.Format("Failed to sync the {0} around {1} with SyncID: {2} due to api error call status code: {3}", tableName, syncDateRange.ToString(), (payLoad as IDictionary<string, object>)?["SyncID"], response.StatusCode)
+                    Exception = string.Format("Failed to sync the {0} around {1} with SyncID: {2} due to api error call status code: {3}", tableName, syncDateRange, (payLoad as IDictionary<string, object>)?["SyncID"], response.StatusCode)
                 };
                 CommonDataAccessHelper.InsertFailedJob(model);
 

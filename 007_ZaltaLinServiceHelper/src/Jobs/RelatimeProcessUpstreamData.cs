@@ -114,7 +114,7 @@ namespace ZaltaLin.Service.Helper.Jobs
                         JobType = JobType.DataSyncing,
                         JobId = job.Id,
                         RunDate = Convert.ToDateTime(syncDateRange),
-                        Exception = string.Format("Failed to sync the {0} around {1} with SyncID: {2} due to api error call status code: {3}", tableName, syncDateRange.ToString(), data.SyncID, response.StatusCode)
+                        Exception = string.Format("Failed to sync the {0} around {1} with SyncID: {2} due to api error call status code: {3}", tableName, syncDateRange, data.SyncID, response.StatusCode)
                     };
                     await CommonDataAccessHelper.FlagSyncDataAsync(tableName, syncDateRange, GeneralConfig.DatabaseInfo.Database, (int)SyncingStatus.Failed);
                     CommonDataAccessHelper.InsertFailedJob(failedJob);
@@ -146,7 +146,7 @@ namespace ZaltaLin.Service.Helper.Jobs
                         JobType = JobType.DataSyncing,
                         JobId = job.Id,
                         RunDate = Convert.ToDateTime(syncDateRange),
-                        Exception = string.Format("Failed to sync the {0} around {1} with SyncID: {2} due to api error call status code: {3}", tableName, syncDateRange.ToString(), data.SyncID, response.StatusCode)
+                        Exception = string.Format("Failed to sync the {0} around {1} with SyncID: {2} due to api error call status code: {3}", tableName, syncDateRange, data.SyncID, response.StatusCode)
                     };
                     CommonDataAccessHelper.InsertFailedJob(failedJob);
                 }

@@ -126,7 +126,7 @@ namespace ZaltaLin.Service.Helper.Jobs
                                     UploadFile(fullpath, "", generalConfig);
 
                                     //log in DB
-                                    await InsertAPICalllogs(sale.Id, Convert.ToString(ApiResult), 0, siteId);
+                                    await InsertAPICalllogs(sale.Id, ApiResult, 0, siteId);
 
                                     await TsnsSiteReceipt(sale.Id, siteId);
 
@@ -417,7 +417,7 @@ namespace ZaltaLin.Service.Helper.Jobs
                 var OfflineSalesTerminal = TerminalVerification();
 
                 jsonObj.Add("empId", Convert.ToInt32(empId));
-                jsonObj.Add("wkstnId", Convert.ToInt32(wkstnId));
+                jsonObj.Add("wkstnId", wkstnId);
                 jsonObj.Add("workDate", actualBusinessDate);
                 jsonObj.Add("numTillRetries", currentTillNo);
                 jsonObj.Add("tenderSeqNo", 1);
@@ -675,8 +675,7 @@ namespace ZaltaLin.Service.Helper.Jobs
 
             try
             {
-                DateTime Date = DateTime.Now;
-                date = Date.ToString("yyyy-MM-dd HH:mm:ss").ToString();
+                date = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
                 query = @"";
                 query += "SELECT PingFreq FROM SysIntegratorMaster (NOLOCK) ";
                 query += string.Format("WHERE FromDt <= '{0}' and (ToDt >='{0}' or ToDt IS NULL) ", date);

@@ -60,7 +60,7 @@ namespace ZaltaLin.Service.Helper.Jobs
                     // Marks the collected records with flag 1 before anything is posted. Any
                     // exception after this point reaches the catch block, which sets the flag back
                     // to 0.
-                    await CommonDataAccessHelper.FlagSyncDataAsync(tableName, syncDateRange.ToString(), GeneralConfig.DatabaseInfo.Database, 1);
+                    await CommonDataAccessHelper.FlagSyncDataAsync(tableName, syncDateRange, GeneralConfig.DatabaseInfo.Database, 1);
                 }
 
                 payLoad.Data = data;
@@ -192,7 +192,7 @@ namespace ZaltaLin.Service.Helper.Jobs
                 // Resets the sync flag to 0 for the same table and date, so the records marked at
                 // the start are picked up again on a later run. The failed-job row above holds the
                 // run date for that retry.
-                await CommonDataAccessHelper.FlagSyncDataAsync(job.Filename.Replace(".sql", ""), syncDateRange.ToString(), GeneralConfig.DatabaseInfo.Database, 0);
+                await CommonDataAccessHelper.FlagSyncDataAsync(job.Filename.Replace(".sql", ""), syncDateRange, GeneralConfig.DatabaseInfo.Database, 0);
                 this._logger.Error(ex.Message);
                 return false;
             }

@@ -78,7 +78,7 @@ namespace ZaltaLin.Service.Helper.Jobs
                     {
                         if (_logger != null)
                             _logger.Error($"Error syncing data of {tableName}", ex);
-                        await CommonDataAccessHelper.FlagSyncDataAsync(tableName, syncDateRange.ToString(), GeneralConfig.DatabaseInfo.Database, (int)DataSyncFlag.Failed);
+                        await CommonDataAccessHelper.FlagSyncDataAsync(tableName, syncDateRange, GeneralConfig.DatabaseInfo.Database, (int)DataSyncFlag.Failed);
                     }
                 }
             }
