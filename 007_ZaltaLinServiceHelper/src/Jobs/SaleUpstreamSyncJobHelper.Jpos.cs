@@ -100,7 +100,6 @@ namespace ZaltaLin.Service.Helper.Jobs
                                     parameters.method_name = job.Method_Name;
                                     parameters.payment_amount = payItems;
                                     parameters.transactionContent = lineItems;
-                                    parameters.transactionContent = lineItems;
                                     parameters.scDate = sale.SalesDate;
                                     parameters.cusTaxRegID = sale.Business_Reg_No;
                                     parameters.tillNo = sale.Till_No;
@@ -253,7 +252,6 @@ namespace ZaltaLin.Service.Helper.Jobs
 
                                     parameters.method_name = job.Method_Name;
                                     parameters.payment_amount = payItems;
-                                    parameters.transactionContent = lineItems;
                                     parameters.transactionContent = lineItems;
                                     parameters.scDate = sale.SalesDate;
                                     parameters.cusTaxRegID = sale.Business_Reg_No;
