@@ -60,7 +60,7 @@ namespace ZaltaLin.Service.Helper.Jobs
                     // Marks the collected records with flag 1 before anything is posted. Any
                     // exception after this point reaches the catch block, which sets the flag back
                     // to 0.
-                    await CommonDataAccessHelper.FlagSyncDataAsync(tableName, syncDateRange, GeneralConfig.DatabaseInfo.Database, 1);
+                    await CommonDataAccessHelper.FlagSyncDataAsync(tableName, syncDateRange, GeneralConfig.DatabaseInfo.Database, (int)Common.CommonEnum.SyncStatus.Sync);
                 }
 
                 payLoad.Data = data;
