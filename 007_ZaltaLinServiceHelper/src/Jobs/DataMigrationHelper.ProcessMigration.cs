@@ -35,7 +35,7 @@ namespace ZaltaLin.Service.Helper.Jobs
 
             total = await CommonDataAccessHelper.CountDataForSyncingDynamic(tableName, _startdate, _enddate);
             // Pages are counted only when the total is larger than one page. A total of exactly
-            // 100 takes the single-page branch below, because that branch checks total < PageSize.
+            // 100 takes the paged branch below as one page, because the other checks total < PageSize.
             var pageCount = total > PageSize ?  GetPageCount(total, PageSize) : 1;
 
             // This throws if the Tables setting is missing. Entries are not trimmed, so a space

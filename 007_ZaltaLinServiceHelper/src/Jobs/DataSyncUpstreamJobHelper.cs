@@ -93,7 +93,7 @@ namespace ZaltaLin.Service.Helper.Jobs
 
         /// <summary>
         /// Posts an object that has already been built to the "upstream" path under Url, not Url2.
-        /// On failure, the payload must be JSON with "Schema" and "Data" members and exactly one
+        /// On failure, the payload must be JSON with "Schema" and "Data" members and at least one
         /// column whose Is_Primary_Key is "true". Otherwise FirstOrDefault returns null, and
         /// reading COLUMN_NAME throws.
         /// </summary>
@@ -249,7 +249,7 @@ namespace ZaltaLin.Service.Helper.Jobs
         }
         /// <summary>
         /// This matches HandleSyncDataGeneric except in two ways: it logs "Done syncing" on
-        /// success, and on failure it flags Failed and FailedToSendToDataPortal.
+        /// success, and on failure it reads SyncID as a member of the payload.
         /// </summary>
         private async Task<bool> SyncDataGeneric2(object data, string tableName, string syncDateRange, DataSyncModel job, int countData)
         {

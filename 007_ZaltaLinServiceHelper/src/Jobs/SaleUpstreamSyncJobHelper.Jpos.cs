@@ -768,7 +768,6 @@ namespace ZaltaLin.Service.Helper.Jobs
             return terminal;
         }
 
-        // <quote id="UtilJpos_RemoveEmptyBracesAndQuotesFromMessage">
         private string RemoveEmptyBraces(string requestersMessage)
         {
             try
