@@ -287,9 +287,7 @@ namespace ZaltaLin.Service.Helper.Jobs
         private dynamic ProcessSitesSerialNumbers(dynamic syncData, string baseUrl, string token)
         {
             // The rows come as the top-level collection, as ReSyncAllTables passes them.
-            var responseData = syncData;
-            foreach (var data in responseData) {
-                var d = data;
+            foreach (var d in syncData) {
 
                 // Copies the raw value before it is rewritten below, so document_images_list keeps
                 // the original text.
@@ -415,7 +413,7 @@ namespace ZaltaLin.Service.Helper.Jobs
             DataSyncModel job, 
             GeneralCustomConfigurationModel generalConfig)
         {
-            var r = 0;
+            var rowCount = 0;
             var i = 0;
             var batchSize = 100;
             var redis = ZaltaLin.Service.Helper.Factories.ServiceFactory.GetService<IRedisCacheHelper>();
@@ -478,7 +476,7 @@ namespace ZaltaLin.Service.Helper.Jobs
                         generalConfig.PrimaryConfigServiceUrl
                     ).ConfigureAwait(false);
 
-                    r = data.Count;
+                    rowCount = data.Count;
                     i = i + batchSize;
 
                     // Stores the next offset, after the increment. After the page at offset 0, the
@@ -487,7 +485,7 @@ namespace ZaltaLin.Service.Helper.Jobs
 
                     submitLog($"{tableName} table executes data syncing ( Resync = TRUE ). SyncID:{redis.GetCachedObject<int>(tableName, redis.SyncID)}");
 
-                } while (r > 0);
+                } while (rowCount > 0);
             }
             finally
             {

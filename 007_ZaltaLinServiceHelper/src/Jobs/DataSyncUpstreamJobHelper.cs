@@ -19,7 +19,7 @@ namespace ZaltaLin.Service.Helper.Jobs
     {
         log4net.ILog _logger;
         public static readonly int[] waitingTime = new int[1];
-        public static readonly string[] tempTable = new string[1];
+        public static readonly string[] lastTableName = new string[1];
         bool _manualRun;
         DataSyncModel _manualJob;
         bool _generateJsonFile;
@@ -93,7 +93,7 @@ namespace ZaltaLin.Service.Helper.Jobs
 
         /// <summary>
         /// Posts an object that has already been built to the "upstream" path under Url, not Url2.
-        /// On failure, the payload must be JSON with "Schema" and "Data" members and exactly one
+        /// On failure, the payload must be JSON with "Schema" and "Data" members and at least one
         /// column whose Is_Primary_Key is "true". Otherwise FirstOrDefault returns null, and
         /// reading COLUMN_NAME throws.
         /// </summary>
@@ -133,14 +133,14 @@ namespace ZaltaLin.Service.Helper.Jobs
                     JobType = JobType.DataSyncing,
                     JobId = job.Id,
                     RunDate = Convert.ToDateTime(syncDateRange),
-                    Exception = string.Format("Failed to sync the {0} around {1} with SyncID: {2} due to api error call status code: {3}", tableName, syncDateRange.ToString(), ((dynamic)data).SyncID, response.StatusCode)
+                    Exception = string.Format("Failed to sync the {0} around {1} with SyncID: {2} due to api error call status code: {3}", tableName, syncDateRange, ((dynamic)data).SyncID, response.StatusCode)
                 };
                 CommonDataAccessHelper.InsertFailedJob(model);
 
                 var jObject = JObject.Parse(jsonPayload);
-                var example = jObject["Data"];
+                var dataRows = jObject["Data"];
                 var primaryColName = jObject["Schema"].ToObject<IEnumerable<TableSchema>>().FirstOrDefault(c => c.Is_Primary_Key == "true").COLUMN_NAME;
-                var primaryKeys = example.Children()[primaryColName].Values<string>().ToList();
+                var primaryKeys = dataRows.Children()[primaryColName].Values<string>().ToList();
 
                 await CommonDataAccessHelper.FlagSyncDataAsync(tableName, syncDateRange, this.GeneralConfig.DatabaseInfo.Database, (int)SyncState.Failed);
                 await CommonDataAccessHelper.FlagSyncDataAsync(tableName, syncDateRange, this.GeneralConfig.DatabaseInfo.Database, (int)SyncFlag.FailedToSendToDataPortal);
@@ -249,7 +249,7 @@ namespace ZaltaLin.Service.Helper.Jobs
         }
         /// <summary>
         /// This matches HandleSyncDataGeneric except in two ways: it logs "Done syncing" on
-        /// success, and on failure it flags Failed and FailedToSendToDataPortal.
+        /// success, and on failure it reads SyncID as a member of the payload.
         /// </summary>
         private async Task<bool> SyncDataGeneric2(object data, string tableName, string syncDateRange, DataSyncModel job, int countData)
         {
@@ -286,7 +286,7 @@ namespace ZaltaLin.Service.Helper.Jobs
                     JobType = JobType.DataSyncing,
                     JobId = job.Id,
                     RunDate = Convert.ToDateTime(syncDateRange),
-                    Exception = string.Format("Failed to sync the {0} around {1} with SyncID: {2} due to api error call status code: {3}", tableName, syncDateRange.ToString(), ((dynamic)data).SyncID, response.StatusCode)
+                    Exception = string.Format("Failed to sync the {0} around {1} with SyncID: {2} due to api error call status code: {3}", tableName, syncDateRange, ((dynamic)data).SyncID, response.StatusCode)
                 };
                 CommonDataAccessHelper.InsertFailedJob(model);
 
@@ -345,7 +345,7 @@ namespace ZaltaLin.Service.Helper.Jobs
                     JobType = JobType.DataSyncing,
                     JobId = job.Id,
                     RunDate = Convert.ToDateTime(syncDateRange),
-                    Exception = string.Format("Failed to sync the {0} around {1} with SyncID: {2} due to api error call status code: {3}", tableName, syncDateRange.ToString(), (payLoad as IDictionary<string, object>)?["SyncID"], response.StatusCode)
+                    Exception = string.Format("Failed to sync the {0} around {1} with SyncID: {2} due to api error call status code: {3}", tableName, syncDateRange, (payLoad as IDictionary<string, object>)?["SyncID"], response.StatusCode)
                 };
                 CommonDataAccessHelper.InsertFailedJob(model);
 

@@ -114,7 +114,7 @@ namespace ZaltaLin.Service.Helper.Jobs
                         JobType = JobType.DataSyncing,
                         JobId = job.Id,
                         RunDate = Convert.ToDateTime(syncDateRange),
-                        Exception = string.Format("Failed to sync the {0} around {1} with SyncID: {2} due to api error call status code: {3}", tableName, syncDateRange.ToString(), data.SyncID, response.StatusCode)
+                        Exception = string.Format("Failed to sync the {0} around {1} with SyncID: {2} due to api error call status code: {3}", tableName, syncDateRange, data.SyncID, response.StatusCode)
                     };
                     await CommonDataAccessHelper.FlagSyncDataAsync(tableName, syncDateRange, GeneralConfig.DatabaseInfo.Database, (int)SyncingStatus.Failed);
                     CommonDataAccessHelper.InsertFailedJob(failedJob);
@@ -146,7 +146,7 @@ namespace ZaltaLin.Service.Helper.Jobs
                         JobType = JobType.DataSyncing,
                         JobId = job.Id,
                         RunDate = Convert.ToDateTime(syncDateRange),
-                        Exception = string.Format("Failed to sync the {0} around {1} with SyncID: {2} due to api error call status code: {3}", tableName, syncDateRange.ToString(), data.SyncID, response.StatusCode)
+                        Exception = string.Format("Failed to sync the {0} around {1} with SyncID: {2} due to api error call status code: {3}", tableName, syncDateRange, data.SyncID, response.StatusCode)
                     };
                     CommonDataAccessHelper.InsertFailedJob(failedJob);
                 }
@@ -185,12 +185,12 @@ namespace ZaltaLin.Service.Helper.Jobs
         {
             bool result = false;
 
-            string autoType = _manualRun ? "MANUAL" : "AUTOSYNC";
+            string syncType = _manualRun ? "MANUAL" : "AUTOSYNC";
             var tableName = job.Filename.Replace(".sql", "");
 
             // The placeholders in the script are replaced before it runs, so the query sees the
             // sync type and the run timestamp.
-            var sql = FileHelper.Read(job.Path).Replace("<<SyncType>>", autoType).Replace("<<RequestedDate>>", syncDateRange.ToString());
+            var sql = FileHelper.Read(job.Path).Replace("<<SyncType>>", syncType).Replace("<<RequestedDate>>", syncDateRange.ToString());
 
             var syncId = Guid.NewGuid();
 

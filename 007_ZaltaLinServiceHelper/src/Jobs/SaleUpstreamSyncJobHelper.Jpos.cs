@@ -100,7 +100,6 @@ namespace ZaltaLin.Service.Helper.Jobs
                                     parameters.method_name = job.Method_Name;
                                     parameters.payment_amount = payItems;
                                     parameters.transactionContent = lineItems;
-                                    parameters.transactionContent = lineItems;
                                     parameters.scDate = sale.SalesDate;
                                     parameters.cusTaxRegID = sale.Business_Reg_No;
                                     parameters.tillNo = sale.Till_No;
@@ -126,7 +125,7 @@ namespace ZaltaLin.Service.Helper.Jobs
                                     UploadFile(fullpath, "", generalConfig);
 
                                     //log in DB
-                                    await InsertAPICalllogs(sale.Id, Convert.ToString(ApiResult), 0, siteId);
+                                    await InsertAPICalllogs(sale.Id, ApiResult, 0, siteId);
 
                                     await TsnsSiteReceipt(sale.Id, siteId);
 
@@ -253,7 +252,6 @@ namespace ZaltaLin.Service.Helper.Jobs
 
                                     parameters.method_name = job.Method_Name;
                                     parameters.payment_amount = payItems;
-                                    parameters.transactionContent = lineItems;
                                     parameters.transactionContent = lineItems;
                                     parameters.scDate = sale.SalesDate;
                                     parameters.cusTaxRegID = sale.Business_Reg_No;
@@ -417,7 +415,7 @@ namespace ZaltaLin.Service.Helper.Jobs
                 var OfflineSalesTerminal = TerminalVerification();
 
                 jsonObj.Add("empId", Convert.ToInt32(empId));
-                jsonObj.Add("wkstnId", Convert.ToInt32(wkstnId));
+                jsonObj.Add("wkstnId", wkstnId);
                 jsonObj.Add("workDate", actualBusinessDate);
                 jsonObj.Add("numTillRetries", currentTillNo);
                 jsonObj.Add("tenderSeqNo", 1);
@@ -675,8 +673,7 @@ namespace ZaltaLin.Service.Helper.Jobs
 
             try
             {
-                DateTime Date = DateTime.Now;
-                date = Date.ToString("yyyy-MM-dd HH:mm:ss").ToString();
+                date = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
                 query = @"";
                 query += "SELECT PingFreq FROM SysIntegratorMaster (NOLOCK) ";
                 query += string.Format("WHERE FromDt <= '{0}' and (ToDt >='{0}' or ToDt IS NULL) ", date);
@@ -756,11 +753,11 @@ namespace ZaltaLin.Service.Helper.Jobs
         private string TerminalVerification()
         {
             string terminal;
-            string q;
+            string query;
             try
             {
-                q = @"SELECT TOP 1 SeqNo FROM OfflineSalesTerminal WITH (NOLOCK) WHERE SoftDeleteStatus = 0 ORDER BY SeqNo";
-                terminal = CommonDataAccessHelper.GetResultFromDb(q, "seqNo");
+                query = @"SELECT TOP 1 SeqNo FROM OfflineSalesTerminal WITH (NOLOCK) WHERE SoftDeleteStatus = 0 ORDER BY SeqNo";
+                terminal = CommonDataAccessHelper.GetResultFromDb(query, "seqNo");
 
             }
             catch (Exception e)
@@ -771,7 +768,6 @@ namespace ZaltaLin.Service.Helper.Jobs
             return terminal;
         }
 
-        // <quote id="UtilJpos_RemoveEmptyBracesAndQuotesFromMessage">
         private string RemoveEmptyBraces(string requestersMessage)
         {
             try
@@ -796,11 +792,11 @@ namespace ZaltaLin.Service.Helper.Jobs
         #region Reusables
         private int GetStoreID()
         {
-            int cspSequenceNo;
+            int storeId;
             string query;
             query = @"SELECT storeMerchantCode FROM SIA_Master (NOLOCK) WHERE SoftDeleteStatus = 0";
-            cspSequenceNo = Convert.ToInt32(CommonDataAccessHelper.GetResultFromDb(query, "storeMerchantCode"));
-            return cspSequenceNo;
+            storeId = Convert.ToInt32(CommonDataAccessHelper.GetResultFromDb(query, "storeMerchantCode"));
+            return storeId;
         }
 
         private bool IsValidJson(string strInput){
