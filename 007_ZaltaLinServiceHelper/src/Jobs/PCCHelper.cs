@@ -50,7 +50,7 @@ namespace ZaltaLin.Service.Helper.Jobs
         /// -&gt; false when an exception is caught. Only the exception is logged. HTTP failures are
         /// recorded as failed jobs and can still end in "Success".
         /// </summary>
-        public async Task<Dictionary<string, bool>> TriggerPccCall(SIC_PccOrgMasterList m, int pageNumberStarting = 0)
+        public async Task<Dictionary<string, bool>> TriggerPccCall(SIC_PccOrgMasterList facility, int pageNumberStarting = 0)
         {
             string _sictoken;
             string _pccToken;
@@ -62,7 +62,7 @@ namespace ZaltaLin.Service.Helper.Jobs
                 _pccConfig = new PCCModel();
                 _pccConfig.PccUrl = ConfigurationManager.AppSettings["SIConnectUrl"].ToString();
                 _pccConfig.PccLoginLink = ConfigurationManager.AppSettings["PCC_LoginLink"].ToString();
-                var _manualresult = new Dictionary<string, bool>();
+                var _autoResult = new Dictionary<string, bool>();
                 try
                 {
                     _sictoken = string.Empty;
@@ -103,7 +103,7 @@ namespace ZaltaLin.Service.Helper.Jobs
                         // The "auto" process makes customerbuild skip residents whose ompId
                         // already exists as a CustomerNumber.
                         await GetPatients(_sictoken, jsonPayload, item, "auto");
-                        _manualresult["Success"] = true;
+                        _autoResult["Success"] = true;
                     }
                 }
                 catch (Exception ex)
@@ -113,10 +113,10 @@ namespace ZaltaLin.Service.Helper.Jobs
                         _logger.Error("Error on auto PointClickCare", ex);
                     }
                     // A facility that fails after others succeeded still makes the run a failure.
-                    _manualresult.Remove("Success");
-                    _manualresult.Add("Failed", false);
+                    _autoResult.Remove("Success");
+                    _autoResult.Add("Failed", false);
                 }
-                return _manualresult;
+                return _autoResult;
             }
 
             // Manual run: only the row passed in is processed.
@@ -132,32 +132,31 @@ namespace ZaltaLin.Service.Helper.Jobs
                 await GetSICPccOrgMaster(false);
                 Pccpayload pccpayload = new Pccpayload
                 {
-                    StoreNumber = m.StoreNumber,
-                    FacilityId = m.facId,
-                    OrgUuid = m.OrgUUID,
-                    pageNumber = (pageNumberStarting == 1) ? pageNumberStarting : m.pageNumber,
-                    pageSize = m.pageSize,
-                    pccSecretkey = m.Secretkey,
+                    StoreNumber = facility.StoreNumber,
+                    FacilityId = facility.facId,
+                    OrgUuid = facility.OrgUUID,
+                    pageNumber = (pageNumberStarting == 1) ? pageNumberStarting : facility.pageNumber,
+                    pageSize = facility.pageSize,
+                    pccSecretkey = facility.Secretkey,
                     patientStatus = "",
-                    facilitycode = m.Facility_code
+                    facilitycode = facility.Facility_code
 
                 };
-                _pccConfig.PccKey = m.Secretkey;
+                _pccConfig.PccKey = facility.Secretkey;
                 if (string.IsNullOrEmpty(_pccToken) && string.IsNullOrEmpty(_sictoken))
                 {
                     // In this branch the relay token is requested with SiteId rather than
-                    // StoreNumber, and the variable names are swapped relative to the automatic
-                    // branch. The same two token kinds still end up in the header and the body.
-                    _pccToken = GetAccess(m.SiteId).Result.AccessToken;
-                    _sictoken = GetAccess().Result.access_token;
+                    // StoreNumber.
+                    _sictoken = GetAccess(facility.SiteId).Result.AccessToken;
+                    _pccToken = GetAccess().Result.access_token;
                 }
 
-                pccpayload.access_token = _sictoken;
+                pccpayload.access_token = _pccToken;
                 var jsonPayload = JsonConvert.SerializeObject(pccpayload);
                 // The row model is kept in step with the payload, because customerbuild writes
                 // pageNumber + 1 back from this model.
-                m.pageNumber = (pageNumberStarting == 1) ? pageNumberStarting : m.pageNumber;
-                await GetPatients(_pccToken, jsonPayload, m, "manual");
+                facility.pageNumber = (pageNumberStarting == 1) ? pageNumberStarting : facility.pageNumber;
+                await GetPatients(_sictoken, jsonPayload, facility, "manual");
                 result.Add("Success", true);
             }
             catch (Exception ex)
@@ -347,7 +346,7 @@ namespace ZaltaLin.Service.Helper.Jobs
         /// </summary>
         private async Task customerbuild(PCCResult pccdata, string jsonPayload, SIC_PccOrgMasterList payloadModel, string process = "manual")
         {
-            string resultResponse = string.Empty;
+            string pageUpdateQuery = string.Empty;
             string patientResponse = string.Empty;
             var serviceEmailAlert = new ServiceEmailAlert();
             try
@@ -363,8 +362,8 @@ namespace ZaltaLin.Service.Helper.Jobs
                     // A null CustomerNumber becomes 0, so a resident with ompId 0 would also be
                     // treated as existing.
                     var sqlselect = @"SELECT ISNULL(CustomerNumber,0) FROM  Customer";
-                    var loginResult = await this.DbQueryAsync<int>(sqlselect, storeId: payloadModel.SiteId.ToString());
-                    dataSource = pccdata.data.Where(s => !loginResult.Contains(s.ompId)).OrderBy(a => a.lastName).ToList();
+                    var existingCustomerNumbers = await this.DbQueryAsync<int>(sqlselect, storeId: payloadModel.SiteId.ToString());
+                    dataSource = pccdata.data.Where(s => !existingCustomerNumbers.Contains(s.ompId)).OrderBy(a => a.lastName).ToList();
 
                     if (!(dataSource.Count() > 0))
                     {
@@ -610,11 +609,11 @@ namespace ZaltaLin.Service.Helper.Jobs
                 }
                 // Runs only after every resident on the page has been written. For example, with
                 // page 3 processed the stored page becomes 4.
-                resultResponse = $@"UPDATE SIC_PccOrgMasterList
+                pageUpdateQuery = $@"UPDATE SIC_PccOrgMasterList
                                             SET pageNumber = {payloadModel.pageNumber + 1}
                                             WHERE SiteId = {payloadModel.SiteId}
                                             AND facId = {payloadModel.facId}";
-                var tranaction = await DbExecuteScalarAsync(resultResponse, string.Empty);
+                var tranaction = await DbExecuteScalarAsync(pageUpdateQuery, string.Empty);
             }
             catch (Exception ex)
             {
@@ -628,11 +627,11 @@ namespace ZaltaLin.Service.Helper.Jobs
                 });
                 // On failure the stored page stays at the model's page and the paging ends. For
                 // example, a failure on page 3 stores 3, so the next run requests page 3 again.
-                resultResponse = $@"UPDATE SIC_PccOrgMasterList
+                pageUpdateQuery = $@"UPDATE SIC_PccOrgMasterList
                                             SET pageNumber = {payloadModel.pageNumber}
                                             WHERE SiteId = {payloadModel.SiteId} 
                                             AND facId = {payloadModel.facId}";
-                var tranaction = await DbExecuteScalarAsync(resultResponse, "");
+                var tranaction = await DbExecuteScalarAsync(pageUpdateQuery, "");
                 pccdata.paging.hasMore = false;
             }
         }
@@ -642,7 +641,7 @@ namespace ZaltaLin.Service.Helper.Jobs
         /// individually from the platform. It returns "Success" or "Failed" in the same way as
         /// TriggerPccCall.
         /// </summary>
-        public async Task<Dictionary<string, bool>> TriggerCustomerUpdate(SIC_PccOrgMasterList m)
+        public async Task<Dictionary<string, bool>> TriggerCustomerUpdate(SIC_PccOrgMasterList facility)
         {
             _pccConfig = new PCCModel();
             _pccConfig.PccUrl = ConfigurationManager.AppSettings["SIConnectUrl"].ToString();
@@ -651,27 +650,27 @@ namespace ZaltaLin.Service.Helper.Jobs
             // facId is put straight into the SQL text, while SiteId is passed as a parameter.
             var sqlselect = $@"SELECT * FROM  Customer 
                                                      WHERE SIC_SiteID = @SiteId
-                                                     AND SIC_facID = '{m.facId}'";
+                                                     AND SIC_facID = '{facility.facId}'";
             var result = new Dictionary<string, bool>();
             try
             {
                 string _sictoken = string.Empty;
                 string _pccToken = string.Empty;
-                var data = await DbQueryAsync<dynamic>(sqlselect, new { SiteId = m.SiteId});
+                var data = await DbQueryAsync<dynamic>(sqlselect, new { SiteId = facility.SiteId});
                 foreach (var item in data.ToList())
                 {
-                    _pccConfig.PccKey = m.Secretkey;
+                    _pccConfig.PccKey = facility.Secretkey;
                     // The tokens are fetched once, for the first customer, and reused for the rest
                     // of the facility.
                     if (string.IsNullOrEmpty(_sictoken) && string.IsNullOrEmpty(_pccToken))
                     {
-                        _sictoken = GetAccess(m.StoreNumber).Result.AccessToken;
+                        _sictoken = GetAccess(facility.StoreNumber).Result.AccessToken;
                         _pccToken = GetAccess().Result.access_token;
                     }
                     var payload = new PCCGetPatientRequest
                     {
-                        OrgUuid = m.OrgUUID.ToString(),
-                        StoreNumber = m.SiteId,
+                        OrgUuid = facility.OrgUUID.ToString(),
+                        StoreNumber = facility.SiteId,
                         PatientId = item.SIC_PatientId,
                         access_token = _pccToken
                     };
@@ -779,12 +778,12 @@ namespace ZaltaLin.Service.Helper.Jobs
                     sqlCommand.Parameters.Add("@State", SqlDbType.VarChar, 2).Value = ((responseData.previousAddress.state == null) ? DBNull.Value : (object)responseData.previousAddress.state);
                     sqlCommand.Parameters.Add("@Zip", SqlDbType.VarChar, 16).Value = ((responseData.previousAddress.postalCode == null) ? DBNull.Value : (object)responseData.previousAddress.postalCode);
                 }
-                string sqlInsert = "";
+                string sqlUpdate = "";
 
                 // The row is found by patient id, facility id and site id together, so the same
                 // patient id at another site or facility is left unchanged.
-                sqlInsert = $"UPDATE Customer with (rowlock) SET {updateQueryBuilder.ToString().TrimEnd(',')} WHERE SIC_PatientId='{responseData.patientId}' AND SIC_facId = '{responseData.facId}' AND  SIC_SiteID = '{request.StoreNumber}'";
-                await ExecuteDataAsync(sqlInsert, sqlCommand);
+                sqlUpdate = $"UPDATE Customer with (rowlock) SET {updateQueryBuilder.ToString().TrimEnd(',')} WHERE SIC_PatientId='{responseData.patientId}' AND SIC_facId = '{responseData.facId}' AND  SIC_SiteID = '{request.StoreNumber}'";
+                await ExecuteDataAsync(sqlUpdate, sqlCommand);
             }
             else
             {
