@@ -105,16 +105,16 @@ namespace ZaltaLin.Service.Helper.Jobs
                 // The Sites app setting is a comma-separated list; each entry is used both as the
                 // SiteID substitution and as the database name. A missing setting throws and is
                 // recorded as a failed job.
-                var cluster = System.Configuration.ConfigurationManager.AppSettings["Sites"].Split(',').ToList();
-                foreach (var item in cluster)
+                var sites = System.Configuration.ConfigurationManager.AppSettings["Sites"].Split(',').ToList();
+                foreach (var site in sites)
                 {
-                    string SQLExpressionBuilder = string.Empty;
+                    string script = string.Empty;
                     // The placeholders are replaced as plain text, so start, end and the site name
                     // go straight into the SQL.
-                    SQLExpressionBuilder = FileHelper.Read(job.Filename).Replace("<<StartDate>>", start).Replace("<<EndDate>>", end).Replace("<<SiteID>>", item.ToString());
+                    script = FileHelper.Read(job.Filename).Replace("<<StartDate>>", start).Replace("<<EndDate>>", end).Replace("<<SiteID>>", site.ToString());
                     // Sites run one after another; the first failure stops the remaining sites for
                     // this job.
-                    await DbExecuteNonQueryAsync<bool>(SQLExpressionBuilder, item.ToString());
+                    await DbExecuteNonQueryAsync<bool>(script, site.ToString());
                     LogMessage(string.Format("Executed {0} at {1}", job.Filename, DateTime.Now));
                 }
             }

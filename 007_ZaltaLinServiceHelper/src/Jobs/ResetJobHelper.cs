@@ -47,8 +47,8 @@ namespace ZaltaLin.Service.Helper.Jobs
             string config = CommonDataAccessHelper.GetConfig(CustomConfigurationType.SiccSetting);
             if (!String.IsNullOrEmpty(config))
             {
-                string _config = JsonEncryption.Decrypt(config);
-                dataMigrationSettings = JsonConvert.DeserializeObject<DataMigrationSettings>(_config);
+                string configJson = JsonEncryption.Decrypt(config);
+                dataMigrationSettings = JsonConvert.DeserializeObject<DataMigrationSettings>(configJson);
                 // This connection string is written onto the shared config object, not onto this
                 // class's sicConnectionDb property. GetDataFromDb reads it from GeneralConfig. If
                 // the SiccSetting config is empty, the value is left as it was.
@@ -409,11 +409,11 @@ namespace ZaltaLin.Service.Helper.Jobs
             _mailer.SendErrorNotification(subject, emailTemplate, true);
         }
 
-        private string ReplaceQueryParameter(string s, MealPlanDto schedule)
+        private string ReplaceQueryParameter(string query, MealPlanDto schedule)
         {
             // The placeholders must match their exact case in the script; the rest of the query
             // is kept as written.
-            return new StringBuilder(s).Replace("<<enddate>>", schedule.NextRun.Value.ToString("MM/dd/yyyy HH:mm"))
+            return new StringBuilder(query).Replace("<<enddate>>", schedule.NextRun.Value.ToString("MM/dd/yyyy HH:mm"))
                                        .Replace("<<MealCount>>", schedule.MealCount.ToString())
                                        .Replace("<<Dollar>>", schedule.Dollar.ToString())
                                        .ToString();

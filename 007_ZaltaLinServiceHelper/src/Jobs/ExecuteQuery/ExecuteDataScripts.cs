@@ -114,11 +114,11 @@ namespace ZaltaLin.Service.Helper.Jobs.ExecuteQuery
         public async Task<int> SIA_QueryExists(int ServerName, string fileName)
         {
             var safeFileName = fileName?.Replace("'", "''");
-            string dataCount = $@"SELECT COUNT(*) FROM SIA_Querys
+            string query = $@"SELECT COUNT(*) FROM SIA_Querys
                                         WHERE ServerName = '{ServerName}'
                                         AND TableName = '{safeFileName}'
                                         AND Status = 'SUCCESS'";
-            return await DbQuerySingleAsync<int>(dataCount);
+            return await DbQuerySingleAsync<int>(query);
         }
 
         public override async Task<int> DbExecuteNonQueryAsync<T>(string sql, string dbName = "")

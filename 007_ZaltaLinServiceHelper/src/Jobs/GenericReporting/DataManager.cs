@@ -27,12 +27,12 @@ namespace ZaltaLin.Service.Helper.Jobs.GenericReporting
             try
             {
 
-                var sqlEmail = @"INSERT INTO SIA_Jobs(TaskName,FileName,FilePath,OutputPath,NextRunDatetime,ApiEndpoint)
+                var sql = @"INSERT INTO SIA_Jobs(TaskName,FileName,FilePath,OutputPath,NextRunDatetime,ApiEndpoint)
                         VALUES(@TaskName,@FileName,@FilePath,@OutputPath,@NextRunDatetime,@ApiEndpoint);
                         SELECT CAST(SCOPE_IDENTITY() AS INT)";
                 using (SqlConnection db = new SqlConnection(CommonDataAccessHelper.DatabaseConnectionString))
                 {
-                    var result = await db.QueryAsync<int>(sqlEmail, new { TaskName = job.TaskName, FileName = job.FileName, FilePath = "none", OutputPath = job.OutputPath, NextRunDatetime = job.NextRunDatetime, ApiEndpoint = job.ApiEndpoint });
+                    var result = await db.QueryAsync<int>(sql, new { TaskName = job.TaskName, FileName = job.FileName, FilePath = "none", OutputPath = job.OutputPath, NextRunDatetime = job.NextRunDatetime, ApiEndpoint = job.ApiEndpoint });
                     return result.FirstOrDefault();
                 }
             }
@@ -51,12 +51,12 @@ namespace ZaltaLin.Service.Helper.Jobs.GenericReporting
             try
             {
 
-                var sqlEmail = @"UPDATE SIA_Jobs SET TaskName=@TaskName,FileName=@FileName,FilePath=@FilePath,OutputPath=@OutputPath
+                var sql = @"UPDATE SIA_Jobs SET TaskName=@TaskName,FileName=@FileName,FilePath=@FilePath,OutputPath=@OutputPath
                         ,NextRunDatetime=@NextRunDatetime,ApiEndpoint=@ApiEndpoint
                         WHERE Id=@ID";
                 using (SqlConnection db = new SqlConnection(CommonDataAccessHelper.DatabaseConnectionString))
                 {
-                    var result = await db.ExecuteAsync(sqlEmail, new { TaskName = job.TaskName, FileName = job.FileName, FilePath = "none", OutputPath = job.OutputPath, NextRunDatetime = job.NextRunDatetime, ApiEndpoint = job.ApiEndpoint,job.Id });
+                    var result = await db.ExecuteAsync(sql, new { TaskName = job.TaskName, FileName = job.FileName, FilePath = "none", OutputPath = job.OutputPath, NextRunDatetime = job.NextRunDatetime, ApiEndpoint = job.ApiEndpoint,job.Id });
                     return result;
                 }
             }
@@ -71,11 +71,11 @@ namespace ZaltaLin.Service.Helper.Jobs.GenericReporting
         /// </summary>
         public async Task<int> DeleteJobAsync(ReportJob job)
         {
-            var sqlEmail = @"DELETE FROM SIA_Jobs
+            var sql = @"DELETE FROM SIA_Jobs
                         WHERE Id=@ID";
             using (SqlConnection db = new SqlConnection(CommonDataAccessHelper.DatabaseConnectionString))
             {
-                var result = await db.ExecuteAsync(sqlEmail, new { job.Id });
+                var result = await db.ExecuteAsync(sql, new { job.Id });
                 return result;
             }
         }
@@ -168,11 +168,11 @@ namespace ZaltaLin.Service.Helper.Jobs.GenericReporting
             try
             {
 
-                var sqlEmail = @"UPDATE SIA_Jobs SET NextRunDatetime=@NextRunDatetime
+                var sql = @"UPDATE SIA_Jobs SET NextRunDatetime=@NextRunDatetime
                         WHERE Id=@ID";
                 using (SqlConnection db = new SqlConnection(CommonDataAccessHelper.DatabaseConnectionString))
                 {
-                    var result = await db.ExecuteAsync(sqlEmail, new { job.NextRunDatetime,job.Id });
+                    var result = await db.ExecuteAsync(sql, new { job.NextRunDatetime,job.Id });
                     return result;
                 }
             }

@@ -37,7 +37,7 @@ namespace ZaltaLin.Service.Helper.Jobs.GenericReporting
         /// </summary>
         public async Task<RemoteCallerResponse> GetConnectedLivingReportAsync(ReportJob job)
         {
-            string authApi = _customConfig.BaseUri; 
+            string baseUri = _customConfig.BaseUri; 
             RemoteCallerResponse returnResult = null;
             try
             {
@@ -49,7 +49,7 @@ namespace ZaltaLin.Service.Helper.Jobs.GenericReporting
                 
                 using (var client = new HttpClient())
                 {
-                    client.BaseAddress = new Uri(authApi);                   
+                    client.BaseAddress = new Uri(baseUri);                   
                     client.DefaultRequestHeaders.Accept.Clear();
                     client.DefaultRequestHeaders.Authorization =new AuthenticationHeaderValue("Bearer",apiToken);
                     client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));

@@ -55,7 +55,7 @@ namespace ZaltaLin.Service.Helper.Jobs.LocalMigrationService
             try
             {
 
-                var jobs = this.FetchFromDeletionDbAsync();
+                var jobs = this.FetchFromDeletionDb();
                 dataToReturn = jobs?.ToList();
                 if (fetchlogsfordeletion != null && fetchlogsfordeletion.Count > 0)
                 {
@@ -66,8 +66,8 @@ namespace ZaltaLin.Service.Helper.Jobs.LocalMigrationService
                             string query = $@"DELETE FROM SIConnectCallLogs 
                                                 WHERE Id = {job.Id}";
 
-                            bool IsSuccessUpdateLog = await DbExecuteAsync<bool>(query, string.Empty);
-                            if (IsSuccessUpdateLog)
+                            bool isLogDeleted = await DbExecuteAsync<bool>(query, string.Empty);
+                            if (isLogDeleted)
                                 File.Delete(job.Filename);
                         }
                         catch (Exception ex)
@@ -126,7 +126,7 @@ namespace ZaltaLin.Service.Helper.Jobs.LocalMigrationService
             try
             {
 
-                var jobs = this.FetchFromDbAsync();
+                var jobs = this.FetchFromDb();
                 dataToReturn = jobs?.ToList();
 
                 if (fetchlogs != null && fetchlogs.Count > 0)
@@ -203,14 +203,14 @@ namespace ZaltaLin.Service.Helper.Jobs.LocalMigrationService
             }
         }
 
-        private IList<MigrationModel> FetchFromDbAsync()
+        private IList<MigrationModel> FetchFromDb()
         {
             var currentJobs = new List<MigrationModel>();
             var newJobs = CommonDataAccessHelper.GetDataMigration(true);
             return newJobs;
         }
 
-        private IList<MigrationModel> FetchFromDeletionDbAsync()
+        private IList<MigrationModel> FetchFromDeletionDb()
         {
             var currentJobs = new List<MigrationModel>();
             var newJobs = CommonDataAccessHelper.GetDataForDeletion(true);
@@ -301,7 +301,7 @@ namespace ZaltaLin.Service.Helper.Jobs.LocalMigrationService
 
             try
             {
-                var jobs = this.FetchFromDbQueryAsync();
+                var jobs = this.FetchFromDbQuery();
                 dataToReturn = jobs?.ToList();
 
                 if (fetchlogs != null && fetchlogs.Count > 0)
@@ -371,7 +371,7 @@ namespace ZaltaLin.Service.Helper.Jobs.LocalMigrationService
             }
         }
 
-        private IList<MigrationModel> FetchFromDbQueryAsync()
+        private IList<MigrationModel> FetchFromDbQuery()
         {
             var currentJobs = new List<MigrationModel>();
             var newJobs = CommonDataAccessHelper.GetAllServer(true);

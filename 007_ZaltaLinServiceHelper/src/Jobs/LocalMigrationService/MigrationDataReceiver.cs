@@ -47,15 +47,15 @@ namespace ZaltaLin.Service.Helper.Jobs.LocalMigrationService
                 try
                 {
                     var result = false;
-                    var jsonPath = FileHelper.Read(job.Filename);
+                    var script = FileHelper.Read(job.Filename);
 
                     if (bool.Parse(ConfigurationManager.AppSettings["UseNewDataFlow"]))
                     {
-                        result = await DbExecuteAsync<bool>(jsonPath, job.SiteId.ToString());
+                        result = await DbExecuteAsync<bool>(script, job.SiteId.ToString());
                     }
                     else
                     {
-                        result = await DbExecuteAsync<bool>(jsonPath, "");
+                        result = await DbExecuteAsync<bool>(script, "");
                     }
 
                     if (result)
