@@ -111,10 +111,10 @@ namespace ZaltaLin.Service.Helper.Jobs
                     string script = string.Empty;
                     // The placeholders are replaced as plain text, so start, end and the site name
                     // go straight into the SQL.
-                    script = FileHelper.Read(job.Filename).Replace("<<StartDate>>", start).Replace("<<EndDate>>", end).Replace("<<SiteID>>", site.ToString());
+                    script = FileHelper.Read(job.Filename).Replace("<<StartDate>>", start).Replace("<<EndDate>>", end).Replace("<<SiteID>>", site);
                     // Sites run one after another; the first failure stops the remaining sites for
                     // this job.
-                    await DbExecuteNonQueryAsync<bool>(script, site.ToString());
+                    await DbExecuteNonQueryAsync<bool>(script, site);
                     LogMessage(string.Format("Executed {0} at {1}", job.Filename, DateTime.Now));
                 }
             }

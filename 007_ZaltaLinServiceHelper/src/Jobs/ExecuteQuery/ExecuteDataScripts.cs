@@ -59,7 +59,7 @@ namespace ZaltaLin.Service.Helper.Jobs.ExecuteQuery
                     {
                         // Only a SUCCESS row skips a file; a failure anywhere ends the rest of
                         // that site's files, and they are retried on the next fetch.
-                        var checkQueryHistory = await SIA_QueryExists((int)job.SiteId, Path.GetFileName(file));
+                        var checkQueryHistory = await SIA_QueryExists(job.SiteId, Path.GetFileName(file));
                         var script = FileHelper.Read(file);
                         if (checkQueryHistory == 0)
                         {
@@ -74,7 +74,7 @@ namespace ZaltaLin.Service.Helper.Jobs.ExecuteQuery
                                 await DbExecuteNonQueryAsync<bool>(script, "");
                             }
                             
-                            await SIA_Query((int)job.SiteId, "SUCCESS", Path.GetFileName(file));
+                            await SIA_Query(job.SiteId, "SUCCESS", Path.GetFileName(file));
                         }
                     }
                 }

@@ -428,7 +428,7 @@ namespace ZaltaLin.Service.Helper.Jobs.DailyReportService.Handler
                 _logger?.Error(ex);
             }
 
-            return result.ToString();
+            return result;
         }
 
 
