@@ -177,8 +177,7 @@ namespace ZaltaLin.Service.Helper.MealPlanSettings
                 {
                     conn.Open();
 
-                    var response = await conn.QueryFirstOrDefaultAsync<MealPlanInformationModel>(sql, new { ID = Entity.PrimaryIDInt });
-                    return response;
+                    return await conn.QueryFirstOrDefaultAsync<MealPlanInformationModel>(sql, new { ID = Entity.PrimaryIDInt });
                 }
             }
             catch (Exception ex)

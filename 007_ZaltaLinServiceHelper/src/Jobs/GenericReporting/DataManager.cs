@@ -56,8 +56,7 @@ namespace ZaltaLin.Service.Helper.Jobs.GenericReporting
                         WHERE Id=@ID";
                 using (SqlConnection db = new SqlConnection(CommonDataAccessHelper.DatabaseConnectionString))
                 {
-                    var result = await db.ExecuteAsync(sql, new { TaskName = job.TaskName, FileName = job.FileName, FilePath = "none", OutputPath = job.OutputPath, NextRunDatetime = job.NextRunDatetime, ApiEndpoint = job.ApiEndpoint,job.Id });
-                    return result;
+                    return await db.ExecuteAsync(sql, new { TaskName = job.TaskName, FileName = job.FileName, FilePath = "none", OutputPath = job.OutputPath, NextRunDatetime = job.NextRunDatetime, ApiEndpoint = job.ApiEndpoint,job.Id });
                 }
             }
             catch (SqlException ex)
@@ -75,8 +74,7 @@ namespace ZaltaLin.Service.Helper.Jobs.GenericReporting
                         WHERE Id=@ID";
             using (SqlConnection db = new SqlConnection(CommonDataAccessHelper.DatabaseConnectionString))
             {
-                var result = await db.ExecuteAsync(sql, new { job.Id });
-                return result;
+                return await db.ExecuteAsync(sql, new { job.Id });
             }
         }
 
@@ -89,8 +87,7 @@ namespace ZaltaLin.Service.Helper.Jobs.GenericReporting
                         WHERE TaskName=@TaskName";
             using (SqlConnection db = new SqlConnection(CommonDataAccessHelper.DatabaseConnectionString))
             {
-                var result = await db.ExecuteAsync(sql, new { TaskName = CommonDataAccessHelper.TaskName(JobType.GenericReporting) });
-                return result;
+                return await db.ExecuteAsync(sql, new { TaskName = CommonDataAccessHelper.TaskName(JobType.GenericReporting) });
             }
         }
 
@@ -103,8 +100,7 @@ namespace ZaltaLin.Service.Helper.Jobs.GenericReporting
                         WHERE Id=@Id";
             using (SqlConnection db = new SqlConnection(CommonDataAccessHelper.DatabaseConnectionString))
             {
-                var result = await db.ExecuteAsync(sql, new { Id = id });
-                return result;
+                return await db.ExecuteAsync(sql, new { Id = id });
             }
         }
 
@@ -117,8 +113,7 @@ namespace ZaltaLin.Service.Helper.Jobs.GenericReporting
                         WHERE Id=@Id";
             using (SqlConnection db = new SqlConnection(CommonDataAccessHelper.DatabaseConnectionString))
             {
-                var result = await db.ExecuteAsync(sql, new { Id = id });
-                return result;
+                return await db.ExecuteAsync(sql, new { Id = id });
             }
         }
 
@@ -172,8 +167,7 @@ namespace ZaltaLin.Service.Helper.Jobs.GenericReporting
                         WHERE Id=@ID";
                 using (SqlConnection db = new SqlConnection(CommonDataAccessHelper.DatabaseConnectionString))
                 {
-                    var result = await db.ExecuteAsync(sql, new { job.NextRunDatetime,job.Id });
-                    return result;
+                    return await db.ExecuteAsync(sql, new { job.NextRunDatetime,job.Id });
                 }
             }
             catch (SqlException ex)

@@ -205,16 +205,12 @@ namespace ZaltaLin.Service.Helper.Jobs.LocalMigrationService
 
         private IList<MigrationModel> FetchFromDb()
         {
-            var currentJobs = new List<MigrationModel>();
-            var newJobs = CommonDataAccessHelper.GetDataMigration(true);
-            return newJobs;
+            return CommonDataAccessHelper.GetDataMigration(true);
         }
 
         private IList<MigrationModel> FetchFromDeletionDb()
         {
-            var currentJobs = new List<MigrationModel>();
-            var newJobs = CommonDataAccessHelper.GetDataForDeletion(true);
-            return newJobs;
+            return CommonDataAccessHelper.GetDataForDeletion(true);
         }
 
         public async Task<bool> EcommMenulist()
@@ -373,9 +369,7 @@ namespace ZaltaLin.Service.Helper.Jobs.LocalMigrationService
 
         private IList<MigrationModel> FetchFromDbQuery()
         {
-            var currentJobs = new List<MigrationModel>();
-            var newJobs = CommonDataAccessHelper.GetAllServer(true);
-            return newJobs;
+            return CommonDataAccessHelper.GetAllServer(true);
         }
     }
 }

@@ -31,7 +31,7 @@ namespace ZaltaLin.Service.Helper.Jobs.ImportService.Model
 
         public static IEnumerable<RunScheduleModel> DefaultValue()
         {
-            var columnMappingModelDefaultCollection = new List<RunScheduleModel>()
+            return new List<RunScheduleModel>()
             {
                 new RunScheduleModel()
                 {
@@ -46,8 +46,6 @@ namespace ZaltaLin.Service.Helper.Jobs.ImportService.Model
                     CronValue = "0 0 0/4 ? * * *"
                 },
             };
-
-            return columnMappingModelDefaultCollection;
         }
     }
 }
