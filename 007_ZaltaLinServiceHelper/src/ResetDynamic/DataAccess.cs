@@ -85,7 +85,7 @@ namespace ZaltaLin.Service.Helper.ResetDynamic
                 {
                     LastRun = lastRun,
                     ID = mealPlanId
-                }) > 0; ;
+                }) > 0;
             }
             catch (Exception ex)
             {
@@ -107,7 +107,7 @@ namespace ZaltaLin.Service.Helper.ResetDynamic
                 {
                     NextRun = nextRun,
                     ID = mealPlanId
-                }) > 0; ;
+                }) > 0;
             }
             catch (Exception ex)
             {
@@ -133,7 +133,7 @@ namespace ZaltaLin.Service.Helper.ResetDynamic
                 {
                     Status = status,
                     ID = mealPlanId
-                }) > 0; ;
+                }) > 0;
             }
             catch (Exception ex)
             {
@@ -153,7 +153,7 @@ namespace ZaltaLin.Service.Helper.ResetDynamic
             {
                 using IDbConnection conn = new SqlConnection(connectionString);
                 conn.Open();
-                return conn.Execute(sql) > 0; ;
+                return conn.Execute(sql) > 0;
             }
             catch (Exception ex)
             {

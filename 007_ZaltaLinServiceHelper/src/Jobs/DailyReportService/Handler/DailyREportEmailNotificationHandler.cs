@@ -60,7 +60,6 @@ namespace ZaltaLin.Service.Helper.Jobs.DailyReportService.Handler
                 }
                 // Only the path is cleared; the file name stays set for the FTP step that follows.
                 request.EmailAttachmentFilepath = "";
-                request.EmailAttachmentFilepath = "";
             }
         }
        
