@@ -29,7 +29,7 @@ namespace ZaltaLin.Service.Helper.Jobs.LocalMigrationService
         }
 
         /// <summary>
-        /// Once DataPooling has fetch data, it will raise the event to pass the data to MigrationDataReceiver
+        /// Once DataPooling has fetch data, it will raise the event to pass the data to DeletionDatas
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
