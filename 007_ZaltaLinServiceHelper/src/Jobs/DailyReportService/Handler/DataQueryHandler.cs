@@ -195,8 +195,8 @@ namespace ZaltaLin.Service.Helper.Jobs.DailyReportService.Handler
                     .Select(prop => new
                     {
                         TableName = prop.Name,
-                        Value1 = prop.GetValue(localDB),
-                        Value2 = prop.GetValue(miDb)
+                        Value = prop.GetValue(localDB),
+                        valueMI = prop.GetValue(miDb)
                     })
                     .ToList();
 
@@ -332,8 +332,8 @@ namespace ZaltaLin.Service.Helper.Jobs.DailyReportService.Handler
                         for (int i = 0; i < notMatchFilteredList.Count; i++)
                         {
                             worksheet.Cells[i + filteredList.Count + 13, 1].Value = notMatchFilteredList[i].TableName;
-                            worksheet.Cells[i + filteredList.Count + 13, 2].Value = notMatchFilteredList[i].Value1;
-                            worksheet.Cells[i + filteredList.Count + 13, 3].Value = notMatchFilteredList[i].Value2;
+                            worksheet.Cells[i + filteredList.Count + 13, 2].Value = notMatchFilteredList[i].Value;
+                            worksheet.Cells[i + filteredList.Count + 13, 3].Value = notMatchFilteredList[i].valueMI;
                         }
 
                         // Apply formatting to the table range
