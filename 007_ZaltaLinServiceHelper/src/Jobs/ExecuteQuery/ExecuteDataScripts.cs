@@ -59,7 +59,7 @@ namespace ZaltaLin.Service.Helper.Jobs.ExecuteQuery
                     {
                         // Only a SUCCESS row skips a file; a failure anywhere ends the rest of
                         // that site's files, and they are retried on the next fetch.
-                        var checkQueryHistory = await SIA_QueryExists((int)job.SiteId, Path.GetFileName(file));
+                        var checkQueryHistory = await SIA_QueryExists(job.SiteId, Path.GetFileName(file));
                         var script = FileHelper.Read(file);
                         if (checkQueryHistory == 0)
                         {
@@ -74,7 +74,7 @@ namespace ZaltaLin.Service.Helper.Jobs.ExecuteQuery
                                 await DbExecuteNonQueryAsync<bool>(script, "");
                             }
                             
-                            await SIA_Query((int)job.SiteId, "SUCCESS", Path.GetFileName(file));
+                            await SIA_Query(job.SiteId, "SUCCESS", Path.GetFileName(file));
                         }
                     }
                 }
@@ -114,11 +114,11 @@ namespace ZaltaLin.Service.Helper.Jobs.ExecuteQuery
         public async Task<int> SIA_QueryExists(int ServerName, string fileName)
         {
             var safeFileName = fileName?.Replace("'", "''");
-            string dataCount = $@"SELECT COUNT(*) FROM SIA_Querys
+            string query = $@"SELECT COUNT(*) FROM SIA_Querys
                                         WHERE ServerName = '{ServerName}'
                                         AND TableName = '{safeFileName}'
                                         AND Status = 'SUCCESS'";
-            return await DbQuerySingleAsync<int>(dataCount);
+            return await DbQuerySingleAsync<int>(query);
         }
 
         public override async Task<int> DbExecuteNonQueryAsync<T>(string sql, string dbName = "")
